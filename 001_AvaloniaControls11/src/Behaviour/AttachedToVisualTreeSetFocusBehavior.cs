@@ -1,0 +1,61 @@
+using Avalonia.Threading;
+
+namespace AvaloniaControls11.Behaviour;
+
+/// <summary>
+/// Focuses the associated control whenever IsActiveControl becomes true while the control is
+/// enabled, and also once when the behaviour is attached.
+/// </summary>
+public class AttachedToVisualTreeSetFocusBehavior : Avalonia.Xaml.Interactivity.Behavior<IControl>
+{
+	public static readonly StyledProperty<bool> IsActiveControlProperty = AvaloniaProperty.Register<AttachedToVisualTreeSetFocusBehavior, bool>(nameof(IsActiveControl), false, false, BindingMode.OneWay);
+	static AttachedToVisualTreeSetFocusBehavior()
+	{
+		((AvaloniaProperty<bool>)IsActiveControlProperty).Changed.Subscribe((Action<AvaloniaPropertyChangedEventArgs<bool>>)delegate (AvaloniaPropertyChangedEventArgs<bool> e)
+		{
+			((AttachedToVisualTreeSetFocusBehavior)((AvaloniaPropertyChangedEventArgs)(object)e).Sender).OnBindingValueChanged();
+		});
+	}
+
+	public bool IsActiveControl
+	{
+		private get
+		{
+			return ((AvaloniaObject)this).GetValue<bool>(IsActiveControlProperty);
+		}
+		set
+		{
+			((AvaloniaObject)this).SetValue<bool>(IsActiveControlProperty, value, (BindingPriority)0);
+		}
+	}
+
+	protected override void OnAttached()
+	{
+		if (base.AssociatedObject != null)
+		{
+			OnBindingValueChanged();
+		}
+		base.OnAttached();
+	}
+
+	private void OnBindingValueChanged()
+	{
+		if (base.AssociatedObject != null && IsActiveControl && ((InputElement)base.AssociatedObject).IsEnabled)
+		{
+			((InputElement)base.AssociatedObject).Focus();
+			// Focus can fail when the control is not ready yet. One retry is made after a
+			// one-second delay and sent back to the UI thread, because Focus must run there.
+			if (!((InputElement)base.AssociatedObject).IsFocused)
+			{
+				Task.Run(async delegate
+				{
+					await Task.Delay(1000);
+					Dispatcher.UIThread.InvokeAsync(delegate
+					{
+						((InputElement)base.AssociatedObject).Focus();
+					});
+				});
+			}
+		}
+	}
+}

@@ -1,0 +1,64 @@
+namespace AvaloniaControls11.Behaviour;
+
+/// <summary>
+/// Marks this button's key as active and clears the keys of the other buttons, so among
+/// CurrentButtonKey and OtherButtonKeys only this one is left true.
+/// </summary>
+public class ButtonClickActivateKeyBehaviour : Avalonia.Xaml.Interactivity.Behavior<Button>
+{
+	public static readonly StyledProperty<bool> CurrentButtonKeyProperty = AvaloniaProperty.Register<ButtonClickActivateKeyBehaviour, bool>(nameof(CurrentButtonKey), false, false, BindingMode.OneWayToSource, null, null, null);
+
+	public static readonly StyledProperty<IList<bool>?> OtherButtonKeysProperty = AvaloniaProperty.Register<ButtonClickActivateKeyBehaviour, IList<bool>?>(nameof(OtherButtonKeys), null, false, BindingMode.TwoWay, null, null, null);
+
+	public bool CurrentButtonKey
+	{
+		get
+		{
+			return ((AvaloniaObject)this).GetValue<bool>(CurrentButtonKeyProperty);
+		}
+		set
+		{
+			((AvaloniaObject)this).SetValue<bool>(CurrentButtonKeyProperty, value, (BindingPriority)0);
+		}
+	}
+
+	public IList<bool>? OtherButtonKeys
+	{
+		get
+		{
+			return ((AvaloniaObject)this).GetValue<IList<bool>?>(OtherButtonKeysProperty);
+		}
+		set
+		{
+			((AvaloniaObject)this).SetValue<IList<bool>?>(OtherButtonKeysProperty, value, (BindingPriority)0);
+		}
+	}
+
+	protected override void OnDetaching()
+	{
+		if (base.AssociatedObject != null)
+		{
+			((InputElement)base.AssociatedObject).LostFocus -= new EventHandler<RoutedEventArgs>(Button_Click);
+		}
+		base.OnDetaching();
+	}
+
+	private void Button_Click(object? sender, RoutedEventArgs e)
+	{
+		if (base.AssociatedObject != null)
+		{
+			// The binding is one-way-to-source, so the bound source learns that this button is the
+			// current one.
+			CurrentButtonKey = true;
+			if (OtherButtonKeys != null)
+			{
+				// Each entry is reset in place. A null or empty list leaves only the current key
+				// set.
+				for (int i = 0; i < OtherButtonKeys!.Count; i++)
+				{
+					OtherButtonKeys![i] = false;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using System.Windows.Input;
+
+namespace AvaloniaControls11.Behaviour;
+
+/// <summary>
+/// Runs Command with CommandParameter when the behaviour is detached.
+/// </summary>
+public class DetachedFromVisualTreeInvokeCommandBehaviour : Avalonia.Xaml.Interactivity.Behavior<IControl>
+{
+	public static readonly StyledProperty<ICommand?> CommandProperty = AvaloniaProperty.Register<LostFocusRestoreTextBehavior, ICommand?>(nameof(Command), (ICommand?)null, false, BindingMode.OneTime);
+
+	public static readonly StyledProperty<object?> CommandParameterProperty = AvaloniaProperty.Register<LostFocusRestoreTextBehavior, object?>(nameof(CommandParameter), (object?)null, false, BindingMode.OneWay);
+
+	public ICommand? Command
+	{
+		private get
+		{
+			return ((AvaloniaObject)this).GetValue<ICommand?>(CommandProperty);
+		}
+		set
+		{
+			((AvaloniaObject)this).SetValue<ICommand?>(CommandProperty, value, (BindingPriority)0);
+		}
+	}
+
+	public object? CommandParameter
+	{
+		private get
+		{
+			return ((AvaloniaObject)this).GetValue<object?>(CommandParameterProperty);
+		}
+		set
+		{
+			((AvaloniaObject)this).SetValue<object?>(CommandParameterProperty, value, (BindingPriority)0);
+		}
+	}
+
+	protected override void OnDetaching()
+	{
+		// The command runs only when it is set and CanExecute returns true for the parameter.
+		// Otherwise detaching goes on without running it.
+		if (Command != null && Command!.CanExecute(CommandParameter))
+		{
+			Command!.Execute(CommandParameter);
+		}
+		base.OnDetaching();
+	}
+}

@@ -1,0 +1,26 @@
+using BuildingBlocks.Attributes;
+
+namespace AxisInfrastructure.Enums
+{
+    /// <summary>
+    /// AllValid is the default value (0) and has an empty localization key. The others name the
+    /// hint for each failed check.
+    /// </summary>
+    public enum EInvalidPropertyStates
+    {
+        [LocalizationKey("")]
+        AllValid,
+
+        [LocalizationKey("hintEmptyItemsListOrder")]
+        EmptyOrdersList,
+
+        [LocalizationKey("hintInvalidQuantityOrder")]
+        InvalidQty,
+
+        [LocalizationKey("hintInvalidPriceOrder")]
+        InvalidPrice,
+
+        [LocalizationKey("hintInvalidDiscountOrder")]
+        InvalidDiscount,
+    }
+}

@@ -1,0 +1,33 @@
+using AxisInfrastructure.ViewModels.Settings;
+using Splat;
+using Infrastructure.Extensions;
+using BuildingBlocks.Services.Settings;
+using BuildingBlocks.Services.Logger;
+using BuildingBlocks.Services.Validation;
+using BuildingBlocks.Services.Translation;
+using BuildingBlocks.Services.GlobalEvents;
+using AxisInfrastructure.Services.Configuration;
+using BuildingBlocks.Services.Activation;
+
+namespace AxisUnoUI.ViewModels.Settings
+{
+    /// <summary>
+    /// ViewModel of <see cref="Views.Settings.LicensingView"/> view.</summary>
+    public class LicensingViewModel : AbstractLicensingViewModel
+    {
+        #region Construction
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="LicensingViewModel"/> class.
+        /// </summary>
+        public LicensingViewModel() : base(
+                          settingsService: Locator.Current.GetRequiredService<ISettingsService>(),
+                          logger: Locator.Current.GetRequiredService<ILoggerService>(),
+                          validationService: Locator.Current.GetRequiredService<IValidationService>(),
+                          translationService: Locator.Current.GetRequiredService<ITranslationService>(),
+                          eventsAggregator: Locator.Current.GetRequiredService<IEventsAggregator>(),
+                          configurationService: Locator.Current.GetRequiredService<IConfigurationService>(),
+                          activationService: Locator.Current.GetRequiredService<IActivationService>()) { }
+        #endregion
+    }
+}

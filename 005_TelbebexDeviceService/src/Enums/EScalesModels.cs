@@ -1,0 +1,147 @@
+using Ardalis.SmartEnum;
+using Common.Enums;
+using Telbebex.DeviceService.Scales.Models;
+using System.Collections.Generic;
+using System.IO.Ports;
+using System.Linq;
+
+namespace Telbebex.DeviceService.Enums
+{
+    /// <summary>
+    /// Predefined Scales models
+    /// </summary>
+    public abstract class EScalesModels : SmartEnum<EScalesModels>
+    {
+        /// <summary>
+        /// Protocol converter модул ELVES EVL-6/15 used for Elicom scales/
+        /// </summary>
+        public static readonly EScalesModels Evl_6_15 = new Evl_6_15_Model(0);
+
+        /// <summary>
+        /// Skin Analyzer MK-15-TH21 used for Elicom scales/
+        /// </summary>   
+        public static readonly EScalesModels MK_15_TH21 = new MK_15_TH21_Model(1);
+        public static readonly EScalesModels Protocol_100_LAN = new Protocol100_LAN_Model(2);
+
+        //https://casglobal.com/hubfs/Datasheet/casterminal_users_manual_1.92_-_rev6.pdf
+        public static readonly EScalesModels CAS_AD_2_5 = new CAS_AD_2_5_Model(3);
+        public static readonly EScalesModels CAS_AD_5 = new CAS_AD_5_Model(4);
+        public static readonly EScalesModels CAS_AD_10 = new CAS_AD_10_Model(5);
+        /// <summary>
+        /// Takes the same value, 5, as CAS_AD_10, so a lookup by value cannot tell the two apart.
+        /// </summary>
+        public static readonly EScalesModels CAS_AD_25 = new CAS_AD_25_Model(5);
+        public static readonly EScalesModels CAS_AP_6MEX = new CAS_AP_6MEX_Model(6);
+        public static readonly EScalesModels CAS_AP_15MEX = new CAS_AP_15MEX_Model(7);
+        public static readonly EScalesModels CAS_AP_30MEX_BigTray = new CAS_AP_30MEX_BigTray_Model(8);
+
+        private readonly byte[] checkConnectionCommand;
+        private readonly byte[] samplingResolutionCommand;
+        private readonly byte[][] weightCommand;
+        /// <summary>
+        /// The keys are byte arrays, so dictionary lookup compares references; CheckResponse
+        /// therefore scans and compares contents.
+        /// </summary>
+        private readonly Dictionary<byte[], byte[]> weightMap;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SmartEnum{TEnum}" /> class.
+        /// </summary>
+        /// <param name="enumIndex"></param>
+        /// <param name="enumName"></param>
+        /// <param name="modelName">Scales model</param>
+        /// <param name="supportedProtocols">Supported protocols</param>
+        /// <param name="defaultBaudRates">Default baud rates</param>
+        /// <param name="parity">Parity</param>
+        /// <param name="exchangeProtocol">Internal communication protocol</param>
+        /// <param name="minWeight">Min available weight in grams</param>
+        /// <param name="maxWeight">Max available weight in grams</param>
+        /// <param name="checkConnectionCommand">The check connection command.</param>
+        /// <param name="samplingResolutionCommand">The sampling resolution command.</param>
+        /// <param name="weightCommand">The weight command.</param>
+        /// <param name="weightMap">The weight map.</param>
+        protected EScalesModels(int enumIndex, string enumName, string modelName, IList<SupportedCommunicationEnum> supportedProtocols, int defaultBaudRates, Parity parity, EScalesExchangeProtocols exchangeProtocol, ushort minWeight, ushort maxWeight, byte[] checkConnectionCommand, byte[] samplingResolutionCommand, byte[][] weightCommand, Dictionary<byte[], byte[]> weightMap)
+            : base(enumName, enumIndex)
+        {
+            ModelName = modelName;
+            SupportedProtocols = supportedProtocols;
+            DefaultBaudRates = defaultBaudRates;
+            Parity = parity;
+            ExchangeProtocol = exchangeProtocol;
+            MinWeight = minWeight;
+            MaxWeight = maxWeight;
+            this.checkConnectionCommand = checkConnectionCommand;
+            this.samplingResolutionCommand = samplingResolutionCommand;
+            this.weightCommand = weightCommand;
+            this.weightMap = weightMap;
+        }
+
+        /// <summary>
+        /// Scales model.
+        /// </summary>
+        public string ModelName { get; private set; }
+
+        /// <summary>
+        /// Scales supported protocols
+        /// </summary>
+        public IList<SupportedCommunicationEnum> SupportedProtocols { get; private set; }
+
+        /// <summary>
+        /// Default baud rates
+        /// </summary>
+        public int DefaultBaudRates { get; private set; }
+
+        /// <summary>
+        /// Parity
+        /// </summary>
+        public Parity Parity { get; private set; }
+
+        /// <summary>
+        /// Internal communication protocol
+        /// </summary>
+        public EScalesExchangeProtocols ExchangeProtocol { get; private set; }
+
+        /// <summary>
+        /// Minimum whight
+        /// </summary>
+        public ushort MinWeight { get; private set; }
+
+        /// <summary>
+        /// Maximum whight
+        /// </summary>
+        public ushort MaxWeight { get; private set; }
+
+        internal byte[] GetCheckConnectionCommand()
+        {
+            return checkConnectionCommand;
+        }
+
+        internal byte[] GetSamplingResolutionCommand()
+        {
+            return samplingResolutionCommand;
+        }
+
+        internal byte[][] GetWeightCommand()
+        {
+            return weightCommand;
+        }
+
+        /// <summary>
+        /// Compares a response with the one mapped to a command. A command with no entry is
+        /// accepted with any response.
+        /// </summary>
+        internal bool CheckResponse(byte[] command, byte[] responce)
+        {
+            foreach (var pair in weightMap)
+            {
+                // The first key whose contents match decides the result; any later duplicate keys
+                // are never reached.
+                if (pair.Key.SequenceEqual(command))
+                {
+                    return pair.Value.SequenceEqual(responce);
+                }
+            }
+            return true;
+    }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Telbebex.DeviceService.Enums
+{
+    /// <summary>
+    /// Supported devices
+    /// </summary>
+    public enum ESupportedDevices
+    {
+        /// <summary>
+        /// Identifies the device kind that raised a DeviceException.
+        /// </summary>
+        POSTerminal,
+        FiscalDevice,
+        Printer,
+        Scales
+    }
+}

@@ -1,0 +1,43 @@
+namespace Telbebex.ExchangeDataService.Enums
+{
+    /// <summary>
+    /// Specifies available exchange types.
+    /// </summary>
+    public enum EExchanges
+    {
+        /// <summary>
+        /// Export to DeltaPro.
+        /// </summary>
+        ExportToDeltaPro = 0,
+
+        /// <summary>
+        /// Export to NAP.
+        /// </summary>
+        ExportToNAP = 1,
+
+        /// <summary>
+        /// Import from SomeApp.
+        /// </summary>
+        ImportFromSomeApp = 2,
+
+        /// <summary>
+        /// Export to SomeApp.
+        /// </summary>
+        ExportToSomeApp = 3,
+
+        /// <summary>
+        /// Import from WarehouseSkladPro.
+        /// </summary>
+        ImportFromWarehouseSkladPro = 4,
+
+        /// <summary>
+        /// Export to WarehouseSkladPro.
+        /// </summary>
+        ExportToWarehouseSkladPro = 5,
+
+        /// <summary>
+        /// Import from AxisCloud.
+        /// </summary>
+        ImportFromAxisCloud = 6,
+    }
+}
