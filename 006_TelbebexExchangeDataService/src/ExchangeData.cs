@@ -22,7 +22,7 @@ namespace Telbebex.ExchangeDataService
         /// <summary>
         /// Асинхронный метод Экспорт данных (операции) в DeltaPro
         /// </summary>
-        public static async Task<string> ExportToDeltaProAsync(OperationModel operations)
+        public static async Task<string> ExportToDeltaProAsync(Models.DeltaPro.OperationModel operations)
         {
             // The operation model produces the DeltaPro text through its own ToString, so this
             // call only moves that work onto the thread pool.

@@ -1,5 +1,6 @@
 using Telbebex.IntegrationService.Enums.Sendera;
 using Telbebex.IntegrationService.Models.Sendera;
+using Telbebex.CommonLibrary.Helpers;
 using System;
 using System.Net.Http;
 using System.Text;
@@ -14,11 +15,12 @@ namespace Telbebex.IntegrationService
         /// <summary>
         /// SenderaIntegrationService constructor
         /// </summary>
-        public SenderaIntegrationService(string _login, string _password)
+        /// <param name="_baseURL">Base address of the Sendera service</param>
+        public SenderaIntegrationService(string _login, string _password, string _baseURL)
         {
             client = new HttpClient();
             client.DefaultRequestHeaders.UserAgent.ParseAdd("Telbebex Warehouse Pro");
-            baseURL = "http://192.168.60.58";
+            baseURL = _baseURL;
             login = _login;
             password = _password;
           
@@ -35,22 +37,26 @@ namespace Telbebex.IntegrationService
                 try
                 {
                     httpRequest.Method = HttpMethod.Get;
+                    httpRequest.RequestUri = new Uri(new Uri(baseURL), senderaActions.GetEnumDescription());
                     httpRequest.Headers.Clear();
                     string data = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(login));
                     httpRequest.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(login)));
                     var httpResponse = await client.SendAsync(httpRequest);
+                    response.StatusCode = httpResponse.StatusCode;
+                    response.StatusDescription = httpResponse.ReasonPhrase;
                     if (httpResponse.IsSuccessStatusCode)
                     {
                         string xmlReps = await httpResponse.Content.ReadAsStringAsync();
                         if (!string.IsNullOrEmpty(xmlReps))
                         {
-
+                            response.Content = xmlReps;
                         }
 
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    response.StatusDescription = ex.Message;
                 }
 
             }

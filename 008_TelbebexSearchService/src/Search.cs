@@ -41,12 +41,13 @@ namespace Telbebex.SearchService
         /// </summary>
         /// <param name="applicationId">Sender application ID</param>
         /// <param name="language">Client language</param>
-        public Search(int applicationId, ELanguages language)
+        /// <param name="baseURL">Base URL of the catalogue service</param>
+        public Search(int applicationId, ELanguages language, string baseURL = "https://club.catalog.example/")
         {
             this.client = new HttpClient();
             this.client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/xml"));
 
-            this.baseURL = "https://club.catalog.example/";
+            this.baseURL = baseURL;
 
             var version = Assembly.GetEntryAssembly().GetName().Version;
             var appVersion = $"{version.Major.ToString()}.{version.Minor.ToString()}.{version.Build.ToString()}";

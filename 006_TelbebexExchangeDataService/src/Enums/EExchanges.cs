@@ -39,5 +39,20 @@ namespace Telbebex.ExchangeDataService.Enums
         /// Import from AxisCloud.
         /// </summary>
         ImportFromAxisCloud = 6,
+
+        /// <summary>
+        /// Names the callers (002, 004) use for the exchanges above.
+        /// </summary>
+        Telbebex = ExportToDeltaPro,
+        NAP = ExportToNAP,
+        OtherApp = ExportToSomeApp,
+        MIDeltaPro = ImportFromSomeApp,
+        SkladPro = ImportFromWarehouseSkladPro,
+        EDelta = ExportToWarehouseSkladPro,
+
+        /// <summary>
+        /// Electronic invoice data (ESF); the NAP tax-number rule covers it, no exchange here serves it.
+        /// </summary>
+        ESF = 7,
     }
 }

@@ -253,7 +253,7 @@ namespace Telbebex.ExchangeDataService.Models.DeltaPro
             $"{documentDate.ToString("dd.MM.yyyy")}{separator}" + //Date of documental operation
             $"{documentNumber.ToString("D10")}{separator}" + //Document number
             $"{documentType.GetEnumDescription()}{separator}" + //Document type
-            $"{TransactionSum.ToString("N2").Replace(",", ".")}{separator}" + //Transaction sum
+            $"{TransactionSum.ToString("F2").Replace(",", ".")}{separator}" + //Transaction sum
             $"{((int)TransactionType.Value)}{separator}" + //Identification type of transaction
             $"{PartnerName}{separator}" + //Name of Partner
             $"{PartnerPrincipal}{separator}" + //Principal of Partner
@@ -264,7 +264,7 @@ namespace Telbebex.ExchangeDataService.Models.DeltaPro
             $"{PartnerBankData}{separator}" + //Bank Data of Partner
             $"{DealDescription}{separator}" + //Description of deal
             $"{Note}{separator}" + //Note
-            $"{TransactionVATSum.ToString("N2").Replace(",", ".")}"; //VAT sum
+            $"{TransactionVATSum.ToString("F2").Replace(",", ".")}"; //VAT sum
 
             // The derived types are cleared so the next call works them out again, but an
             // explicitly set AccountingType or TransactionType is cleared too.

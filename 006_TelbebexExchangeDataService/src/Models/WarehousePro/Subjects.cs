@@ -1,6 +1,7 @@
 using Telbebex.CommonLibrary.CustomTypes;
 using Telbebex.CommonLibrary.Enums;
 using Telbebex.CommonLibrary.Helpers;
+using Telbebex.ExchangeDataService.CustomTypes;
 using Telbebex.ExchangeDataService.Exceptions;
 using System;
 using System.Collections.Generic;

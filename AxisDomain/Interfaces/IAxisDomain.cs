@@ -1,0 +1,9 @@
+namespace AxisDomain.Interfaces
+{
+    /// <summary>
+    /// Marks an object of the Axis domain.
+    /// </summary>
+    public interface IAxisDomain
+    {
+    }
+}

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using AxisDomain.Enums;
+using AxisDomain.Interfaces;
+using AxisDomain.Operations.OperationElement;
+using AxisDomain.States;
+using Telbebex.CommonLibrary.Enums;
+
+namespace AxisDomain.Operations
+{
+    /// <summary>
+    /// A sale: takes the quantity of each line out of stock.
+    /// </summary>
+    public class AxisSale : AxisOperation
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="AxisSale"/> class.
+        /// </summary>
+        /// <param name="domainMode">Domain mode.</param>
+        /// <param name="lotMethod">How the stock lots are kept.</param>
+        /// <param name="controlStates">Controls the operation works under.</param>
+        /// <param name="priceMode">Mode purchase prices are taken by.</param>
+        /// <param name="helper">Source of the stored stock.</param>
+        public AxisSale(EDomainModes domainMode, ELotMethods lotMethod, List<EControlStates> controlStates, EPurchasePriceModes priceMode, INomenclatureHelper helper)
+            : base(EOperTypes.Sale, EOperationSigns.PositiveOperationSign, domainMode, lotMethod, controlStates, priceMode, helper)
+        {
+        }
+
+        /// <inheritdoc/>
+        /// <remarks>The quantity goes out.</remarks>
+        protected override decimal GetStockMovement(IAxisOperationProduct product, decimal balanceQty) => -product.Qty;
+    }
+}
