@@ -10,6 +10,7 @@ using Telbebex.DeviceService.Helpers.Communicators;
 using Telbebex.DeviceService.Interfaces;
 using Telbebex.DeviceService.Models;
 using PinPadService.Interfaces;
+using PrinterService;
 using PrinterService.Enums;
 using PrinterService.Helpers;
 using PrinterService.Interfaces;

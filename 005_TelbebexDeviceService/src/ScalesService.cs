@@ -179,7 +179,10 @@ namespace Telbebex.DeviceService
                     samplingResolution = 1;
                     return true;
 
+                // The Protocol 100 LAN model sends the same commands as protocol 2, so its replies
+                // are read the same way.
                 case EScalesExchangeProtocols.Massa_K_Protocol2:
+                case EScalesExchangeProtocols.Massa_K_Protocol100Lan:
                     if (data.Length > 1)
                     {
                         // Code 0 gives 1, 1 gives 0.1, 4 gives 10, and 5 or 6 give 100. Any other
@@ -211,10 +214,6 @@ namespace Telbebex.DeviceService
                         return false;
                     }
 
-                case EScalesExchangeProtocols.Massa_K_Protocol100Lan:
-                    var bitArray = new BitArray(data);
-
-                    break;
                 case EScalesExchangeProtocols.CAS_APProtocol:
 
                     break;
@@ -272,6 +271,7 @@ namespace Telbebex.DeviceService
                 #region Massa_K
 
                 case EScalesExchangeProtocols.Massa_K_Protocol2:
+                case EScalesExchangeProtocols.Massa_K_Protocol100Lan:
                     {
                         // The reply must be exactly two bytes long.
                         if (data.Length == 2)
@@ -329,11 +329,11 @@ namespace Telbebex.DeviceService
 
                                 decimal result;
                                 // Characters 4 to 9 hold the number, which is parsed with the
-                                // current culture. For example, "01.250" gives 1250 g.
+                                // invariant culture (the scales send a point whatever the PC culture). For example, "01.250" gives 1250 g.
                                 for (int i = 4; i < 10; i++)
                                     sWeight += resultData[i];
 
-                                if (decimal.TryParse(sWeight, out result))
+                                if (decimal.TryParse(sWeight, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out result))
                                 {
                                     weight = (int)Math.Round(result * resultMultiplier, 0, MidpointRounding.AwayFromZero);
                                     return true;

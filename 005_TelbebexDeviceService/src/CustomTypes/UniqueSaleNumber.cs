@@ -82,7 +82,7 @@ namespace Telbebex.DeviceService.CustomTypes
         /// A negative number converts to a very large ulong, for example -1 becomes
         /// 18446744073709551615.
         /// </summary>
-        public static explicit operator ulong(UniqueSaleNumber uSN)
+        public static implicit operator ulong(UniqueSaleNumber uSN)
         {
             return (ulong)uSN.uniqueSaleNumber;
         }

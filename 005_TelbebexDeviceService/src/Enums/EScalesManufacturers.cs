@@ -28,14 +28,14 @@ namespace Telbebex.DeviceService.Enums
         /// Initializes a new instance of the <see cref="SmartEnum{TEnum}" /> class.
         /// </summary>
         /// <param name="enumIndex"></param>
-        /// <param name="enumName"></param>
-        /// <param name="manufacturerName">Manufacturer name</param>
-        protected EScalesManufacturers(int enumIndex, string enumName, string manufacturerName)
-            : base(enumName, enumIndex)
+        /// <param name="name"></param>
+        /// <param name="caption">Manufacturer name</param>
+        protected EScalesManufacturers(int enumIndex, string name, string caption)
+            : base(name, enumIndex)
         {
             // ManufacturerName is separate from the SmartEnum Name, which is what lookups by name
             // match.
-            ManufacturerName = manufacturerName;
+            ManufacturerName = caption;
         }
 
         /// <summary>

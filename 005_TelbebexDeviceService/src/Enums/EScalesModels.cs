@@ -48,32 +48,32 @@ namespace Telbebex.DeviceService.Enums
         /// Initializes a new instance of the <see cref="SmartEnum{TEnum}" /> class.
         /// </summary>
         /// <param name="enumIndex"></param>
-        /// <param name="enumName"></param>
-        /// <param name="modelName">Scales model</param>
+        /// <param name="name"></param>
+        /// <param name="caption">Scales model</param>
         /// <param name="supportedProtocols">Supported protocols</param>
-        /// <param name="defaultBaudRates">Default baud rates</param>
+        /// <param name="defaultBaudRate">Default baud rates</param>
         /// <param name="parity">Parity</param>
-        /// <param name="exchangeProtocol">Internal communication protocol</param>
-        /// <param name="minWeight">Min available weight in grams</param>
-        /// <param name="maxWeight">Max available weight in grams</param>
-        /// <param name="checkConnectionCommand">The check connection command.</param>
-        /// <param name="samplingResolutionCommand">The sampling resolution command.</param>
-        /// <param name="weightCommand">The weight command.</param>
-        /// <param name="weightMap">The weight map.</param>
-        protected EScalesModels(int enumIndex, string enumName, string modelName, IList<SupportedCommunicationEnum> supportedProtocols, int defaultBaudRates, Parity parity, EScalesExchangeProtocols exchangeProtocol, ushort minWeight, ushort maxWeight, byte[] checkConnectionCommand, byte[] samplingResolutionCommand, byte[][] weightCommand, Dictionary<byte[], byte[]> weightMap)
-            : base(enumName, enumIndex)
+        /// <param name="scalesExchangeProtocol">Internal communication protocol</param>
+        /// <param name="minimumQuantity">Min available weight in grams</param>
+        /// <param name="maximumQuantity">Max available weight in grams</param>
+        /// <param name="commandTransferWeightData">The check connection command.</param>
+        /// <param name="commandSetAutoSend">The sampling resolution command.</param>
+        /// <param name="getWeightCommands">The weight command.</param>
+        /// <param name="checkResponse">The weight map.</param>
+        protected EScalesModels(int enumIndex, string name, string caption, IList<SupportedCommunicationEnum> supportedProtocols, int defaultBaudRate, Parity parity, EScalesExchangeProtocols scalesExchangeProtocol, ushort minimumQuantity, ushort maximumQuantity, byte[] commandTransferWeightData, byte[] commandSetAutoSend, byte[][] getWeightCommands, Dictionary<byte[], byte[]> checkResponse)
+            : base(name, enumIndex)
         {
-            ModelName = modelName;
+            ModelName = caption;
             SupportedProtocols = supportedProtocols;
-            DefaultBaudRates = defaultBaudRates;
+            DefaultBaudRates = defaultBaudRate;
             Parity = parity;
-            ExchangeProtocol = exchangeProtocol;
-            MinWeight = minWeight;
-            MaxWeight = maxWeight;
-            this.checkConnectionCommand = checkConnectionCommand;
-            this.samplingResolutionCommand = samplingResolutionCommand;
-            this.weightCommand = weightCommand;
-            this.weightMap = weightMap;
+            ExchangeProtocol = scalesExchangeProtocol;
+            MinWeight = minimumQuantity;
+            MaxWeight = maximumQuantity;
+            this.checkConnectionCommand = commandTransferWeightData;
+            this.samplingResolutionCommand = commandSetAutoSend;
+            this.weightCommand = getWeightCommands;
+            this.weightMap = checkResponse;
         }
 
         /// <summary>

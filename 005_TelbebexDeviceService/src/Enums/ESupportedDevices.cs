@@ -11,6 +11,9 @@ namespace Telbebex.DeviceService.Enums
         POSTerminal,
         FiscalDevice,
         Printer,
-        Scales
+        Scales,
+
+        /// <summary>Same as <see cref="POSTerminal"/> (the infrastructure layer's spelling).</summary>
+        PosTerminal = POSTerminal
     }
 }

@@ -155,9 +155,13 @@ namespace Telbebex.DeviceService.Helpers
             switch (protocol)
             {
                 case SupportedCommunicationEnum.Serial:
+                // The catalogues' other serial and network names (Com, USB, ComPort, MCR, USBBridge;
+                // LAN, LanTcp, WiFi, Wi_Fi_LAN, BluetoothHTML, LPT) open the same way as Serial and Lan.
+                case SupportedCommunicationEnum.ComPort: case SupportedCommunicationEnum.MCR: case SupportedCommunicationEnum.USBBridge:
                 // Bluetooth is driven through a serial port, so it needs the same port name and
                 // baud rate as Serial.
                 case SupportedCommunicationEnum.Bluetooth: return !string.IsNullOrEmpty(serialPort) && baudRate > 1;
+                case SupportedCommunicationEnum.WiFi: case SupportedCommunicationEnum.Wi_Fi_LAN: case SupportedCommunicationEnum.BluetoothHTML: case SupportedCommunicationEnum.LPT:
                 case SupportedCommunicationEnum.Lan: return !string.IsNullOrEmpty(iPAddress) && iPPort > 0;
                 // ECR needs both an address and a port name, but its port number is not checked.
                 case SupportedCommunicationEnum.ECR: return !string.IsNullOrEmpty(iPAddress) && !string.IsNullOrEmpty(serialPort);
@@ -177,8 +181,10 @@ namespace Telbebex.DeviceService.Helpers
             switch (protocol)
             {
                 case SupportedCommunicationEnum.Serial:
+                case SupportedCommunicationEnum.ComPort: case SupportedCommunicationEnum.MCR: case SupportedCommunicationEnum.USBBridge:
                 // Serial and Bluetooth always open as 8 data bits, no parity and one stop bit.
                 case SupportedCommunicationEnum.Bluetooth: return new SerialCommunicator(serialPort, baudRate, ParityEnum.None, StopBitsEnum.One, 8);
+                case SupportedCommunicationEnum.WiFi: case SupportedCommunicationEnum.Wi_Fi_LAN: case SupportedCommunicationEnum.BluetoothHTML: case SupportedCommunicationEnum.LPT:
                 case SupportedCommunicationEnum.Lan: return new LanCommunicator(iPAddress, iPPort);
                 case SupportedCommunicationEnum.SystemDriver: return new SystemDriverCommunicator(string.Empty);
                 case SupportedCommunicationEnum.HTTPConnector: return new HttpCommunicator(iPAddress, iPPort);

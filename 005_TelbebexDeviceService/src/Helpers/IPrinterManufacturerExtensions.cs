@@ -43,8 +43,8 @@ namespace Telbebex.DeviceService.Helpers
             PrinterServices.SupportedPrinters.Where( p => p.МanufacturerInfo.Manufacturer == manufacturer.Manufacturer && p.IsSupportedFiscalDevice( supportedCountry, oS ) ).ToList();
 
         /// <summary>
-        /// None marks an unset manufacturer; every other enum value counts as valid here.
+        /// Invalid (also named DefaultPrinter and Unknown) marks an unset or unrecognised manufacturer; every other enum value counts as valid here.
         /// </summary>
-        internal static bool IsValidManufacturer( this IPrinterManufacturer manufacturer ) => manufacturer.Manufacturer != SupportedManufacturersEnum.None;
+        internal static bool IsValidManufacturer( this IPrinterManufacturer manufacturer ) => manufacturer.Manufacturer != global::PrinterService.Enums.SupportedPrinterManufacturers.Invalid;
     }
 }

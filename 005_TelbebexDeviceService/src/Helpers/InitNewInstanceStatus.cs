@@ -8,7 +8,7 @@ namespace Telbebex.DeviceService.Helpers
     /// </summary>
     public class InitNewInstanceStatus<T> where T : class
     {
-        public InitNewInstanceStatus(bool isSuccess, T instance, Exception error)
+        public InitNewInstanceStatus(bool isSuccess, T instance, Exception error = null)
         {
             IsSuccess = isSuccess;
             Instance = instance;

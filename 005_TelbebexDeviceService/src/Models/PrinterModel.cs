@@ -122,7 +122,7 @@ namespace Telbebex.DeviceService.Models
 
             // DefaultPrinter means the name was not recognised, so it is rejected and not looked
             // up.
-            if (selectedManufacturer != PrinterService.Enums.SupportedPrinterManufacturers.DefaultPrinter)
+            if (selectedManufacturer != global::PrinterService.Enums.SupportedPrinterManufacturers.DefaultPrinter)
             {
                 return GetPrinterManufacturers().FirstOrDefault(p => p.Manufacturer.Equals(selectedManufacturer));
             }
@@ -135,11 +135,11 @@ namespace Telbebex.DeviceService.Models
         {
             var seletedPrinter = EnumExtensions.ParseToPrinter(modelType);
 
-            if (seletedPrinter != PrinterService.Enums.SupportedPrintersEnum.Default)
+            if (seletedPrinter != global::PrinterService.Enums.SupportedPrintersEnum.Default)
             {
                 // A system printer is matched by modelName among the printers the system reports.
                 // If none matches, control falls through to InvalidModelException.
-                if (seletedPrinter == PrinterService.Enums.SupportedPrintersEnum.SystemPrinter)
+                if (seletedPrinter == global::PrinterService.Enums.SupportedPrintersEnum.SystemPrinter)
                 {
                     var _printer = SystemPrinterOperating.GetDefaultPrinterConfiguration(SystemPrinterOperating.GetSystemPrinter())
                     .FirstOrDefault(c => c.Name.Equals(modelName));
@@ -151,7 +151,7 @@ namespace Telbebex.DeviceService.Models
                 else
                 {
                     // For every other type only modelType is used and modelName is ignored.
-                    return PrinterService.PrinterServices.SupportedPrinters.FirstOrDefault(p => p.PrinterType.Equals(seletedPrinter));
+                    return global::PrinterService.PrinterServices.SupportedPrinters.FirstOrDefault(p => p.PrinterType.Equals(seletedPrinter));
                 }
             }
             // The exception reports modelType even when the lookup by modelName is the one that

@@ -56,27 +56,18 @@ namespace Telbebex.DeviceService.Helpers.ScalesCommunicators
                 {
                     byte[] responseData = new byte[ 512 ];
 
-                    StringBuilder response = new StringBuilder();
-                    int count;
-                    // Reading ends only when the peer closes the connection (count 0), so an open
-                    // connection usually runs until the timeout.
-                    do
-                    {
-                        count = await stream.ReadAsync( responseData, 0, responseData.Length );
-                        response.Append( Encoding.UTF8.GetString( responseData, 0, count ) );
-                    }
-                    while ( count > 0 );
-
-                    // Returns the 512-byte buffer holding the last chunk read, not the accumulated
-                    // text.
+                    // Returns the bytes of the first reply the scales send (the scales keep the
+                    // connection open); an empty array when the peer closed the connection.
+                    int count = await stream.ReadAsync( responseData, 0, responseData.Length );
+                    Array.Resize( ref responseData, count );
                     return responseData;
                 }
                 return new byte[ 0 ];
             } );
 
-            // timeOut is in seconds; on timeout an empty array is returned and the read task keeps
+            // timeOut is in milliseconds; on timeout an empty array is returned and the read task keeps
             // running.
-            if ( await Task.WhenAny( reading, Task.Delay( TimeSpan.FromSeconds( timeOut ) ) ) == reading )
+            if ( await Task.WhenAny( reading, Task.Delay( TimeSpan.FromMilliseconds( timeOut ) ) ) == reading )
                 return await reading;
 
             return new byte[ 0 ];
@@ -84,7 +75,7 @@ namespace Telbebex.DeviceService.Helpers.ScalesCommunicators
 
         public Task<bool> CloseCommunicatorAsync()
         {
-            if ( client.Connected )
+            if ( client?.Connected == true )
             {
                 if ( this.stream != null )
                 {
@@ -93,6 +84,8 @@ namespace Telbebex.DeviceService.Helpers.ScalesCommunicators
                     this.stream.Dispose();
                 }
                 this.client.Close();
+                // A closed client cannot connect again, so the next open makes a new one.
+                this.client = null;
             }
             return Task.FromResult( true );
         }
@@ -105,8 +98,8 @@ namespace Telbebex.DeviceService.Helpers.ScalesCommunicators
                 this.stream.Flush();
                 this.stream.Dispose();
             }
-            this.client.Close();
-            this.client.Dispose();
+            this.client?.Close();
+            this.client?.Dispose();
         }
     }
 }

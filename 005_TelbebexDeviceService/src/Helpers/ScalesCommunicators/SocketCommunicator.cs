@@ -47,7 +47,7 @@ namespace Telbebex.DeviceService.Helpers.ScalesCommunicators
         return await taskSource.Task;
       } );
 
-      if ( await Task.WhenAny( reading, Task.Delay( TimeSpan.FromSeconds( timeOut ) ) ) == reading )
+      if ( await Task.WhenAny( reading, Task.Delay( TimeSpan.FromMilliseconds( timeOut ) ) ) == reading )
         return await reading;
 
       return new byte[ 0 ];
