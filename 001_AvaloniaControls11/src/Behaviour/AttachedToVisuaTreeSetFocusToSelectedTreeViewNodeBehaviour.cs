@@ -27,12 +27,12 @@ public class AttachedToVisuaTreeSetFocusToSelectedTreeViewNodeBehaviour : Avalon
 				}
 				else
 				{
-					FocusManager.Instance?.Focus((IInputElement?)(object)base.AssociatedObject, NavigationMethod.Directional, KeyModifiers.None);
+					base.AssociatedObject.Focus(NavigationMethod.Directional, KeyModifiers.None);
 				}
 			}
 			else
 			{
-				FocusManager.Instance?.Focus((IInputElement?)(object)base.AssociatedObject, NavigationMethod.Directional, KeyModifiers.None);
+				base.AssociatedObject.Focus(NavigationMethod.Directional, KeyModifiers.None);
 			}
 		}
 		base.OnAttached();

@@ -6,9 +6,9 @@ namespace AvaloniaControls11.Behaviour;
 /// </summary>
 public class ButtonClickActivateKeyBehaviour : Avalonia.Xaml.Interactivity.Behavior<Button>
 {
-	public static readonly StyledProperty<bool> CurrentButtonKeyProperty = AvaloniaProperty.Register<ButtonClickActivateKeyBehaviour, bool>(nameof(CurrentButtonKey), false, false, BindingMode.OneWayToSource, null, null, null);
+	public static readonly StyledProperty<bool> CurrentButtonKeyProperty = AvaloniaProperty.Register<ButtonClickActivateKeyBehaviour, bool>(nameof(CurrentButtonKey), false, false, BindingMode.OneWayToSource);
 
-	public static readonly StyledProperty<IList<bool>?> OtherButtonKeysProperty = AvaloniaProperty.Register<ButtonClickActivateKeyBehaviour, IList<bool>?>(nameof(OtherButtonKeys), null, false, BindingMode.TwoWay, null, null, null);
+	public static readonly StyledProperty<IList<bool>?> OtherButtonKeysProperty = AvaloniaProperty.Register<ButtonClickActivateKeyBehaviour, IList<bool>?>(nameof(OtherButtonKeys), null, false, BindingMode.TwoWay);
 
 	public bool CurrentButtonKey
 	{
@@ -34,11 +34,20 @@ public class ButtonClickActivateKeyBehaviour : Avalonia.Xaml.Interactivity.Behav
 		}
 	}
 
+	protected override void OnAttached()
+	{
+		if (base.AssociatedObject != null)
+		{
+			base.AssociatedObject.Click += Button_Click;
+		}
+		base.OnAttached();
+	}
+
 	protected override void OnDetaching()
 	{
 		if (base.AssociatedObject != null)
 		{
-			((InputElement)base.AssociatedObject).LostFocus -= new EventHandler<RoutedEventArgs>(Button_Click);
+			base.AssociatedObject.Click -= Button_Click;
 		}
 		base.OnDetaching();
 	}

@@ -7,9 +7,9 @@ namespace AvaloniaControls11.Behaviour;
 /// </summary>
 public class DetachedFromVisualTreeInvokeCommandBehaviour : Avalonia.Xaml.Interactivity.Behavior<IControl>
 {
-	public static readonly StyledProperty<ICommand?> CommandProperty = AvaloniaProperty.Register<LostFocusRestoreTextBehavior, ICommand?>(nameof(Command), (ICommand?)null, false, BindingMode.OneTime);
+	public static readonly StyledProperty<ICommand?> CommandProperty = AvaloniaProperty.Register<DetachedFromVisualTreeInvokeCommandBehaviour, ICommand?>(nameof(Command), (ICommand?)null, false, BindingMode.OneTime);
 
-	public static readonly StyledProperty<object?> CommandParameterProperty = AvaloniaProperty.Register<LostFocusRestoreTextBehavior, object?>(nameof(CommandParameter), (object?)null, false, BindingMode.OneWay);
+	public static readonly StyledProperty<object?> CommandParameterProperty = AvaloniaProperty.Register<DetachedFromVisualTreeInvokeCommandBehaviour, object?>(nameof(CommandParameter), (object?)null, false, BindingMode.OneWay);
 
 	public ICommand? Command
 	{

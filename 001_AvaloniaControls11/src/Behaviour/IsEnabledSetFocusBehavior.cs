@@ -32,7 +32,7 @@ public class IsEnabledSetFocusBehavior : Avalonia.Xaml.Interactivity.Behavior<Te
 		if (!(e.Property.Name != "IsEnabled") && base.AssociatedObject != null && ((InputElement)base.AssociatedObject).IsEnabled)
 		{
 			bool flag = true;
-			IInputElement? current = FocusManager.Instance?.Current;
+			IInputElement? current = TopLevel.GetTopLevel(base.AssociatedObject)?.FocusManager?.GetFocusedElement();
 			if (current != null)
 			{
 				// While a combo box item holds focus, setting focus now is put off until the combo
@@ -42,7 +42,7 @@ public class IsEnabledSetFocusBehavior : Avalonia.Xaml.Interactivity.Behavior<Te
 					if (comboBoxItem.Parent is ComboBox comboBox)
 					{
 						flag = false;
-						propertyChangedObserver = ((IAvaloniaObject)(object)comboBox).GetPropertyChangedObservable((AvaloniaProperty)ComboBox.IsDropDownOpenProperty).Subscribe((Action<AvaloniaPropertyChangedEventArgs>)DropDownOpenProperty);
+						propertyChangedObserver = ((AvaloniaObject)comboBox).GetPropertyChangedObservable((AvaloniaProperty)ComboBox.IsDropDownOpenProperty).Subscribe((Action<AvaloniaPropertyChangedEventArgs>)DropDownOpenProperty);
 					}
 				}
 			}

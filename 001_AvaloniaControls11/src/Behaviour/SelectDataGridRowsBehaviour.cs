@@ -76,7 +76,7 @@ namespace AvaloniaControls11.Behaviour
 
                 IList<string> values = new List<string>();
 
-                foreach (var item in Source.Items)
+                foreach (var item in Source.ItemsSource)
                 {
                     // The buffer is reused for each item and must start empty, or earlier items'
                     // values would count as matches.

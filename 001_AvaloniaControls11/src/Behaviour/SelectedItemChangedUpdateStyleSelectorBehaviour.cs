@@ -41,15 +41,15 @@ namespace AvaloniaControls11.Behaviour
                 var control = AssociatedObject as ItemsControl;
                 if (control != null)
                 {
-                    foreach (var item in control.ItemContainerGenerator.Containers)
+                    foreach (var item in control.GetRealizedContainers())
                     {
                         // The class is removed from every container first, so at most the matching
                         // containers keep it after each change.
-                        item.ContainerControl.Classes.Remove(StyleSelector);
+                        item.Classes.Remove(StyleSelector);
                         // Matching uses Equals on the container's DataContext, so value-equal
                         // items are all highlighted.
-                        if (item.ContainerControl.DataContext != null && SelectedItem != null && item.ContainerControl.DataContext.Equals(SelectedItem))
-                            item.ContainerControl.Classes.Add(StyleSelector);
+                        if (item.DataContext != null && SelectedItem != null && item.DataContext.Equals(SelectedItem))
+                            item.Classes.Add(StyleSelector);
 
                     }
                 }

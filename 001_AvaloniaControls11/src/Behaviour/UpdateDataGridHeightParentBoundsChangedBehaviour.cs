@@ -46,10 +46,10 @@ namespace AvaloniaControls11.Behaviour
 
         private void DataGrid_PropertyChanged(object? sender, AvaloniaPropertyChangedEventArgs e)
         {
-            if (e.Property.Name == "Bounds" || e.Property.Name == "Items")
+            if (e.Property.Name == "Bounds" || e.Property.Name == "ItemsSource")
             {
                 if (AssociatedObject != null)
-                    UpdateHeight(AssociatedObject, AssociatedObject.Parent?.Bounds);
+                    UpdateHeight(AssociatedObject, (AssociatedObject.Parent as Visual)?.Bounds);
             }
         }
 
@@ -89,7 +89,7 @@ namespace AvaloniaControls11.Behaviour
                                 if (r > 0)
                                     height -= r;
                                 else
-                                    for (int i = 0, n = childGrid.Items.Count(); i < n; i++)
+                                    for (int i = 0, n = childGrid.ItemsSource.Count(); i < n; i++)
                                         height -= headerHeight;
                             }
                             else
@@ -101,7 +101,7 @@ namespace AvaloniaControls11.Behaviour
             }
 
             var rows = dataGrid.GetRows();
-            var countItems = dataGrid.Items.Count();
+            var countItems = dataGrid.ItemsSource.Count();
             if (rows.Count > 0)
             {
                 foreach (var row in dataGrid.GetRows())

@@ -74,7 +74,7 @@ namespace CompiledAvaloniaXaml
                 hamburgerButton.SetValue(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(0x00FFFFFF), TemplatePriority);
                 // Two-way, so clicking the toggle writes IsCollapsed, and setting IsCollapsed in
                 // code moves the toggle. Checked means collapsed.
-                hamburgerButton.Bind(ToggleButton.IsCheckedProperty, new TemplateBinding(NavigationViewControl.IsCollapsedProperty) { Mode = BindingMode.TwoWay });
+                hamburgerButton.Bind(ToggleButton.IsCheckedProperty, (IBinding)new TemplateBinding(NavigationViewControl.IsCollapsedProperty) { Mode = BindingMode.TwoWay });
                 hamburgerButton.SetValue(
                     TemplatedControl.TemplateProperty,
                     new FuncControlTemplate<ToggleButton>((button, scope) => HamburgerIconBuilder.Build()),
@@ -88,15 +88,15 @@ namespace CompiledAvaloniaXaml
                 menu.SetValue(Layoutable.MarginProperty, new Thickness(0), TemplatePriority);
                 menu.SetValue(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(0x00FFFFFF), TemplatePriority);
                 menu.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Left, TemplatePriority);
-                menu.Bind(TemplatedControl.ForegroundProperty, new TemplateBinding(NavigationViewControl.ForegroundProperty) { Mode = BindingMode.OneWay });
+                menu.Bind(TemplatedControl.ForegroundProperty, (IBinding)new TemplateBinding(NavigationViewControl.ForegroundProperty) { Mode = BindingMode.OneWay });
                 // Two-way with the control's Width, but the min and max below clamp the list to
                 // 81–245. A Width of 300 still draws a 245-wide list.
-                menu.Bind(Layoutable.WidthProperty, new TemplateBinding(NavigationViewControl.WidthProperty) { Mode = BindingMode.TwoWay });
+                menu.Bind(Layoutable.WidthProperty, (IBinding)new TemplateBinding(NavigationViewControl.WidthProperty) { Mode = BindingMode.TwoWay });
                 menu.SetValue(Layoutable.MinWidthProperty, 81d, TemplatePriority);
                 menu.SetValue(Layoutable.MaxWidthProperty, 245d, TemplatePriority);
                 // Disables only the list. The menu content below it follows ContentIsEnabled
                 // instead.
-                menu.Bind(InputElement.IsEnabledProperty, new TemplateBinding(NavigationViewControl.MenuIsEnabledProperty) { Mode = BindingMode.TwoWay });
+                menu.Bind(InputElement.IsEnabledProperty, (IBinding)new TemplateBinding(NavigationViewControl.MenuIsEnabledProperty) { Mode = BindingMode.TwoWay });
                 // A new TemplateBinding is always passed here, so the items are bound rather than
                 // added.
                 BindingSetters.SetItemsBinding(menu, new TemplateBinding(NavigationViewControl.MenuItemsProperty) { Mode = BindingMode.TwoWay });
@@ -115,15 +115,15 @@ namespace CompiledAvaloniaXaml
                 menuContent.SetValue(Grid.RowProperty, 2, TemplatePriority);
                 menuContent.SetValue(ContentPresenter.VerticalContentAlignmentProperty, VerticalAlignment.Top, TemplatePriority);
                 menuContent.SetValue(ContentPresenter.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch, TemplatePriority);
-                menuContent.Bind(ContentPresenter.ContentProperty, new TemplateBinding(NavigationViewControl.MenuContentProperty) { Mode = BindingMode.TwoWay });
+                menuContent.Bind(ContentPresenter.ContentProperty, (IBinding)new TemplateBinding(NavigationViewControl.MenuContentProperty) { Mode = BindingMode.TwoWay });
                 // Follows ContentIsEnabled, which defaults to false, so this presenter starts
                 // disabled.
-                menuContent.Bind(InputElement.IsEnabledProperty, new TemplateBinding(NavigationViewControl.ContentIsEnabledProperty) { Mode = BindingMode.TwoWay });
+                menuContent.Bind(InputElement.IsEnabledProperty, (IBinding)new TemplateBinding(NavigationViewControl.ContentIsEnabledProperty) { Mode = BindingMode.TwoWay });
 
                 var content = new ContentPresenter();
                 root.Children.Add(content);
                 content.SetValue(Grid.ColumnProperty, 1, TemplatePriority);
-                content.Bind(ContentPresenter.ContentProperty, new TemplateBinding(NavigationViewControl.ContentProperty) { Mode = BindingMode.TwoWay });
+                content.Bind(ContentPresenter.ContentProperty, (IBinding)new TemplateBinding(NavigationViewControl.ContentProperty) { Mode = BindingMode.TwoWay });
 
                 return root;
             }
@@ -160,8 +160,7 @@ namespace CompiledAvaloniaXaml
 
                 private static IImage LoadBitmap(string assetPath)
                 {
-                    var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
-                    return new Bitmap(assets!.Open(new Uri("avares://AvaloniaControls11" + assetPath)));
+                    return new Bitmap(AssetLoader.Open(new Uri("avares://AvaloniaControls11" + assetPath)));
                 }
             }
 
@@ -171,7 +170,7 @@ namespace CompiledAvaloniaXaml
                 {
                     if (binding != null)
                     {
-                        control.Bind(ItemsControl.ItemsProperty, binding);
+                        control.Bind(ItemsControl.ItemsSourceProperty, binding);
                         return;
                     }
 

@@ -16,7 +16,6 @@ namespace AvaloniaControls11.Converters
     public class BitmapAssetValueConverter : IValueConverter
     {
         #region Static fields
-        private static readonly IAssetLoader? assetLoader;
         private static readonly string currentAssemblyName;
         private static readonly string executingAssemblyName;
         private static readonly List<string> referencedAssemblyNames;
@@ -24,13 +23,11 @@ namespace AvaloniaControls11.Converters
 
         #region Class constructors
         /// <summary>
-        /// Runs once; if no IAssetLoader is registered by then, only file-system paths can be
-        /// converted for the rest of the process.
+        /// Runs once; collects the assembly names searched for avares:// assets. Before the
+        /// application is set up, only file-system paths can be converted.
         /// </summary>
         static BitmapAssetValueConverter()
         {
-            assetLoader = AvaloniaLocator.Current.GetService<IAssetLoader>();
-
             var assembly = Assembly.GetExecutingAssembly();
             if (assembly is not null)
             {
@@ -86,26 +83,26 @@ namespace AvaloniaControls11.Converters
                         return new Bitmap(path);
                     }
 
-                    if (assetLoader is not null)
+                    if (Application.Current is not null)
                     {
                         var uri = new Uri($"avares://{executingAssemblyName}{path}");
-                        if (assetLoader.Exists(uri))
+                        if (AssetLoader.Exists(uri))
                         {
-                            return new Bitmap(assetLoader.Open(uri));
+                            return new Bitmap(AssetLoader.Open(uri));
                         }
 
                         uri = new Uri($"avares://{currentAssemblyName}{path}");
-                        if (assetLoader.Exists(uri))
+                        if (AssetLoader.Exists(uri))
                         {
-                            return new Bitmap(assetLoader.Open(uri));
+                            return new Bitmap(AssetLoader.Open(uri));
                         }
 
                         foreach (var refAssemblyName in referencedAssemblyNames)
                         {
                             uri = new Uri($"avares://{refAssemblyName}{path}");
-                            if (assetLoader.Exists(uri))
+                            if (AssetLoader.Exists(uri))
                             {
-                                return new Bitmap(assetLoader.Open(uri));
+                                return new Bitmap(AssetLoader.Open(uri));
                             }
                         }
                     }

@@ -35,15 +35,15 @@ namespace AvaloniaControls11.Extensions
                     var clickLeft = 0d;
                     var clickTop = 0d;
 
-                    if (textBox.TransformedBounds.HasValue)
+                    if (textBox.GetTransformedBounds().HasValue)
                     {
                         // The clip is read by name from the bounds' runtime type; if it is missing
                         // or not a Rect, the click point stays at (0, 0).
-                        var transformedBoundsType = textBox.TransformedBounds.GetType();
+                        var transformedBoundsType = textBox.GetTransformedBounds().GetType();
                         var clipProperty = transformedBoundsType.GetProperty("Clip");
                         if (clipProperty is not null)
                         {
-                            var clipObj = clipProperty.GetValue(textBox.TransformedBounds);
+                            var clipObj = clipProperty.GetValue(textBox.GetTransformedBounds());
                             if (clipObj is not null && clipObj is Rect)
                             {
                                 var clipRect = (Rect)clipObj;
@@ -62,16 +62,16 @@ namespace AvaloniaControls11.Extensions
                         clickTop = textBoxRootAsWindow.Position.Y - 1;
                     }
 
-                    // The private constructor is matched by this exact eight-parameter signature;
+                    // The constructor (public in Avalonia 11) is matched by this exact eight-parameter signature;
                     // if it is not found, the null-forgiving Invoke below throws.
                     var pointerPressedEventArgsConstructor = typeof(PointerPressedEventArgs).GetConstructor(
-                        BindingFlags.NonPublic | BindingFlags.Instance,
+                        BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance,
                         null,
                         new Type[]
                         {
-                            typeof(IInteractive),
+                            typeof(object),
                             typeof(IPointer),
-                            typeof(IVisual),
+                            typeof(Visual),
                             typeof(Point),
                             typeof(ulong),
                             typeof(PointerPointProperties),

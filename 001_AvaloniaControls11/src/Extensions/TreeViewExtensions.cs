@@ -27,18 +27,18 @@ namespace AvaloniaControls11.Extensions
             {
                 // Busy-waits on a pool thread until containers appear or the timer cancels the
                 // token.
-                while (CountConatiners(treeView.ItemContainerGenerator) == 0 && !token.IsCancellationRequested) { }
+                while (CountConatiners(treeView) == 0 && !token.IsCancellationRequested) { }
 
-                return Dispatcher.UIThread.InvokeAsync(() => GetTreeViewNode(treeView.ItemContainerGenerator, item));
+                return Dispatcher.UIThread.InvokeAsync(() => GetTreeViewNode(treeView, item));
             }, token);
         }
 
-        private static int CountConatiners(ITreeItemContainerGenerator container)
+        private static int CountConatiners(ItemsControl container)
         {
             try
             {
                 // Any exception while enumerating counts as zero containers, so the wait goes on.
-                return container.Containers.Count();
+                return container.GetRealizedContainers().Count();
             }
             catch
             {
@@ -49,9 +49,9 @@ namespace AvaloniaControls11.Extensions
         /// <summary>
         /// Depth-first: each node is checked before its children, and the first match wins.
         /// </summary>
-        private static TreeViewItem? GetTreeViewNode(ITreeItemContainerGenerator container, object item)
+        private static TreeViewItem? GetTreeViewNode(ItemsControl container, object item)
         {
-            for (int i = 0; i < container.Containers.Count(); i++)
+            for (int i = 0; i < container.GetRealizedContainers().Count(); i++)
             {
                 var treeViewItem = (TreeViewItem?)container.ContainerFromIndex(i);
                 if (treeViewItem is not null)
@@ -61,7 +61,7 @@ namespace AvaloniaControls11.Extensions
                         return treeViewItem;
                     }
 
-                    var childTreeViewItem = GetTreeViewNode(treeViewItem.ItemContainerGenerator, item);
+                    var childTreeViewItem = GetTreeViewNode(treeViewItem, item);
                     if (childTreeViewItem is not null)
                     {
                         return childTreeViewItem;

@@ -117,7 +117,7 @@ namespace AvaloniaControls11.Controls.Expanders
                         // Focus is left where it is when there is no next control, or when there
                         // is no focus manager.
                         if (next != null)
-                            FocusManager.Instance?.Focus(next, NavigationMethod.Directional);
+                            next.Focus(NavigationMethod.Directional);
                     }
                     break;
                 case Key.Up:
@@ -125,7 +125,7 @@ namespace AvaloniaControls11.Controls.Expanders
                     {
                         var prev = KeyboardNavigationHandler.GetNext(this, NavigationDirection.Previous);
                         if (prev != null)
-                            FocusManager.Instance?.Focus(prev, NavigationMethod.Directional);
+                            prev.Focus(NavigationMethod.Directional);
                     }
                     break;
                 default:

@@ -4,6 +4,8 @@ using Avalonia.Collections;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
+using Avalonia.Controls.Templates;
+using Avalonia.Layout;
 using Avalonia.Media;
 
 namespace AvaloniaControls11.Controls.Loaders
@@ -52,6 +54,17 @@ namespace AvaloniaControls11.Controls.Loaders
 
 
 
+
+        static GradientCircle()
+        {
+            // The template: the "mainCanvas" part, sized to the ring, with InnerText centred on it.
+            TemplateProperty.OverrideDefaultValue<GradientCircle>(new FuncControlTemplate<GradientCircle>((circle, scope) =>
+            {
+                var canvas = new Canvas { Name = "mainCanvas", Width = circle.LargeRadius * 2, Height = circle.LargeRadius * 2 }.RegisterInNameScope(scope);
+                var text = new TextBlock { HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center, [!TextBlock.TextProperty] = new TemplateBinding(InnerTextProperty) };
+                return new Grid { Children = { canvas, text } };
+            }));
+        }
 
         public GradientCircle() : base()
         {

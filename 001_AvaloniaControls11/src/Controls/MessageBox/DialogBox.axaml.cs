@@ -136,7 +136,7 @@ namespace AvaloniaControls11.Controls.MessageBox
                         ExtendClientAreaToDecorationsHint = true;
                         ExtendClientAreaChromeHints = ExtendClientAreaChromeHints.NoChrome;
                         ExtendClientAreaTitleBarHeightHint = 0;
-                        TransparencyLevelHint = WindowTransparencyLevel.Transparent;
+                        TransparencyLevelHint = new[] { WindowTransparencyLevel.Transparent };
                         SystemDecorations = SystemDecorations.None;
                     }
 
@@ -163,7 +163,7 @@ namespace AvaloniaControls11.Controls.MessageBox
                                             {
                                                 if (childControl is Button button && button.IsVisible)
                                                 {
-                                                    FocusManager.Instance?.Focus(childControl);
+                                                    childControl.Focus();
                                                     break;
                                                 }
                                             }
@@ -185,20 +185,22 @@ namespace AvaloniaControls11.Controls.MessageBox
             switch (e.Key)
             {
                 case Key.Left:
-                    if (FocusManager.Instance != null && FocusManager.Instance.Current != null)
+                    if (FocusManager?.GetFocusedElement() != null)
                     {
                         var nextControl =
-                            KeyboardNavigationHandler.GetNext(FocusManager.Instance.Current,
+                            KeyboardNavigationHandler.GetNext(FocusManager.GetFocusedElement()!,
                                 NavigationDirection.Previous);
                         if (nextControl is { })
                         {
-                            FocusManager.Instance?.Focus(nextControl, NavigationMethod.Directional);
+                            nextControl.Focus(NavigationMethod.Directional);
                         }
                     }
 
                     break;
                 case Key.Right:
-                    e.Key = Key.Tab;
+                    // Right moves on like Tab (KeyEventArgs.Key can no longer be replaced).
+                    if (FocusManager?.GetFocusedElement() is { } current && KeyboardNavigationHandler.GetNext(current, NavigationDirection.Next) is { } next)
+                        next.Focus(NavigationMethod.Tab);
                     break;
             }
 
@@ -208,9 +210,6 @@ namespace AvaloniaControls11.Controls.MessageBox
 
         private void InitializeComponent()
         {
-#if DEBUG
-            this.AttachDevTools();
-#endif
             AvaloniaXamlLoader.Load(this);
         }
     }

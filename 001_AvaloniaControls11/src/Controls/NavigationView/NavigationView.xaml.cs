@@ -45,6 +45,12 @@ namespace AvaloniaControls11.Controls.NavigationView
         public static readonly StyledProperty<bool> ContentIsEnabledProperty =
             AvaloniaProperty.Register<NavigationView, bool>(nameof(ContentIsEnabled), default, false, BindingMode.OneWay);
 
+        static NavigationView()
+        {
+            // The template is the C# rebuild in CompiledAvaloniaXaml (there is no NavigationView XAML).
+            TemplateProperty.OverrideDefaultValue<NavigationView>(CompiledAvaloniaXaml.NavigationViewTemplates.NavigationViewTemplate);
+        }
+
         protected override void OnInitialized()
         {
             base.OnInitialized();

@@ -18,17 +18,9 @@ using Avalonia.VisualTree;
 using Avalonia.Xaml.Interactivity;
 using AvaloniaControls11.Behaviour;
 using AvaloniaControls11.Extensions;
-using CommunityToolkit.Mvvm.Messaging;
 using Telbebex.CommonLibrary;
-using Telbebex.CommonLibrary.Printing;
-using static AvaloniaControls11.DIExtensions;
 using AvaloniaControls11.Controls.Extensions;
-using AvaloniaControls11.Models;
-using AvaloniaControls11.Controls.Message;
 using Avalonia.Layout;
-using AvaloniaControls11.Controls.PrintForm.ScreenModels;
-using Telbebex.PrintService.Models.Printing;
-using PdfPageInfo = AvaloniaControls11.Controls.PrintForm.ScreenModels.PdfPageInfo;
 
 namespace AvaloniaControls11.Controls.PrintForm
 {
@@ -53,8 +45,7 @@ namespace AvaloniaControls11.Controls.PrintForm
 
         private static Bitmap LoadBitmap(string path)
         {
-            var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
-            return new Bitmap(assets.Open(new Uri("avares://AvaloniaControls11" + path)));
+            return new Bitmap(AssetLoader.Open(new Uri("avares://AvaloniaControls11" + path)));
         }
 
         private void AddStyles()
@@ -79,7 +70,7 @@ namespace AvaloniaControls11.Controls.PrintForm
                     new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                     new Setter(Layoutable.MarginProperty, new Thickness(5)),
                     new Setter(TemplatedControl.PaddingProperty, new Thickness(4)),
-                    new Setter(ContentControl.ContentProperty, new FuncTemplate<IControl>(CreateCloseViewContent)),
+                    new Setter(ContentControl.ContentProperty, new FuncTemplate<IControl>(CreateCloseIcon)),
                 }
             });
 
@@ -191,7 +182,7 @@ namespace AvaloniaControls11.Controls.PrintForm
                 }
             });
 
-            Styles.Add(new Style(x => x.OfType<Image>().Name("PDFIcon"))
+            Styles.Add(new Style(x => x.OfType<Image>().Name("PART_PDFIcon"))
             {
                 Setters =
                 {
@@ -221,9 +212,7 @@ namespace AvaloniaControls11.Controls.PrintForm
                     new Setter(Layoutable.MarginProperty, new Thickness(3)),
                     new Setter(TemplatedControl.FontSizeProperty, 16d),
                     new Setter(TemplatedControl.ForegroundProperty, new ImmutableSolidColorBrush(0xFFFFFFFF)),
-                    new Setter(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Stretch),
                     new Setter(TextBlock.TextAlignmentProperty, TextAlignment.Center),
-                    new Setter(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center),
                 }
             });
 
@@ -363,7 +352,7 @@ namespace AvaloniaControls11.Controls.PrintForm
             {
                 var comboBox = Named(new ComboBox(), name);
                 Grid.SetRow(comboBox, row);
-                comboBox.Bind(ItemsControl.ItemsProperty, new Binding(itemsPath) { Mode = BindingMode.OneWay });
+                comboBox.Bind(ItemsControl.ItemsSourceProperty, new Binding(itemsPath) { Mode = BindingMode.OneWay });
                 comboBox.Bind(SelectingItemsControl.SelectedItemProperty, new Binding(selectedPath) { Mode = BindingMode.TwoWay });
                 return comboBox;
             }
@@ -373,7 +362,7 @@ namespace AvaloniaControls11.Controls.PrintForm
             // style as soon as it is attached.
             AddStyles();
             // The bitmap resource is created on first lookup rather than when the view is built.
-            Resources.AddDeferred("BitmapAsset", _ => CreateBitmapAsset());
+            ((ResourceDictionary)Resources).AddDeferred("BitmapAsset", _ => new AvaloniaControls11.Converters.BitmapAssetValueConverter());
 
             var rootGrid = new Grid { RowDefinitions = new RowDefinitions("Auto,*") };
             Content = rootGrid;
@@ -404,21 +393,22 @@ namespace AvaloniaControls11.Controls.PrintForm
             previewGrid.Children.Add(pagesContainer);
 
             var pagesList = Named(new ItemsControl(), "PART_PagesList");
-            pagesList.Bind(ItemsControl.ItemsProperty, new Binding("Pages") { Mode = BindingMode.OneWay });
+            pagesList.Bind(ItemsControl.ItemsSourceProperty, new Binding("Pages") { Mode = BindingMode.OneWay });
             // The list width follows PageWidth from the view model. The scroll viewer shows a
             // horizontal bar when pages are wider than the view.
             pagesList.Bind(Layoutable.WidthProperty, new Binding("PageWidth") { Mode = BindingMode.OneWay });
             // Pressing on a page invokes SelectedPageChangedCommand with that page's data context.
             // The second behaviour moves the "selected" class to whichever item the view model
-            // reports as SelectedPage.
+            // reports as SelectedPage. Behaviours have no DataContext of their own, so both bind
+            // through this view's DataContext.
             var pointerPressedBehaviour = new PointerPressedInvokeCommandWithDataContextBehaviour();
-            pointerPressedBehaviour.Bind(PointerPressedInvokeCommandWithDataContextBehaviour.CommandProperty, new Binding("SelectedPageChangedCommand"));
+            pointerPressedBehaviour.Bind(PointerPressedInvokeCommandWithDataContextBehaviour.CommandProperty, new Binding("DataContext.SelectedPageChangedCommand") { Source = this });
             Interaction.GetBehaviors(pagesList).Add(pointerPressedBehaviour);
             var selectedPageBehaviour = new SelectedItemChangedUpdateStyleSelectorBehaviour();
-            selectedPageBehaviour.Bind(SelectedItemChangedUpdateStyleSelectorBehaviour.SelectedItemProperty, new Binding("SelectedPage"));
+            selectedPageBehaviour.Bind(SelectedItemChangedUpdateStyleSelectorBehaviour.SelectedItemProperty, new Binding("DataContext.SelectedPage") { Source = this });
             selectedPageBehaviour.StyleSelector = "selected";
             Interaction.GetBehaviors(pagesList).Add(selectedPageBehaviour);
-            pagesList.ItemTemplate = CreatePageItemTemplate();
+            pagesList.ItemTemplate = PageTemplate;
             pagesContainer.Content = pagesList;
 
             var scalesContainer = Named(new Grid { ColumnDefinitions = new ColumnDefinitions("Auto,Auto,Auto,Auto") }, "PART_ScalesContainer");
@@ -495,7 +485,7 @@ namespace AvaloniaControls11.Controls.PrintForm
             parametersGrid.Children.Add(printerLabel);
 
             var printersList = CreateParameterList("PART_PrintersList", 2, "Printers", "SelectedPrinter");
-            printersList.ItemTemplate = CreatePrinterItemTemplate();
+            printersList.ItemTemplate = PrinterTemplate;
             parametersGrid.Children.Add(printersList);
 
             var printModeLabel = Named(new AxisTextBlock { LocalizeTextKey = "strSettings" }, "PART_PrintModeLabel");
@@ -503,7 +493,7 @@ namespace AvaloniaControls11.Controls.PrintForm
             parametersGrid.Children.Add(printModeLabel);
 
             var printModeList = CreateParameterList("PART_PrintModeList", 4, "PrintModes", "SelectedPrintMode");
-            printModeList.ItemTemplate = CreatePrintModeItemTemplate();
+            printModeList.ItemTemplate = OptionTemplate;
             parametersGrid.Children.Add(printModeList);
 
             var pagesToPrintGrid = new Grid { ColumnDefinitions = new ColumnDefinitions("Auto,*") };
@@ -525,22 +515,22 @@ namespace AvaloniaControls11.Controls.PrintForm
             pagesToPrintGrid.Children.Add(pagesToPrint);
 
             var sortingModes = CreateParameterList("PART_SortingModes", 6, "SortingModes", "SelectedSortingMode");
-            sortingModes.ItemTemplate = CreateSortingModeItemTemplate();
+            sortingModes.ItemTemplate = SortingModeTemplate;
             parametersGrid.Children.Add(sortingModes);
 
             var pageOrientations = CreateParameterList("PART_PageOrientations", 7, "PageOrientations", "SelectedPageOrientation");
-            pageOrientations.ItemTemplate = CreatePageOrientationItemTemplate();
+            pageOrientations.ItemTemplate = CreateItemTemplate();
             parametersGrid.Children.Add(pageOrientations);
 
             var pageFormats = CreateParameterList("PART_PageFormats", 8, "PageFormats", "SelectedPageFormat");
-            pageFormats.ItemTemplate = CreatePageFormatItemTemplate();
+            pageFormats.ItemTemplate = CreatePageFormatTemplate();
             parametersGrid.Children.Add(pageFormats);
 
             var documentVersions = CreateParameterList("PART_DocumentVersions", 9, "DocumentVersions", "SelectedDocumentVersion");
             // The document version list is shown only when the view model says versions apply. It
             // keeps its row either way, and that row collapses to zero height while hidden.
             documentVersions.Bind(Visual.IsVisibleProperty, new Binding("IsDocumentVersionsVisible") { Mode = BindingMode.OneWay });
-            documentVersions.ItemTemplate = CreateDocumentVersionItemTemplate();
+            documentVersions.ItemTemplate = CreateDocumentVersionTemplate();
             parametersGrid.Children.Add(documentVersions);
 
             var printGrid = new Grid { ColumnDefinitions = new ColumnDefinitions("*,Auto") };

@@ -22,10 +22,9 @@ public partial class PrintView : UserControl
 
     private static Image CreateCloseIcon()
     {
-        var assets = AvaloniaLocator.Current.GetService<IAssetLoader>()!;
         return new Image
         {
-            Source = new Bitmap(assets.Open(new Uri("avares://AvaloniaControls11/Assets/close.png"))),
+            Source = new Bitmap(AssetLoader.Open(new Uri("avares://AvaloniaControls11/Assets/close.png"))),
             Width = 20,
             Height = 20,
             Stretch = Stretch.Uniform

@@ -10,14 +10,17 @@ namespace AvaloniaControls11.Controls.PrintForm
 {
 	public partial class PrintView : UserControl
 	{
-		public PrintView()
-		{
+		private ItemsControl? PART_PagesList;
+		private ScrollViewer? PART_PagesContainer;
 
-			this.InitializeComponent();
-		}
+		/// <summary>
+		/// The view has no XAML: its layout is built in code (PrintView.2).
+		/// </summary>
 		private void InitializeComponent()
 		{
-			AvaloniaXamlLoader.Load(this);
+			BuildLayout();
+			PART_PagesList = this.FindControl<ItemsControl>("PART_PagesList");
+			PART_PagesContainer = this.FindControl<ScrollViewer>("PART_PagesContainer");
 		}
 
 		private IDataTemplate CreateItemTemplate()

@@ -44,20 +44,13 @@ namespace AvaloniaControls11.Controls.PrintForm
                 // With one page or none, the current page index is not updated.
                 if (pagesCount > 1)
                 {
-                    // These scroll bar properties are not public, so they are read by reflection.
-                    // If either is absent, no page is reported.
-                    var verticalScrollBarMaximum = this.PART_PagesContainer.GetType().GetProperty(
-                                                       "VerticalScrollBarMaximum",
-                                                       BindingFlags.NonPublic | BindingFlags.Instance);
-                    var verticalScrollBarValue = this.PART_PagesContainer.GetType().GetProperty(
-                                                     "VerticalScrollBarValue",
-                                                     BindingFlags.NonPublic | BindingFlags.Instance);
-                    if (verticalScrollBarMaximum != null && verticalScrollBarValue != null)
+                    // The scroll range is the extent height less the viewport height; the
+                    // offset is the current scroll position.
                     {
-                        object? maximumValue = verticalScrollBarMaximum.GetValue(this.PART_PagesContainer, null);
-                        object? currentValue = verticalScrollBarValue.GetValue(this.PART_PagesContainer, null);
+                        double? maximumValue = this.PART_PagesContainer.Extent.Height - this.PART_PagesContainer.Viewport.Height;
+                        double? currentValue = this.PART_PagesContainer.Offset.Y;
 
-                        if (maximumValue != null && currentValue != null)
+                        if (maximumValue > 0 && currentValue != null)
                         {
                             // Pages are taken as equal in height across the scroll range. With
                             // maximum 3000 and 3 pages, each page spans 1000, so value 1500 gives
