@@ -1,0 +1,14 @@
+namespace BuildingBlocks.Enums
+{
+    /// <summary>
+    /// Groups of settings that are saved together.
+    /// </summary>
+    public enum ESettingGroups
+    {
+        COMPANY,
+        LocalSettings,
+        FiscalSettings,
+        AdditionalSettings,
+        Devices
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using BuildingBlocks.Enums;
+using BuildingBlocks.Repositories.Models;
+
+namespace BuildingBlocks.Repositories
+{
+    /// <summary>
+    /// The application log table.
+    /// </summary>
+    public interface IApplicationLogRepository
+    {
+        /// <summary>
+        /// Stores a log record dated now; returns its id.
+        /// </summary>
+        Task<int> AddLogAsync(EApplicationLogEvents logEvent, string message);
+
+        /// <summary>
+        /// The log records dated within [from, to], oldest first.
+        /// </summary>
+        Task<IList<IBaseApplicationLog>> GetLogsAsync(DateTime from, DateTime to);
+    }
+}

@@ -1,0 +1,9 @@
+namespace BuildingBlocks.Services.Protective
+{
+    /// <summary>
+    /// Licence protection of the program.
+    /// </summary>
+    public interface IProtectiveService
+    {
+    }
+}

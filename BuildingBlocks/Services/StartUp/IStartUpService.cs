@@ -1,0 +1,9 @@
+namespace BuildingBlocks.Services.StartUp
+{
+    /// <summary>
+    /// Work done when the program starts.
+    /// </summary>
+    public interface IStartUpService
+    {
+    }
+}

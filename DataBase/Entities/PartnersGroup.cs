@@ -1,0 +1,15 @@
+using BuildingBlocks.Repositories.Models;
+
+namespace DataBase.Entities
+{
+    /// <summary>
+    /// A group of partners row.
+    /// </summary>
+    public class PartnersGroup : IBaseGroup
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string? Path { get; set; }
+        public double Discount { get; set; }
+    }
+}
