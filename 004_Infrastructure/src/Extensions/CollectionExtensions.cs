@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.ObjectModel;
 using Avalonia.Media.Imaging;
 using Bitmap = Avalonia.Media.Imaging.Bitmap;
-using System.Drawing;
+using Image = Avalonia.Media.IImage;
 using System.Collections.Generic;
 using System.Linq;
 using Infrastructure.Models.UnoModels;

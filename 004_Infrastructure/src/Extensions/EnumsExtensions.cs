@@ -1,11 +1,11 @@
-using Avalonia.Platform;
+using OperatingSystemType = Infrastructure.Enums.EOperatingSystemTypes;
 using AvaloniaControls11.Controls.PrintForm.Enums;
 using BuildingBlocks.Enums;
 using BuildingBlocks.Services.Translation;
 using Common.Enums;
 using PrinterService.Enums;
 using System;
-using System.Drawing.Printing;
+using PaperKind = Infrastructure.Enums.EPaperKinds;
 using Telbebex.CommonLibrary.Enums;
 using Telbebex.DeviceService.Enums;
 using SupportedCountriesEnum = Common.Enums.SupportedCountriesEnum;
@@ -287,6 +287,12 @@ namespace Infrastructure.Extensions
 					return EDialogBoxResults.None;
 				case EButtonResults.Error:
 					return EDialogBoxResults.Error;
+				case EButtonResults.Abort:
+					return EDialogBoxResults.Abort;
+				case EButtonResults.Retry:
+					return EDialogBoxResults.Retry;
+				case EButtonResults.Ignore:
+					return EDialogBoxResults.Ignore;
 				default:
 					throw new InvalidCastException("Unsupported EButtonResults!");
 			}

@@ -46,9 +46,9 @@ namespace Infrastructure.Models.Payment
         /// gives a non-null value.
         /// </summary>
         public string USN { get => FiscalResult != null ? DeviceHelper.GetFullReceiptNumber(
-                                                            fiscalRegisterNumber: FiscalResult.FiscalNumber,
-                                                            operatorNumber: FiscalResult.OperatorCode,
-                                                            receiptNumber: FiscalResult.UniqueSaleNumber) :
+                                                            fiscalSerialNumber: FiscalResult.FiscalNumber,
+                                                            operatorCode: FiscalResult.OperatorCode,
+                                                            saleNumber: FiscalResult.UniqueSaleNumber) :
                                                             string.Empty; }
         public long Acct { get; private set; }
         /// <summary>

@@ -50,7 +50,7 @@ namespace Infrastructure.Rules.PartnersGroup
                 // With no events aggregator the refusal is silent, but -1 is still returned.
                 eventsAggregator?.InvokeCallBacks<ProhibitedNomenclatureActivityEventArgs>(new ProhibitedNomenclatureActivityEventArgs(
                     translationService.LocalizeInterface("msgPartnersGroupIsActive"),
-                    ENomenclatures.ItemsGroup));
+                    ENomenclatures.PartnersGroup));
 
                 // Returning -1 skips base.Invoke, so this stage ends the chain.
                 return await Task.FromResult(-1);

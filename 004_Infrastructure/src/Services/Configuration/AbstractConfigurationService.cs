@@ -109,9 +109,8 @@ namespace Infrastructure.Services.Configuration
     {
       return Task.Run(() =>
       {
-        // Only Windows gets a shortcut; on other platforms, or with no Avalonia locator, the task
-        // completes with no effect.
-        if (AvaloniaLocator.Current?.GetService<IRuntimePlatform>()?.GetRuntimeInfo().OperatingSystem == OperatingSystemType.WinNT)
+        // Only Windows gets a shortcut; on other platforms the task completes with no effect.
+        if (OperatingSystem.IsWindows())
         {
           string desktopShortcut = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), AppName + ".lnk");
 

@@ -131,7 +131,7 @@ namespace Infrastructure.Services.DialogBox
 
             if (null == file) return null;
 
-            return file.TryGetUri(out var uri) ? uri.LocalPath : null;
+            return file.TryGetLocalPath();
             
         }
 
@@ -161,8 +161,8 @@ namespace Infrastructure.Services.DialogBox
             var sPaths = new List<string>();
             foreach(var file in result)
             {
-                if (file.TryGetUri(out var uri))
-                    sPaths.Add(uri.LocalPath);
+                if (file.TryGetLocalPath() is { } path)
+                    sPaths.Add(path);
             }
 
             return sPaths.ToArray();
@@ -182,7 +182,7 @@ namespace Infrastructure.Services.DialogBox
             var result = await provider.OpenFolderPickerAsync(folderOptions);            
             if (result == null || result.Count < 1) return string.Empty;
             
-            return result[0].TryGetUri(out var uri) ? uri.LocalPath : string.Empty;
+            return result[0].TryGetLocalPath() ?? string.Empty;
 
         }
         #endregion
