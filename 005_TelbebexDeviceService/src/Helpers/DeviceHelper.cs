@@ -61,8 +61,11 @@ namespace Telbebex.DeviceService.Helpers
                 return false;
             }
 
-            // The match ignores case, so "com3" and "COM3" name the same port.
-            return GetSerialPorts().FirstOrDefault(sp => sp.ToUpper().Equals(serialPort.ToUpper())) != null;
+            // The match ignores case, so "com3" and "COM3" name the same port. Outside Windows the
+            // port list holds hardware ports only, so an existing terminal device (/dev/pts/N,
+            // /dev/rfcommN) also counts.
+            return GetSerialPorts().FirstOrDefault(sp => sp.ToUpper().Equals(serialPort.ToUpper())) != null
+                || (!OperatingSystem.IsWindows() && serialPort.StartsWith("/dev/") && System.IO.File.Exists(serialPort));
         }
 
         /// <summary>
