@@ -7,6 +7,8 @@ namespace BuildingBlocks.Enums
     {
         FiscalDevice,
         POSTerminal,
-        POSterminal = POSTerminal
+        POSterminal = POSTerminal,
+        Scales,
+        Scanner
     }
 }

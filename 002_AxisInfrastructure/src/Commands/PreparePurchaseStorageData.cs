@@ -80,18 +80,18 @@ internal class PreparePurchaseStorageData : AbstractStage
                             // The unit price is amount over base quantity, so an amount of 90 over
                             // 36 gives 2.5. The store price is the header repository price.
                             StorageItemModel singleStorageItem = new(operationProduct.Id,
-                                        subProduct: 0,
-                                        item: orderItem.Item,
-                                        pQty: packageQty,
-                                        operSign: operType.GetOperSign(),
-                                        price: orderItem.Amount / packageQty,
-                                        storePrice: price,
-                                        vatPercent: orderItem.VAT,
-                                        vatSum: vatSum,
-                                        discount: orderItem.Discount,
-                                        amount: orderItem.Amount,
+                                        0,
+                                        orderItem.Item,
+                                        packageQty,
+                                        operType.GetOperSign(),
+                                        orderItem.Amount / packageQty,
+                                        price,
+                                        orderItem.VAT,
+                                        vatSum,
+                                        orderItem.Discount,
+                                        orderItem.Amount,
                                         orderItem.Note,
-                                        document: null);
+                                        null);
 
                             // Each new row gets the handler, which the next rebuild detaches.
                             singleStorageItem.PropertyChanged += action;

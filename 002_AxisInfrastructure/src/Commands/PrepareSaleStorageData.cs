@@ -59,7 +59,7 @@ namespace AxisInfrastructure.Commands
                     {
                         // Converts to base units: 3 of a measure with multiplier 12 gives 36.
                         decimal newQty = item.Qty * (decimal)item.SelectedMeasure.Multiplier;
-                        int planedDocDetailsID = item.GetDomainModel<IAxisOperationProduct>().Id;
+                        string planedDocDetailsID = item.GetDomainModel<IAxisOperationProduct>().Id;
                         // Price and VAT are per base unit. Amount 36 over 36 units gives 1, and
                         // VAT 2.4 per measure of 12 gives 0.2. A zero quantity throws
                         // DivideByZeroException.

@@ -63,7 +63,7 @@ namespace AxisInfrastructure.Commands
                         // units. Counted 8, balance 10 and multiplier 1 give -2; equal quantities
                         // give 0.
                         decimal newQty = (item.Qty - item.BalanceQty) * (decimal)item.SelectedMeasure.Multiplier;
-                        int planedDocDetailsID = item.GetDomainModel<IAxisOperationProduct>().Id;
+                        string planedDocDetailsID = item.GetDomainModel<IAxisOperationProduct>().Id;
                         IAxisStorageItem storageItem = new StorageItemModel(
                             planedDocDetailsID,
                             default,

@@ -7,6 +7,9 @@ namespace AxisInfrastructure.Enums
     /// </summary>
     public enum EAdditionalDocumentColumns
     {
+        /// <summary>No optional column.</summary>
+        None = 0,
+
         [MapTo(ESerializationKeys.AddColumns)]
         City = 0x2,
 

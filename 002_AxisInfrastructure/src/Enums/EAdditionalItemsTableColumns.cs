@@ -7,6 +7,9 @@ namespace AxisInfrastructure.Enums
     /// </summary>
     public enum EAdditionalItemsTableColumns
     {
+        /// <summary>No optional column.</summary>
+        None = 0,
+
         [MapTo(ESerializationKeys.AddColumns)]
         Barcode = 0x2,
 

@@ -8,6 +8,9 @@ namespace AxisInfrastructure.Enums
     /// </summary>
     public enum EAdditionalOrdersTableColumns
     {
+        /// <summary>No optional column.</summary>
+        None = 0,
+
         [MapTo(ESerializationKeys.AddColumns)]
         Code = 0x2,
 

@@ -22,5 +22,17 @@ namespace AxisInfrastructure.Enums
 
         [LocalizationKey("hintInvalidDiscountOrder")]
         InvalidDiscount,
+
+        /// <summary>The name the touch screen uses for <see cref="EmptyOrdersList"/>.</summary>
+        EmptyTable = EmptyOrdersList,
+
+        /// <summary>The name the touch screen uses for <see cref="InvalidQty"/>.</summary>
+        Qty = InvalidQty,
+
+        /// <summary>The name the touch screen uses for <see cref="InvalidPrice"/>.</summary>
+        Price = InvalidPrice,
+
+        /// <summary>The name the touch screen uses for <see cref="InvalidDiscount"/>.</summary>
+        DiscountAndPremium = InvalidDiscount,
     }
 }

@@ -29,5 +29,27 @@ namespace AxisInfrastructure.Enums
 
         [LocalizationKey("hintLicenseSettings")]
         License,
+
+        // Sections of the sale program's settings screen, named by their title keys.
+        [LocalizationKey("hintCompanyInformation")]
+        strCompany,
+        [LocalizationKey("hintFiscalSettings")]
+        strPrinter,
+        [LocalizationKey("strServices")]
+        strServices,
+        [LocalizationKey("hintScaleSettings")]
+        strScales,
+        [LocalizationKey("hintExternalScannerSettings")]
+        strReader,
+        [LocalizationKey("strDisplay")]
+        strDisplay,
+        [LocalizationKey("hintLicenseSettings")]
+        strLicenseCheck,
+        [LocalizationKey("strDrawers")]
+        strDrawers,
+        [LocalizationKey("strRounding")]
+        strRounding,
+        [LocalizationKey("hintBackUpSettings")]
+        Backup,
     }
 }

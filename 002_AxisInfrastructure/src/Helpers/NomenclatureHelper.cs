@@ -19,6 +19,8 @@ using BuildingBlocks.Services.Settings;
 using BuildingBlocks.Services.Translation;
 using BuildingBlocks.Services.Validation;
 using Infrastructure.Models.BaseModels;
+using ItemModel = AxisInfrastructure.Models.ItemModel;
+using PartnerModel = AxisInfrastructure.Models.PartnerModel;
 
 using Telbebex.CommonLibrary.Enums;
 using Telbebex.ExchangeDataService.Models;

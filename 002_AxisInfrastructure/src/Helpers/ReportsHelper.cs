@@ -35,8 +35,8 @@ public static class ReportsHelper
                 Binding = new Binding(reportItems[index].DataKey, BindingMode.Default),
                 MinWidth = 80D,
                 DisplayIndex = index,
-                CellStyleClasses = new Classes(reportItems[index].ContentType.GetHorizontalAlignment().
-                        ToString().ToLower() + "TextAligment"),
+                CellStyleClasses = { reportItems[index].ContentType.GetHorizontalAlignment().
+                        ToString().ToLower() + "TextAligment" },
                 SortMemberPath = string.IsNullOrEmpty(reportItems[index].SortedPropertyName)
                 ? null : reportItems[index].SortedPropertyName
             };

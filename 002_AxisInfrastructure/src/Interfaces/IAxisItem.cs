@@ -1,5 +1,4 @@
 using BuildingBlocks.Repositories.Models;
-using AxisDomain.Items;
 using AxisDomain.Interfaces;
 using BuildingBlocks.Services.Models;
 using System;

@@ -42,6 +42,12 @@ namespace AxisInfrastructure.Interfaces
         void UpdatePrice(decimal newPrice);
 
         /// <summary>
+        /// Gives the line the id its stored operation line got.
+        /// </summary>
+        /// <param name="id">Id of the stored operation line.</param>
+        void UpdateId(int id);
+
+        /// <summary>
         /// The storage stages read the stored operation line through this as IAxisOperationProduct.
         /// </summary>
         T GetDomainModel<T>();

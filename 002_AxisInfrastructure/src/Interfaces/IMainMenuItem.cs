@@ -13,7 +13,7 @@ namespace AxisInfrastructure.Interfaces
         string Title { get; }
         string MenuExplanation { get; }
         string ViewModelPath { get; }
-        IControl? Content { get; }
+        Control? Content { get; }
         Key HotKey { get; }
         KeyModifiers HotKeyModifier { get; }
         string ToolTip { get; }
@@ -25,6 +25,6 @@ namespace AxisInfrastructure.Interfaces
         void UpdateTitle(string title);
         void UpdateHotKey(Key hotKey);
         void UpdateHotKeyModifier(KeyModifiers modifier);
-        void UpdateContent(IControl content);
+        void UpdateContent(Control content);
     }
 }

@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using ReactiveUI;
 using BuildingBlocks.Services.Serialization;
 using AxisInfrastructure.Enums;
-using CommonLibrary;
 
 namespace AxisInfrastructure.ViewHelpers
 {

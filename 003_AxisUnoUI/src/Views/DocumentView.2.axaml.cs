@@ -12,7 +12,6 @@ using AvaloniaControls11.Behaviour;
 using AvaloniaControls11.Controls.Buttons;
 using AvaloniaControls11.Controls.Containers;
 using AvaloniaControls11.Controls.Extensions;
-using AxisUnoUI.Resources.Localization;
 using System;
 using System.Linq;
 using DatePicker = AvaloniaControls11.Controls.Calendar.DatePicker;
@@ -21,11 +20,6 @@ namespace AxisUnoUI.Views;
 
 public partial class DocumentView : UserControl
 {
-    public DocumentView()
-    {
-        InitializeComponent();
-    }
-
     /// <summary>
     /// Builds the whole view in code. The converters must be in Resources before
     /// CreateOperationContainer runs, because the sale and date columns read them by key while
@@ -113,7 +107,7 @@ public partial class DocumentView : UserControl
             ItemTemplate = CreatePeriodItemTemplate()
         };
         Grid.SetColumn(periods, 0);
-        periods.Bind(ItemsControl.ItemsProperty, new Binding("DateFilter.Periods", BindingMode.TwoWay));
+        periods.Bind(ItemsControl.ItemsSourceProperty, new Binding("DateFilter.Periods", BindingMode.TwoWay));
         periods.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("DateFilter.SelectedPeriod", BindingMode.TwoWay));
         periods.Classes.Add("filterPeriods");
         header.Children.Add(periods);
@@ -140,7 +134,7 @@ public partial class DocumentView : UserControl
     private Control CreateDocumentsGrid()
     {
         var dataGrid = new AxisDataGrid();
-        dataGrid.Bind(DataGrid.ItemsProperty, new Binding("FilteredOperations", BindingMode.OneWay));
+        dataGrid.Bind(DataGrid.ItemsSourceProperty, new Binding("FilteredOperations", BindingMode.OneWay));
         dataGrid.Bind(DataGrid.SelectedItemProperty, new Binding("SelectedItem", BindingMode.TwoWay));
         dataGrid.Classes.Add("documentsDataGrid");
 
@@ -226,11 +220,11 @@ public partial class DocumentView : UserControl
         return dataGrid;
     }
 
-    private static ContextMenu CreateColumnsMenu()
+    private ContextMenu CreateColumnsMenu()
     {
         return new ContextMenu
         {
-            Items = new object[]
+            ItemsSource = new object[]
             {
                 CreateColumnMenuItem("strCity", "IsCityChecked"),
                 CreateColumnMenuItem("strAddress", "IsAddressChecked"),
@@ -239,7 +233,7 @@ public partial class DocumentView : UserControl
         };
     }
 
-    private static CheckedMenuItem CreateColumnMenuItem(string textKey, string checkedProperty)
+    private CheckedMenuItem CreateColumnMenuItem(string textKey, string checkedProperty)
     {
         var item = new CheckedMenuItem { LocalizeTextKey = textKey };
         item.Bind(CheckedMenuItem.IsCheckedProperty, CreateViewBinding("DocumentsTableView." + checkedProperty, BindingMode.TwoWay));
@@ -261,7 +255,7 @@ public partial class DocumentView : UserControl
     /// The behaviour's width is bound with the default mode, so whether a resized width flows back
     /// to DocumentsTableView depends on how ColumnWidthProperty declares its default.
     /// </summary>
-    private static void AddColumnWidthBehaviour(DataGridColumn column, string widthProperty)
+    private void AddColumnWidthBehaviour(DataGridColumn column, string widthProperty)
     {
         var behaviour = new AttachedToVisualTreeSetDataGridColumnWidthBehaviour();
         behaviour.Bind(AttachedToVisualTreeSetDataGridColumnWidthBehaviour.ColumnWidthProperty,
@@ -269,7 +263,7 @@ public partial class DocumentView : UserControl
         Interaction.GetBehaviors(column).Add(behaviour);
     }
 
-    private static Control CreateAdditionalContent()
+    private Control CreateAdditionalContent()
     {
         var grid = new Grid { RowDefinitions = new RowDefinitions("Auto,Auto,Auto,Auto,*,Auto") };
 
@@ -398,7 +392,7 @@ public partial class DocumentView : UserControl
         return datePicker;
     }
 
-    private static AxisTextBox CreateDocumentNumberBox()
+    private AxisTextBox CreateDocumentNumberBox()
     {
         var textBox = new AxisTextBox
         {
@@ -419,13 +413,13 @@ public partial class DocumentView : UserControl
         // The box has no Text binding of its own. DocumentNumber is connected only through this
         // behaviour.
         var lostFocusBehavior = new LostFocusUpdateTextBindingBehavior();
-        lostFocusBehavior.Bind(LostFocusUpdateTextBindingBehavior.TextProperty, new Binding("DocumentNumber"));
+        lostFocusBehavior.Bind(LostFocusUpdateTextBindingBehavior.TextProperty, new Binding("DataContext.DocumentNumber") { Source = this });
         Interaction.GetBehaviors(textBox).Add(lostFocusBehavior);
 
         return textBox;
     }
 
-    private static AxisTextBox CreateDocumentTextBox(string textPath, string explanationKey, string maxLengthProperty, int row)
+    private AxisTextBox CreateDocumentTextBox(string textPath, string explanationKey, string maxLengthProperty, int row)
     {
         var textBox = new AxisTextBox
         {
@@ -454,20 +448,12 @@ public partial class DocumentView : UserControl
     }
 
     /// <summary>
-    /// The source is the nearest UserControl ancestor in the logical tree, not the DataContext, so
-    /// paths like "DocumentsTableView.IsCityChecked" resolve on that control. The logical tree lets
-    /// the header context menu reach it, since the menu opens in a popup outside the view's visual
-    /// tree. Default mode leaves the direction to the target property.
+    /// The source is this view, not the DataContext, so paths like "DocumentsTableView.IsCityChecked"
+    /// resolve on it; columns, behaviours and the header context menu have no tree to find it in.
+    /// Default mode leaves the direction to the target property.
     /// </summary>
-    private static Binding CreateViewBinding(string path, BindingMode mode = BindingMode.Default)
+    private Binding CreateViewBinding(string path, BindingMode mode = BindingMode.Default)
     {
-        return new Binding(path, mode)
-        {
-            RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor)
-            {
-                AncestorType = typeof(UserControl),
-                Tree = TreeType.Logical
-            }
-        };
+        return new Binding(path, mode) { Source = this };
     }
 }

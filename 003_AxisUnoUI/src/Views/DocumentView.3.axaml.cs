@@ -1,6 +1,7 @@
 using System;
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Templates;
 using Avalonia.Data;
 using Avalonia.Data.Converters;
 using Avalonia.Markup.Xaml;
@@ -15,6 +16,22 @@ namespace AxisUnoUI.Views
 {
     public partial class DocumentView : UserControl
     {
+        #region Names used by DocumentView.2
+
+        private static object CreateDocNumberToStringConverter() => CreateDocumentNumberConverter();
+
+        private static object CreateDateToStringConverter() => CreateDateConverter();
+
+        private static object CreateDoubleToStringConverter() => CreateDoubleConverter();
+
+        private static IDataTemplate CreatePeriodItemTemplate() => new FuncDataTemplate<object>((_, _) => BuildLocalizedText());
+
+        private static IDataTemplate CreateFirstColumnCellTemplate() => new FuncDataTemplate<object>((_, _) => BuildDetailsExpander());
+
+        private static IDataTemplate CreateRowDetailsTemplate() => new FuncDataTemplate<object>((_, _) => BuildOperationDetails(null));
+
+        #endregion
+
         /// <summary>
         /// Each call returns a new converter instance.
         /// </summary>
@@ -92,7 +109,7 @@ namespace AxisUnoUI.Views
             border.Child = dataGrid;
             // The details come from the Details of the context's Source. OneWay means grid edits
             // are never written back.
-            dataGrid.Bind(DataGrid.ItemsProperty, new Binding("Source.Details") { Mode = BindingMode.OneWay });
+            dataGrid.Bind(DataGrid.ItemsSourceProperty, new Binding("Source.Details") { Mode = BindingMode.OneWay });
             dataGrid.Classes.Add("operationDetails");
 
             DataGridTextColumn itemColumn = new DataGridTextColumn();
@@ -109,13 +126,13 @@ namespace AxisUnoUI.Views
             qtyColumn.DisplayIndex = 1;
             qtyColumn.Binding = new Binding("Qty")
             {
-                Converter = (IValueConverter)new StaticResourceExtension("DoubleToString").ProvideValue(serviceProvider),
+                Converter = (IValueConverter)CreateDoubleConverter(),
                 ConverterParameter = EDigitalFormats.Quantity,
                 Mode = BindingMode.OneWay
             };
             // This style class right-aligns the numeric cells. The name must match the style
             // selector exactly.
-            qtyColumn.CellStyleClasses = new Classes("rightTextAligment");
+            qtyColumn.CellStyleClasses.Add("rightTextAligment");
             qtyColumn.Header = new AxisTextBlock { LocalizeTextKey = "strQty", MinWidth = 100.0 };
             dataGrid.Columns.Add(qtyColumn);
 
@@ -124,11 +141,11 @@ namespace AxisUnoUI.Views
             priceColumn.MinWidth = 100.0;
             priceColumn.Binding = new Binding("SalePrice")
             {
-                Converter = (IValueConverter)new StaticResourceExtension("DoubleToString").ProvideValue(serviceProvider),
+                Converter = (IValueConverter)CreateDoubleConverter(),
                 ConverterParameter = EDigitalFormats.Price,
                 Mode = BindingMode.OneWay
             };
-            priceColumn.CellStyleClasses = new Classes("rightTextAligment");
+            priceColumn.CellStyleClasses.Add("rightTextAligment");
             priceColumn.Header = new AxisTextBlock { LocalizeTextKey = "strPrice" };
             dataGrid.Columns.Add(priceColumn);
 

@@ -1,5 +1,4 @@
 using Avalonia.Controls;
-using Axis.Luna.Extensions;
 using AxisInfrastructure.ViewHelpers;
 using AxisInfrastructure.ViewModels;
 using AxisInfrastructure.ViewModels.Association;
@@ -22,16 +21,16 @@ public partial class DocumentView : UserControl
     }
 
     /// <summary>
-    /// Chains to this() so InitializeComponent runs before the view model is assigned; the
-    /// parameterless constructor leaves DocumentsTableView null.
+    /// DocumentsTableView is made before InitializeComponent, because the column and menu bindings
+    /// read it once when they are built; the parameterless constructor leaves it null.
     /// </summary>
-    public DocumentView(AbstractDocumentViewModel<ESerializationGroups> dataContext):this()
+    public DocumentView(AbstractDocumentViewModel<ESerializationGroups> dataContext)
     {
         this.dataContext = dataContext;
+        DocumentsTableView = new(dataContext.SerializationService);
+        this.InitializeComponent();
         // The base DataContext drives XAML bindings; the field keeps the typed view model.
         this.DataContext = dataContext;
-
-        DocumentsTableView = new(dataContext.SerializationService);
     }
 
     public DocumentsTable<ESerializationGroups> DocumentsTableView { get; private set; } 

@@ -1,4 +1,5 @@
 using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
 
 namespace AxisUnoUI.Views;
 
@@ -8,5 +9,13 @@ public partial class WelcomeView : UserControl
     {
         // Loads WelcomeView.axaml, which holds the whole diagram and every text block.
         InitializeComponent();
+    }
+
+    /// <summary>
+    /// Loads the layout of this control.
+    /// </summary>
+    private void InitializeComponent()
+    {
+        AvaloniaXamlLoader.Load(this);
     }
 }

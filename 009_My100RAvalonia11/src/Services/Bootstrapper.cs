@@ -247,10 +247,9 @@ internal static class Bootstrapper
 				resolver.GetRequiredService<ITranslationService>(),
 				resolver.GetRequiredService<IConfigurationService>()));
 		
-		// AvaloniaLocator.Current and the runtime platform service must already exist when
-		// Register runs. If either is null, the switch sees null, falls to default and throws, so
-		// the app stops on any unlisted platform.
-		switch (global::Avalonia.AvaloniaLocator.Current?.GetService<IRuntimePlatform>()?.GetRuntimeInfo().OperatingSystem)
+		// The switch falls to default and throws on any unlisted platform, so the app stops there.
+		switch (OperatingSystem.IsLinux() ? OperatingSystemType.Linux : OperatingSystem.IsMacOS() ? OperatingSystemType.OSX
+			: OperatingSystem.IsWindows() ? OperatingSystemType.WinNT : OperatingSystemType.Unknown)
 		{
 			// On Linux and macOS the print service needs the application location. On Windows it
 			// does not.

@@ -179,4 +179,14 @@ public partial class StandartStyle : Avalonia.Styling.Styles
         // The root border returned here is also registered in scope as "DataGridBorder".
         return _;
     }
+    /// <summary>
+    /// Content of the top-left corner header (see <see cref="StandartStyleTemplates.BuildTopLeftCornerHeader"/>).
+    /// </summary>
+    private Control BuildTopLeftHeaderContent(DataGridColumnHeader header, INameScope scope) =>
+        StandartStyleTemplates.BuildTopLeftCornerHeader(scope);
+
+    /// <summary>
+    /// Template of the top-right corner header (see <see cref="StandartStyleTemplates.CreateColumnHeaderTemplate"/>).
+    /// </summary>
+    private IControlTemplate BuildTopRightHeaderTemplate() => StandartStyleTemplates.CreateColumnHeaderTemplate();
 }

@@ -142,12 +142,11 @@ namespace My100R_Avalonia11.Styles
 
         public static Image BuildBackArrowIcon()
         {
-            // Each call resolves the asset loader and decodes a new bitmap, so this needs a
-            // running Avalonia application.
-            var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
+            // Each call decodes a new bitmap through the asset loader, so this needs a running
+            // Avalonia application.
             return new Image
             {
-                Source = new Bitmap(assets.Open(new Uri(BackArrowIconUri))),
+                Source = new Bitmap(AssetLoader.Open(new Uri(BackArrowIconUri))),
                 Height = 35,
                 Stretch = Stretch.Uniform
             };

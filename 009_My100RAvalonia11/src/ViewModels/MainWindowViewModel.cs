@@ -75,9 +75,9 @@ namespace My100R_Avalonia11.ViewModels
         }
 
         /// <summary>
-        /// Gets default <see cref="IControl"/>.
+        /// Gets default <see cref="Control"/>.
         /// </summary>
-        protected override IControl InitDefaultView()
+        protected override Control InitDefaultView()
         {
             // Returns a new WelcomeView on each call.
             return new WelcomeView();

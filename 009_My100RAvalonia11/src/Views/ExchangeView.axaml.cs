@@ -1,3 +1,4 @@
+using Avalonia.Markup.Xaml;
 using Avalonia.Controls;
 using My100R_Avalonia11.ViewModels;
 
@@ -16,6 +17,11 @@ namespace My100R_Avalonia11.Views
             InitializeComponent();
             // Each view creates its own view model, and all XAML bindings resolve against it.
             DataContext = new ExchangeViewModel();
+        }
+
+        private void InitializeComponent()
+        {
+            AvaloniaXamlLoader.Load(this);
         }
     }
 }

@@ -1,3 +1,5 @@
+using Avalonia.Controls.Primitives;
+using Avalonia.Markup.Xaml;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
@@ -123,7 +125,7 @@ namespace My100R_Avalonia11.Views
         /// Closing is cancelled up front because the confirmation is awaited and the event returns
         /// at the first await; the window is then closed through the lifetime's Shutdown instead.
         /// </summary>
-        protected override async void OnClosing(CancelEventArgs e)
+        protected override async void OnClosing(WindowClosingEventArgs e)
         {
             e.Cancel = true;
 
@@ -183,7 +185,7 @@ namespace My100R_Avalonia11.Views
         private void MenuItem_PointerEnter(object? sender, PointerEventArgs e)
         {
             if (e.Source is not null
-                && e.Source is Avalonia.Controls.IControl control
+                && e.Source is Avalonia.Controls.Control control
                 && control.DataContext is not null
                 && control.DataContext is IMainMenuItem dataContext)
             {
@@ -240,5 +242,13 @@ namespace My100R_Avalonia11.Views
         /// </summary>
         private void ListBox_PointerExited(object? sender, PointerEventArgs e) => PART_LanguagesPopup.IsOpen = false;
         #endregion
+
+        private Popup PART_LanguagesPopup;
+
+        private void InitializeComponent()
+        {
+            AvaloniaXamlLoader.Load(this);
+            PART_LanguagesPopup = this.FindControl<Popup>("PART_LanguagesPopup");
+        }
     }
 }

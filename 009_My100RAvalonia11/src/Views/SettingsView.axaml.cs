@@ -1,3 +1,4 @@
+using Avalonia.Markup.Xaml;
 using Avalonia.Controls;
 using Infrastructure.Extensions;
 using My100R_Avalonia11.ViewModels;
@@ -12,5 +13,10 @@ public partial class SettingsView : UserControl
         // Every markup binding, including the Ctrl+W close command, resolves against this view
         // model.
         DataContext = Locator.Current.GetRequiredService<SettingsViewModel>();
+    }
+
+    private void InitializeComponent()
+    {
+        AvaloniaXamlLoader.Load(this);
     }
 }

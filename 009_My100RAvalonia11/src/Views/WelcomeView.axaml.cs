@@ -1,3 +1,4 @@
+using Avalonia.Markup.Xaml;
 using AvaloniaControls11.ControlServices;
 using BuildingBlocks.Services.Language;
 using Telbebex.CommonLibrary.Enums;
@@ -74,4 +75,9 @@ public partial class WelcomeView : UserControl, IDisposable
     }
 
     #endregion
+
+    private void InitializeComponent()
+    {
+        AvaloniaXamlLoader.Load(this);
+    }
 }

@@ -1,3 +1,6 @@
+using System;
+using System.Threading.Tasks;
+
 namespace BuildingBlocks.Services.Protective
 {
     /// <summary>
@@ -5,5 +8,29 @@ namespace BuildingBlocks.Services.Protective
     /// </summary>
     public interface IProtectiveService
     {
+        /// <summary>
+        /// Raised when the licence state changed.
+        /// </summary>
+        event Action LicenseStateChanged;
+
+        /// <summary>
+        /// Whether the licence is active (its expiration date is not past).
+        /// </summary>
+        bool IsActiveLicense { get; }
+
+        /// <summary>
+        /// The date the licence expires.
+        /// </summary>
+        DateTime ExpirationDate { get; }
+
+        /// <summary>
+        /// Asks the activation server for the licence of this installation and keeps what it confirms.
+        /// </summary>
+        Task<bool> CheckLicenseAsync();
+
+        /// <summary>
+        /// Activates the licence with a key; returns whether the licence is active afterwards.
+        /// </summary>
+        Task<bool> ActivateAsync(string licenseKey);
     }
 }

@@ -59,5 +59,10 @@ namespace Telbebex.CommonLibrary.Enums
         /// The country's currency.
         /// </summary>
         public ECurrencies Currency { get; }
+
+        /// <summary>
+        /// The country's flag (PNG).
+        /// </summary>
+        public byte[] Flag => Helpers.FlagImage.Create(EnumValue);
     }
 }

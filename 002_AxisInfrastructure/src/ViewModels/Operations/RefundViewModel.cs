@@ -27,6 +27,8 @@ using AvaloniaControls11.Controls.PrintForm.Models;
 using Infrastructure.Services.GlobalEvents.EventsArgs;
 using Infrastructure.Commands.Refund;
 using Infrastructure.Models.BaseModels;
+using ItemModel = AxisInfrastructure.Models.ItemModel;
+using PartnerModel = AxisInfrastructure.Models.PartnerModel;
 using Infrastructure.Enums.AxisUno;
 using Infrastructure.Models.Payment;
 using AxisInfrastructure.Models;
@@ -216,7 +218,7 @@ public class RefundViewModel<SG, ScT> : OperationViewModel<SG, ScT> where SG : E
 		for (int i = 0; i < array.Length; i++)
 		{
 			ERefundReasons reason = (ERefundReasons)array.GetValue(i);
-			list.Add(new KeyValueModel(Extensions.GetAttributeDescription(reason), reason));
+			list.Add(new KeyValueModel(Telbebex.CommonLibrary.Helpers.Extensions.GetAttributeDescription(reason), reason));
 		}
 		refundReasons = list;
 		isRefundParametersVisible = true;

@@ -459,7 +459,7 @@ namespace AxisInfrastructure.ViewModels.Settings
             string shmFile = configurationService.DatabasePath + "-shm";
             string walFile = configurationService.DatabasePath + "-wal";
 
-            if (AvaloniaLocator.Current?.GetService<IRuntimePlatform>()?.GetRuntimeInfo().OperatingSystem == OperatingSystemType.Linux)
+            if (OperatingSystem.IsLinux())
             {
                 try
                 {

@@ -78,11 +78,11 @@ public abstract class AbstractCompanySettingsViewModel : ViewModelBase
 
         // Each rule returns true when the field is invalid: an empty or null value always passes,
         // so these fields are optional and are only checked once filled in.
-        this.Company.RegisterValidationData(nameof(this.Company.Email), () => !string.IsNullOrEmpty(this.Company.Email) && !validationService.IsEmail(this.Company.Email), "msgInvalidEmail");
-        this.Company.RegisterValidationData(nameof(this.Company.TaxNumber), () => !string.IsNullOrEmpty(this.Company.TaxNumber) && !validationService.IsValidTaxNumber(this.Company.TaxNumber), "msgInvalidTaxNumber");
-        this.Company.RegisterValidationData(nameof(this.Company.VATNumber), () => !string.IsNullOrEmpty(this.Company.VATNumber) && !validationService.IsValidVATNumber(this.Company.VATNumber), "msgInvalidVATNumber");
-        this.Company.RegisterValidationData(nameof(this.Company.IBAN), () => !string.IsNullOrEmpty(this.Company.IBAN) && !validationService.IsValidIBAN(this.Company.IBAN), "msgInvalidIBAN");
-        this.Company.RegisterValidationData(nameof(this.Company.BankBIC), () => !string.IsNullOrEmpty(this.Company.BankBIC) && !validationService.IsBIC(this.Company.BankBIC), "msgInvalidBankBIC");
+        this.Company.RegisterValidationData<string>(nameof(this.Company.Email), () => !string.IsNullOrEmpty(this.Company.Email) && !validationService.IsEmail(this.Company.Email), "msgInvalidEmail");
+        this.Company.RegisterValidationData<string>(nameof(this.Company.TaxNumber), () => !string.IsNullOrEmpty(this.Company.TaxNumber) && !validationService.IsValidTaxNumber(this.Company.TaxNumber), "msgInvalidTaxNumber");
+        this.Company.RegisterValidationData<string>(nameof(this.Company.VATNumber), () => !string.IsNullOrEmpty(this.Company.VATNumber) && !validationService.IsValidVATNumber(this.Company.VATNumber), "msgInvalidVATNumber");
+        this.Company.RegisterValidationData<string>(nameof(this.Company.IBAN), () => !string.IsNullOrEmpty(this.Company.IBAN) && !validationService.IsValidIBAN(this.Company.IBAN), "msgInvalidIBAN");
+        this.Company.RegisterValidationData<string>(nameof(this.Company.BankBIC), () => !string.IsNullOrEmpty(this.Company.BankBIC) && !validationService.IsBIC(this.Company.BankBIC), "msgInvalidBankBIC");
     }
 
     #endregion

@@ -320,7 +320,7 @@ namespace AxisInfrastructure.ViewModels.Settings
 
                 // The result is discarded, so only the constructor's side effects can matter here.
                 _ = new TelbebexPdfDocument();
-                IAssetLoader assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
+                IAssetLoader assets = new StandardAssetLoader();
 
                 if (assets != null)
                 {

@@ -29,7 +29,7 @@ namespace AxisInfrastructure.ViewModels.Settings
 
         private SettingsSectionModel<IList<ESettingsParameters>, IKeyValue> selectedSection;
         private bool settingsMenuIsEnabled;
-        private IControl settingsContent;
+        private Control settingsContent;
         private bool isRemoteActivation;
         private ESettingsParameters settingsParameter;
         private string status;
@@ -113,7 +113,7 @@ namespace AxisInfrastructure.ViewModels.Settings
         /// <summary>
         /// Gets or sets the content of the currently selected installation settings section.
         /// </summary>
-        public IControl SettingsContent
+        public Control SettingsContent
         {
             get => settingsContent;
             set => _ = this.RaiseAndSetIfChanged(ref settingsContent, value);
@@ -160,7 +160,7 @@ namespace AxisInfrastructure.ViewModels.Settings
                 // Reuses the view that is already shown when its DataContext type matches the
                 // section; any other section view is fetched through NavigateTo so that its view
                 // model can be disposed too.
-                IControl sectionContent = SettingsContent != null && SettingsContent.DataContext != null && SettingsContent.DataContext.GetType().FullName == viewModelTypeFullName ?
+                Control sectionContent = SettingsContent != null && SettingsContent.DataContext != null && SettingsContent.DataContext.GetType().FullName == viewModelTypeFullName ?
                                       SettingsContent : navigationService.NavigateTo(viewModelTypeFullName);
 
                 if (sectionContent.DataContext != null)

@@ -7,11 +7,9 @@ using BuildingBlocks.Services.Validation;
 using BuildingBlocks.Services.Translation;
 using BuildingBlocks.Services.GlobalEvents;
 using BuildingBlocks.Services.Models;
-using Infrastructure.Commands;
 using BuildingBlocks.Services.Scan;
 using Telbebex.DeviceService.Interfaces;
 using BuildingBlocks.Services.Payment;
-using Telbebex.DeviceService.Commands;
 using BuildingBlocks.Services.DialogBox;
 using BuildingBlocks.Services.AxisCloud;
 using Infrastructure;
@@ -19,7 +17,6 @@ using BuildingBlocks.Services.ActivityObserver;
 using BuildingBlocks.Services.Scales;
 using Telbebex.DeviceService.Enums;
 using Infrastructure.Helpers.Interfaces;
-using Telbebex.DeviceService.DTO;
 using Infrastructure.Services.Payment;
 using BuildingBlocks.Services.Network;
 
@@ -37,18 +34,18 @@ namespace AxisUnoUI.ViewModels.Settings
         /// </summary>
         public DeviceSettingsViewModel() : base(
                           settingsService: Locator.Current.GetRequiredService<ISettingsService>(),
-                          logger: Locator.Current.GetRequiredService<ILoggerService>(),
+                          loggerService: Locator.Current.GetRequiredService<ILoggerService>(),
                           validationService: Locator.Current.GetRequiredService<IValidationService>(),
                           translationService: Locator.Current.GetRequiredService<ITranslationService>(),
                           eventsAggregator: Locator.Current.GetRequiredService<IEventsAggregator>(),
                           dialogBoxService: Locator.Current.GetRequiredService<IDialogBoxService>(),
-                          scanService: Locator.Current.GetRequiredService<IScanService>(),
-                          modelService: Locator.Current.GetRequiredService<IModelsService>(),
-                          activityObserverService: Locator.Current.GetRequiredService<IActivityObserverService>(),
+                          scanningService: Locator.Current.GetRequiredService<IScanService>(),
+                          modelsService: Locator.Current.GetRequiredService<IModelsService>(),
+                          activityObserver: Locator.Current.GetRequiredService<IActivityObserverService>(),
                           paymentService: Locator.Current.GetRequiredService<IPaymentService>(),
                           receiptProvider: Locator.Current.GetRequiredService<IReceiptProvider>(),
                           paymentTypesProvider: Locator.Current.GetRequiredService<IPaymentTypesProvider>(),
-                          operations: Locator.Current.GetRequiredService<IOperations>(),
+                          operationsRepository: Locator.Current.GetRequiredService<IOperations>(),
                           scalesService: Locator.Current.GetRequiredService<IScalesService<EScalesModels>>(),
                           axisCloudService: Locator.Current.GetRequiredService<IAxisCloudService>(),
                           networkService: Locator.Current.GetRequiredService<INetworkService>()) { }

@@ -24,13 +24,13 @@ namespace AxisUnoUI.ViewModels.Settings
         /// </summary>
         public DocumentAppearanceSettingsViewModel() : base(
                           settingsService: Locator.Current.GetRequiredService<ISettingsService>(),
-                          logger: Locator.Current.GetRequiredService<ILoggerService>(),
+                          loggerService: Locator.Current.GetRequiredService<ILoggerService>(),
                           validationService: Locator.Current.GetRequiredService<IValidationService>(),
                           translationService: Locator.Current.GetRequiredService<ITranslationService>(),
                           eventsAggregator: Locator.Current.GetRequiredService<IEventsAggregator>(),
                           configurationService: Locator.Current.GetRequiredService<IConfigurationService>(),
                           dialogBoxService: Locator.Current.GetRequiredService<IDialogBoxService>(),
-                          operationHeaderRepository: Locator.Current.GetRequiredService<IOperationHeaderRepository>()) { }
+                          operationHeader: Locator.Current.GetRequiredService<IOperationHeaderRepository>()) { }
         #endregion
     }
 }

@@ -22,7 +22,7 @@ namespace AxisUnoUI.ViewModels.Settings
         /// </summary>
         public LicensingViewModel() : base(
                           settingsService: Locator.Current.GetRequiredService<ISettingsService>(),
-                          logger: Locator.Current.GetRequiredService<ILoggerService>(),
+                          loggerService: Locator.Current.GetRequiredService<ILoggerService>(),
                           validationService: Locator.Current.GetRequiredService<IValidationService>(),
                           translationService: Locator.Current.GetRequiredService<ITranslationService>(),
                           eventsAggregator: Locator.Current.GetRequiredService<IEventsAggregator>(),

@@ -57,9 +57,4 @@ public partial class DeviceSettingsView : UserControl
         {
             [!TextBlock.TextProperty] = new Binding()
         });
-
-    public DeviceSettingsView()
-    {
-        InitializeComponent();
-    }
 }

@@ -1,4 +1,5 @@
 using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
 using Infrastructure.Extensions;
 using Splat;
 using AxisUnoUI.ViewModels.Settings;
@@ -13,5 +14,13 @@ public partial class HelpView : UserControl
         // The XAML's Helps, Title, Items, KeyDescription and HotKey bindings resolve against this
         // model.
         DataContext = Locator.Current.GetRequiredService<HelpViewModel>();
+    }
+
+    /// <summary>
+    /// Loads the layout of this control.
+    /// </summary>
+    private void InitializeComponent()
+    {
+        AvaloniaXamlLoader.Load(this);
     }
 }

@@ -104,6 +104,18 @@ namespace Infrastructure.Models.BaseModels
             return true;
         }
 
+        /// <summary>
+        /// Releases the section: its serial port is no longer counted as busy.
+        /// </summary>
+        public void Dispose()
+        {
+            if (device is INotifyPropertyChanged notifier)
+                notifier.PropertyChanged -= Device_PropertyChanged;
+            if (!string.IsNullOrEmpty(registeredPort))
+                observerService.RemoveActiveCOMPort(registeredPort);
+            registeredPort = null;
+        }
+
         private void Device_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName is nameof(IDeviceExtendedSettings.SerialPort) or nameof(IDeviceExtendedSettings.IsUsed) or nameof(IDeviceExtendedSettings.Protocol))

@@ -1,3 +1,4 @@
+using Avalonia.Markup.Xaml;
 using AxisInfrastructure.ViewHelpers;
 using AxisInfrastructure.Views.Operations;
 using Infrastructure.Extensions;
@@ -24,5 +25,10 @@ public partial class DeliveryView : BaseOperationView
         IsPriceColumnEnabled = true;
         IsDiscountColumnVisible = true;
         PerformButtonKey = "strSave";
+    }
+
+    private void InitializeComponent()
+    {
+        AvaloniaXamlLoader.Load(this);
     }
 }

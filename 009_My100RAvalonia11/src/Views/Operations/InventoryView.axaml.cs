@@ -1,3 +1,4 @@
+using Avalonia.Markup.Xaml;
 using AxisInfrastructure.ViewHelpers;
 using AxisInfrastructure.Views.Operations;
 using Infrastructure.Extensions;
@@ -25,5 +26,10 @@ public partial class InventoryView : BaseOperationView
         IsPriceColumnEnabled = false;
         IsDiscountColumnVisible = false;
         PerformButtonKey = "strSave";
+    }
+
+    private void InitializeComponent()
+    {
+        AvaloniaXamlLoader.Load(this);
     }
 }

@@ -1,3 +1,4 @@
+using Avalonia.Markup.Xaml;
 using AxisInfrastructure.ViewModels.Operations;
 using AxisInfrastructure.ViewHelpers;
 using Infrastructure.Extensions;
@@ -25,5 +26,10 @@ public partial class SaleView : BaseOperationView
 		IsDiscountColumnVisible = true;
 		// A sale goes on to payment, so the perform button shows the payment caption.
 		PerformButtonKey = "strPayment";
+	}
+
+	private void InitializeComponent()
+	{
+		AvaloniaXamlLoader.Load(this);
 	}
 }

@@ -1,3 +1,4 @@
+using Avalonia.Markup.Xaml;
 using Avalonia.Controls;
 using Infrastructure.Extensions;
 using My100R_Avalonia11.ViewModels.Settings;
@@ -17,5 +18,10 @@ public partial class DocumentAppearanceSettingsView : UserControl
         // The view model comes from the Splat locator and must be registered before this view is
         // created.
         DataContext = Locator.Current.GetRequiredService<DocumentAppearanceSettingsViewModel>();
+    }
+
+    private void InitializeComponent()
+    {
+        AvaloniaXamlLoader.Load(this);
     }
 }

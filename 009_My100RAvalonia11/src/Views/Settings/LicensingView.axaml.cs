@@ -1,3 +1,4 @@
+using Avalonia.Markup.Xaml;
 using Avalonia.Controls;
 using My100R_Avalonia11.ViewModels.Settings;
 using AxisInfrastructure.ViewHelpers;
@@ -17,4 +18,9 @@ public partial class LicensingView : UserControl
     }
 
     public SettingFields ActivationFieldsData { get; }
+
+    private void InitializeComponent()
+    {
+        AvaloniaXamlLoader.Load(this);
+    }
 }

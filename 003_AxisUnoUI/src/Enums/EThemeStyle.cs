@@ -1,0 +1,10 @@
+namespace AxisUnoUI.Enums
+{
+    /// <summary>
+    /// Themes of the program.
+    /// </summary>
+    public enum EThemeStyle
+    {
+        Standart
+    }
+}

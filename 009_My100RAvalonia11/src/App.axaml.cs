@@ -1,0 +1,58 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.ApplicationLifetimes;
+using Avalonia.Markup.Xaml;
+using BuildingBlocks.Enums;
+using BuildingBlocks.Repositories;
+using BuildingBlocks.Services.StartUp;
+using Infrastructure.Extensions;
+using My100R_Avalonia11.Services;
+using My100R_Avalonia11.Views;
+using Splat;
+
+namespace My100R_Avalonia11
+{
+	/// <summary>
+	/// The program: registers the services, runs the start-up work, asks country and language on the first start and
+	/// shows the main window.
+	/// </summary>
+	public class App : Application
+	{
+		/// <inheritdoc/>
+		public override void Initialize()
+		{
+			AvaloniaXamlLoader.Load(this);
+		}
+
+		/// <inheritdoc/>
+		public override async void OnFrameworkInitializationCompleted()
+		{
+			base.OnFrameworkInitializationCompleted();
+
+			Bootstrapper.Register(Locator.CurrentMutable, Locator.Current);
+			Locator.Current.GetRequiredService<IStartUpService>();
+
+			if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
+			{
+				// MainWindow ends the program itself (Shutdown after the closing confirmation).
+				desktop.ShutdownMode = ShutdownMode.OnExplicitShutdown;
+
+				if (IsFirstStart())
+				{
+					await new LocalizationView().ShowDialog();
+				}
+
+				desktop.MainWindow = new MainWindow(desktop.Args ?? Array.Empty<string>());
+				desktop.MainWindow.Show();
+			}
+		}
+
+		/// <summary>
+		/// The first start is the one with no country stored yet (the local settings are written when the user confirms
+		/// country and language).
+		/// </summary>
+		private static bool IsFirstStart() => !Locator.Current.GetRequiredService<ISettingsRepository>()
+			.GetSettingsAsync(ESettingGroups.LocalSettings).GetAwaiter().GetResult()
+			.Any(s => s.Key == ESettingKeys.Country);
+	}
+}
