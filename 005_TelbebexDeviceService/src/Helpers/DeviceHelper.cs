@@ -132,16 +132,16 @@ namespace Telbebex.DeviceService.Helpers
         /// A numeric operator code is padded to four digits, so "7" becomes "0007"; any other code
         /// is inserted as typed.
         /// </summary>
-        public static string GetFullReceiptNumber(string fiscalSerialNumber, string operatorCode, ulong saleNumber)
+        public static string GetFullReceiptNumber(string fiscalRegisterNumber, string operatorNumber, ulong receiptNumber)
         {
-            if (int.TryParse(operatorCode, out var numberOperatorCode))
+            if (int.TryParse(operatorNumber, out var numberOperatorCode))
             {
-                return GetFullReceiptNumber(fiscalSerialNumber, numberOperatorCode, saleNumber);
+                return GetFullReceiptNumber(fiscalRegisterNumber, numberOperatorCode, receiptNumber);
             }
 
             // The sale number is padded to seven digits, so serial "AB1", operator "X1" and sale
             // 42 give "AB1-X1-0000042"; longer numbers are not cut.
-            return $"{fiscalSerialNumber}-{operatorCode}-{saleNumber.ToString("0000000")}";
+            return $"{fiscalRegisterNumber}-{operatorNumber}-{receiptNumber.ToString("0000000")}";
         }
 
         public static string GetFullReceiptNumber(string fiscalSerialNumber, int operatorCode, ulong saleNumber)

@@ -46,9 +46,9 @@ namespace Infrastructure.Models.Payment
         /// gives a non-null value.
         /// </summary>
         public string USN { get => FiscalResult != null ? DeviceHelper.GetFullReceiptNumber(
-                                                            fiscalSerialNumber: FiscalResult.FiscalNumber,
-                                                            operatorCode: FiscalResult.OperatorCode,
-                                                            saleNumber: FiscalResult.UniqueSaleNumber) :
+                                                            fiscalRegisterNumber: FiscalResult.FiscalNumber,
+                                                            operatorNumber: FiscalResult.OperatorCode,
+                                                            receiptNumber: FiscalResult.UniqueSaleNumber) :
                                                             string.Empty; }
         public long Acct { get; private set; }
         /// <summary>

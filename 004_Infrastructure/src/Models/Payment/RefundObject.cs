@@ -98,9 +98,9 @@ namespace Infrastructure.Models.Payment
             // Passing null clears FiscalResult but leaves any earlier RefundUSN unchanged.
             if(FiscalResult != null)
             {
-                RefundUSN = DeviceHelper.GetFullReceiptNumber(fiscalSerialNumber: FiscalResult.FiscalNumber,
-                                                              operatorCode: FiscalResult.OperatorCode,
-                                                              saleNumber: FiscalResult.UniqueSaleNumber);
+                RefundUSN = DeviceHelper.GetFullReceiptNumber(fiscalRegisterNumber: FiscalResult.FiscalNumber,
+                                                              operatorNumber: FiscalResult.OperatorCode,
+                                                              receiptNumber: FiscalResult.UniqueSaleNumber);
             }
         }
 
