@@ -61,8 +61,8 @@ namespace Telbebex.CommonLibrary.Enums
         public ECurrencies Currency { get; }
 
         /// <summary>
-        /// The country's flag (PNG).
+        /// The country's flag (PNG). The flag pictures are not in the repository: a blank placeholder.
         /// </summary>
-        public byte[] Flag => Helpers.FlagImage.Create(EnumValue);
+        public byte[] Flag => System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC");
     }
 }
