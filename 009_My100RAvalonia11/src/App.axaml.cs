@@ -2,8 +2,6 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Markup.Xaml;
-using BuildingBlocks.Enums;
-using BuildingBlocks.Repositories;
 using BuildingBlocks.Services.StartUp;
 using Infrastructure.Extensions;
 using My100R_Avalonia11.Services;
@@ -30,29 +28,18 @@ namespace My100R_Avalonia11
 			base.OnFrameworkInitializationCompleted();
 
 			Bootstrapper.Register(Locator.CurrentMutable, Locator.Current);
-			Locator.Current.GetRequiredService<IStartUpService>();
 
 			if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
 			{
 				// MainWindow ends the program itself (Shutdown after the closing confirmation).
 				desktop.ShutdownMode = ShutdownMode.OnExplicitShutdown;
 
-				if (IsFirstStart())
-				{
-					await new LocalizationView().ShowDialog();
-				}
+				// On the first start (no database yet) the user picks country and language first.
+				await Locator.Current.GetRequiredService<IStartUpService>().StartAsync(() => new LocalizationView().ShowDialog());
 
 				desktop.MainWindow = new MainWindow(desktop.Args ?? Array.Empty<string>());
 				desktop.MainWindow.Show();
 			}
 		}
-
-		/// <summary>
-		/// The first start is the one with no country stored yet (the local settings are written when the user confirms
-		/// country and language).
-		/// </summary>
-		private static bool IsFirstStart() => !Locator.Current.GetRequiredService<ISettingsRepository>()
-			.GetSettingsAsync(ESettingGroups.LocalSettings).GetAwaiter().GetResult()
-			.Any(s => s.Key == ESettingKeys.Country);
 	}
 }

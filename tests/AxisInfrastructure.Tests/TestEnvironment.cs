@@ -154,7 +154,7 @@ namespace AxisInfrastructure.Tests
         public string LogFilePath => string.Empty;
         public string LogoPath => string.Empty;
         public string CommunicationHistoryPath => string.Empty;
-        public string DatabasePath => string.Empty;
+        public string DatabasePath { get; set; } = string.Empty;
         public string DatabaseName => string.Empty;
         public string ReceiptTemplatesPath => string.Empty;
         public DbContextOptions<DbContext> GetDatabaseOptions() => null;

@@ -30,26 +30,28 @@ namespace AxisInfrastructure.Enums
         [LocalizationKey("hintLicenseSettings")]
         License,
 
-        // Sections of the sale program's settings screen, named by their title keys.
+        // Sections of the sale program's settings screen, named by their title keys: the same
+        // values as the parameters above, so that the licence section is forced and a footer
+        // button opens its section there too.
         [LocalizationKey("hintCompanyInformation")]
-        strCompany,
+        strCompany = Company,
         [LocalizationKey("hintFiscalSettings")]
-        strPrinter,
+        strPrinter = FiscalDevice,
         [LocalizationKey("strServices")]
-        strServices,
+        strServices = POSTerminal,
         [LocalizationKey("hintScaleSettings")]
-        strScales,
+        strScales = Scales,
         [LocalizationKey("hintExternalScannerSettings")]
-        strReader,
+        strReader = Scanner,
         [LocalizationKey("strDisplay")]
-        strDisplay,
+        strDisplay = AxisCloud,
         [LocalizationKey("hintLicenseSettings")]
-        strLicenseCheck,
+        strLicenseCheck = License,
         [LocalizationKey("strDrawers")]
-        strDrawers,
+        strDrawers = BackUpOption,
         [LocalizationKey("strRounding")]
-        strRounding,
+        strRounding = AppLanguage,
         [LocalizationKey("hintBackUpSettings")]
-        Backup,
+        Backup = BackUpOption,
     }
 }

@@ -13,6 +13,9 @@ namespace AxisInfrastructure.Interfaces
     {
         bool IsDocumentIssued { get; }
 
+        /// <summary>Gets or sets whether the document's details are shown in the documents table.</summary>
+        bool IsDetailsVisible { get; set; }
+
         long OperationNumber { get; }
         DateTime OperationDate { get; }
 

@@ -67,6 +67,11 @@ namespace AxisInfrastructure.Models
 
         public bool IsDocumentIssued { get => isDocumentIssued; private set => this.RaiseAndSetIfChanged(ref isDocumentIssued, value); }
 
+        private bool isDetailsVisible;
+
+        /// <inheritdoc/>
+        public bool IsDetailsVisible { get => isDetailsVisible; set => this.RaiseAndSetIfChanged(ref isDetailsVisible, value); }
+
         public string DocumentNumber { get => documentNumber; private set => this.RaiseAndSetIfChanged(ref documentNumber, value); }
 
         public DateTime DocumentDate

@@ -89,7 +89,8 @@ namespace AxisInfrastructure.Models
 
         public ReadOnlyObservableCollection<IAxisItemCode> Codes { get; }
 
-        IEnumerable<IBaseItemCode> IBaseItem.Codes => codes;
+        // The first code is the item's own barcode and measure; a stored item's codes are the additional ones.
+        IEnumerable<IBaseItemCode> IBaseItem.Codes => codes.Skip(1);
 
         /// <summary>Gets the purchase (balance) price of one base unit by the item's price mode.</summary>
         public decimal BalancePrice => product.BalancePrice;

@@ -117,6 +117,8 @@ public abstract class AbstractExchangeViewModel : ViewModelBase
         // must detach them. Otherwise the service keeps the view model alive and keeps calling it.
         exchangeService.ExchangeDataStatus += SetExchangeDataStatus;
         exchangeService.GetCurrencyRateAsync += GetCurrencyRate;
+        // A refusing export rule tells why through the events aggregator; the status log shows it.
+        eventsAggregator.AddCallBack<InvalidExportDataEventArgs>(InvalidExportData);
     }
 
     #endregion
@@ -208,6 +210,7 @@ public abstract class AbstractExchangeViewModel : ViewModelBase
     {
         exchangeService.ExchangeDataStatus -= SetExchangeDataStatus;
         exchangeService.GetCurrencyRateAsync -= GetCurrencyRate;
+        eventsAggregator.RemoveCallBack<InvalidExportDataEventArgs>(InvalidExportData);
 
         base.CloseView();
     }
@@ -370,6 +373,8 @@ public abstract class AbstractExchangeViewModel : ViewModelBase
     {
         StatusString += $"> {status}\n";
     }
+
+    private void InvalidExportData(InvalidExportDataEventArgs args) => SetExchangeDataStatus(args.Message);
 
     private void Clear()
     {

@@ -16,6 +16,7 @@ using AxisInfrastructure.Models;
 using AxisInfrastructure.Services.Configuration;
 using AxisInfrastructure.Services.GlobalEvents.EventsArgs;
 using BuildingBlocks.Enums;
+using BuildingBlocks.Services.Activation;
 using BuildingBlocks.Services.DialogBox;
 using BuildingBlocks.Services.GlobalEvents;
 using BuildingBlocks.Services.Models;
@@ -59,6 +60,8 @@ namespace AxisInfrastructure.ViewModels
         private bool isOnlineMode;
         private bool isLanguagesPanelVisible;
         private IKeyValue selectedLanguage;
+        private bool isNewAppVersionAvailable;
+        private string lastAppVersion;
         private readonly Dictionary<EDevices, (bool isConnected, string description)> devices = new();
 
         protected AbstractMainWindowViewModel(ISettingsService settingsService, IConfigurationService configuration, ITranslationService translationService,
@@ -97,6 +100,7 @@ namespace AxisInfrastructure.ViewModels
             eventsAggregator.AddCallBack<SettingsParameterChangedEventArgs>(SettingsParameterChanged);
             Content = InitDefaultView();
             _ = CheckConnectionAsync();
+            _ = CheckAppVersionAsync(Splat.Locator.Current.GetService(typeof(IActivationService)) as IActivationService);
         }
 
         /// <summary>Occurs when a screen that takes the whole window was opened (the main menu collapses).</summary>
@@ -166,9 +170,23 @@ namespace AxisInfrastructure.ViewModels
             && option.ParseTo<int>() == (int)EBackUpOptions.EveryStart;
         public string BackupToolTip => translationService.LocalizeInterface(IsAutoBackupEnabled ? "strAutoBackupEnabled" : "strAutoBackupDisabled");
 
-        public string AppVersionToolTip => $"{translationService.LocalizeInterface("strVersion")} {Assembly.GetEntryAssembly()?.GetName().Version}";
+        public string AppVersionToolTip => IsNewAppVersionAvailable
+            ? $"{translationService.LocalizeInterface("strNewVersionAvailable")} {lastAppVersion}"
+            : $"{translationService.LocalizeInterface("strVersion")} {AppVersion}";
 
-        public bool IsNewAppVersionAvailable { get; protected set; }
+        /// <summary>Gets a value indicating whether the version server reported a version newer than this program's.</summary>
+        public bool IsNewAppVersionAvailable
+        {
+            get => isNewAppVersionAvailable;
+            protected set
+            {
+                this.RaiseAndSetIfChanged(ref isNewAppVersionAvailable, value);
+                this.RaisePropertyChanged(nameof(AppVersionToolTip));
+            }
+        }
+
+        /// <summary>Gets the version of the program (the assembly of its main window's view model).</summary>
+        private Version AppVersion => GetType().Assembly.GetName().Version;
 
         public IReadOnlyList<IKeyValue> SupportedLanguages { get; }
 
@@ -219,6 +237,28 @@ namespace AxisInfrastructure.ViewModels
 
             openViewModels.Clear();
             GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Asks the version server for the last version of the program and shows in the footer
+        /// whether it is newer than this one; without an answer the footer stays as it is.
+        /// </summary>
+        public async Task CheckAppVersionAsync(IActivationService activationService)
+        {
+            try
+            {
+                IVersionResponse response = activationService is null ? null : await activationService.GetActualAppVersionAsync();
+                if (response is not null && response.StatusCode == System.Net.HttpStatusCode.OK && response.ErrorType == EActivationErrors.None
+                    && Version.TryParse(response.Version, out Version lastVersion))
+                {
+                    lastAppVersion = response.Version;
+                    IsNewAppVersionAvailable = lastVersion > AppVersion;
+                }
+            }
+            catch (Exception)
+            {
+                // The version server can not be reached: nothing is known of a newer version.
+            }
         }
 
         /// <summary>Builds the main menu.</summary>
@@ -375,7 +415,14 @@ namespace AxisInfrastructure.ViewModels
         {
             if (!string.IsNullOrEmpty(url) && Uri.IsWellFormedUriString(url, UriKind.Absolute))
             {
-                Process.Start(new ProcessStartInfo { FileName = url, UseShellExecute = true });
+                try
+                {
+                    Process.Start(new ProcessStartInfo { FileName = url, UseShellExecute = true });
+                }
+                catch (System.ComponentModel.Win32Exception)
+                {
+                    // No browser can be started on this machine.
+                }
             }
         }
 
@@ -404,7 +451,6 @@ namespace AxisInfrastructure.ViewModels
             switch (args.Parameter)
             {
                 case ESettingsParameters.BackUpOption:
-                case ESettingsParameters.Backup:
                     this.RaisePropertyChanged(nameof(IsAutoBackupEnabled));
                     this.RaisePropertyChanged(nameof(BackupToolTip));
                     break;

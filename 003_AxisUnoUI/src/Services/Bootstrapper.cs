@@ -80,6 +80,7 @@ using Telbebex.DeviceService.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using Telbebex.DeviceService.Interfaces;
 using Microsoft.EntityFrameworkCore;
 using Splat;
@@ -157,12 +158,13 @@ internal static class Bootstrapper
 			new ReceiptProvider_FromFile(resolver.GetRequiredService<IConfigurationService>()));
 		services.RegisterLazySingleton<ISearchService>(() => new SearchService());
 		// The header and footer are read from configuration on each resolve, because the factory
-		// is transient.
+		// is transient. The configuration names their files even before any was chosen; the
+		// document service takes its default images for a missing one.
 		services.Register<IDocumentService>(() => new DocumentService(resolver.GetRequiredService<ISettingsService>(),
 			resolver.GetRequiredService<ILoggerService>(),
 			resolver.GetRequiredService<ITranslationService>(),
-			resolver.GetRequiredService<IConfigurationService>().DocumentHeader,
-			resolver.GetRequiredService<IConfigurationService>().DocumentFooter));
+			ExistingFile(resolver.GetRequiredService<IConfigurationService>().DocumentHeader),
+			ExistingFile(resolver.GetRequiredService<IConfigurationService>().DocumentFooter)));
 		// As a singleton, the cloud service keeps the one instance of each repository it resolved
 		// first for the whole run.
 		services.RegisterLazySingleton<IAxisCloudService>(() => new AxisCloudService(resolver.GetRequiredService<ISettingsService>(),
@@ -284,6 +286,11 @@ internal static class Bootstrapper
 				resolver.GetRequiredService<ITranslationService>(),
 				resolver.GetRequiredService<IExplanationService>());
 	}
+
+	/// <summary>
+	/// The path when the file exists, else null.
+	/// </summary>
+	private static string ExistingFile(string path) => File.Exists(path) ? path : null;
 
 	/// <summary>
 	/// Register services for interacting with devices

@@ -433,10 +433,11 @@ namespace AxisUnoUI.Views
                     case EOperationElementStates.ItemRecordAdded:
                         // A zero interval still defers the edit to the dispatcher, so it runs
                         // after the current work has finished rather than inside this handler.
+                        // Visibility can only change on this thread, so a hidden table is skipped.
                         DispatcherTimer.RunOnce(() =>
                         {
-                            while (!PART_OrdersTable.IsEffectivelyVisible) ;
-                            PART_OrdersTable.CellBeginEdit(EditableColumnsIndexes[0]);
+                            if (PART_OrdersTable.IsEffectivelyVisible)
+                                PART_OrdersTable.CellBeginEdit(EditableColumnsIndexes[0]);
                         }, TimeSpan.Zero);
                         break;
 

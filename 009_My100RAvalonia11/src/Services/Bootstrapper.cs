@@ -73,7 +73,6 @@ using BuildingBlocks.Services.ZipArchive;
 using Infrastructure.Services.ZipArchive;
 using DataBase;
 using DataBase.Repositories;
-using Helpers;
 using Infrastructure.Helpers.Interfaces;
 using Infrastructure.Services.Navigation;
 using ViewModels;
@@ -248,20 +247,19 @@ internal static class Bootstrapper
 				resolver.GetRequiredService<IConfigurationService>()));
 		
 		// The switch falls to default and throws on any unlisted platform, so the app stops there.
-		switch (OperatingSystem.IsLinux() ? OperatingSystemType.Linux : OperatingSystem.IsMacOS() ? OperatingSystemType.OSX
-			: OperatingSystem.IsWindows() ? OperatingSystemType.WinNT : OperatingSystemType.Unknown)
+		switch (OperatingSystem.IsLinux() ? "Linux" : OperatingSystem.IsMacOS() ? "OSX" : OperatingSystem.IsWindows() ? "WinNT" : null)
 		{
 			// On Linux and macOS the print service needs the application location. On Windows it
 			// does not.
-			case OperatingSystemType.Linux:
+			case "Linux":
 				services.Register<IPrintService>(() => new LinuxPrintService(resolver.GetRequiredService<IConfigurationService>().AppLocation));
 				services.RegisterLazySingleton<IOnScreenKeyboardService>(() => new LinuxOnScreenKeyboardService());
 				break;
-			case OperatingSystemType.OSX:
+			case "OSX":
 				services.Register<IPrintService>(() => new MacOSPrintService(resolver.GetRequiredService<IConfigurationService>().AppLocation));
 				services.RegisterLazySingleton<IOnScreenKeyboardService>(() => new MacOSOnScreenKeyboardService());
 				break;
-			case OperatingSystemType.WinNT:
+			case "WinNT":
 				services.Register<IPrintService>(() => new WindowsPrintService()); 
 				services.RegisterLazySingleton<IOnScreenKeyboardService>(() => new WindowsOnScreenKeyboardService());
 				break;

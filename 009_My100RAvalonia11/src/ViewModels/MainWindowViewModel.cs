@@ -16,7 +16,6 @@ using My100R_Avalonia11.ViewModels.Operations;
 using My100R_Avalonia11.Views;
 using System.Collections.Generic;
 using AxisInfrastructure.Services.Configuration;
-using AvaloniaControls11.Controls.Windows.LoginWindow;
 using BuildingBlocks.Services.Models;
 using BuildingBlocks.DTO.CompanyCheck;
 using My100R_Avalonia11.ViewModels.Settings;

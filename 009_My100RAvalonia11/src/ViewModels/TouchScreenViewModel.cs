@@ -95,13 +95,13 @@ namespace My100R_Avalonia11.ViewModels
                    DependencyResolverExtensions.GetRequiredService<IPrintService>(Splat.Locator.Current),
                    DependencyResolverExtensions.GetRequiredService<IScalesService<EScalesModels>>(Splat.Locator.Current),
                    ESerializationGroups.Print,
-                   serializationService: DependencyResolverExtensions.GetRequiredService<ISerializationService<ESerializationGroups, 
+                   DependencyResolverExtensions.GetRequiredService<ISerializationService<ESerializationGroups, 
                        ESerializationKeys>>(Splat.Locator.Current),
-                   configSerializationService: DependencyResolverExtensions.GetRequiredService
+                   DependencyResolverExtensions.GetRequiredService
                        <ISerializationService<ESerializationGroups, ESerializationKeys>>(Splat.Locator.Current),
-                   printerTemplateSerializationService: DependencyResolverExtensions.GetRequiredService
+                   DependencyResolverExtensions.GetRequiredService
                        <ISerializationService<ESerializationGroups, ESerializationKeys>>(Splat.Locator.Current),
-                   printerFiscalSerializationService: DependencyResolverExtensions.GetRequiredService
+                   DependencyResolverExtensions.GetRequiredService
                        <ISerializationService<ESerializationGroups, ESerializationKeys>>(Splat.Locator.Current),
                    ESerializationGroups.POSScreen,
                    ESerializationGroups.POSScreen,

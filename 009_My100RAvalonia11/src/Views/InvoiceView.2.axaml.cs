@@ -10,7 +10,8 @@ using Avalonia.Markup.Xaml.Styling;
 using Avalonia.Input;
 using Avalonia.Styling;
 using Avalonia.Xaml.Interactivity;
-using My100R_Avalonia11.ViewModels.Documents;
+using My100R_Avalonia11.ViewModels;
+using System.Reactive.Linq;
 using AvaloniaControls11.Behaviour;
 using AvaloniaControls11.Controls.Buttons;
 using AvaloniaControls11.Controls.Containers;
@@ -21,44 +22,29 @@ namespace My100R_Avalonia11.Views;
 
 public partial class InvoiceView : UserControl
 {
-    public InvoiceView()
-    {
-        InitializeComponent();
-        // The closing event is raised inside the OperationContainer child and routed up to this
-        // control, where the attached devices are released.
-        AddHandler(OperationContainer.ClosingViewEvent, OperationContainer_ClosingViewEvent);
-        // Tunnel routing lets this handler see the key before the focused child control does.
-        AddHandler(KeyDownEvent, InvoiceView_KeyDownEvent, RoutingStrategies.Tunnel);
-    }
-
     private void InvoiceView_KeyDownEvent(object? sender, KeyEventArgs e)
     {
         // Ctrl only has to be among the held modifiers, so Ctrl+Shift+P matches as well as Ctrl+P.
-        if (sender is OperationContainer container
-            && container.ViewModel is TemporaryInvoiceViewModel temporaryInvoiceViewModel
+        if (DataContext is InvoiceViewModel invoiceViewModel
             && e.Key == Key.P 
             && (e.KeyModifiers & KeyModifiers.Control) != 0)
         {
-            temporaryInvoiceViewModel.Print();
+            invoiceViewModel.PrintCommand.Execute().Subscribe();
         }
     }
 
     private void OperationContainer_ClosingViewEvent(object? sender, RoutedEventArgs e)
     {
-        // Закрытие устройств
-        if (DataContext is TemporaryInvoiceViewModel viewModel)
-        {
-            // The null check together with clearing the reference below means a second closing
-            // event does not dispose the devices twice.
-            if (viewModel.DocumentsTableView.Devices != null)
-            {
-                viewModel.DocumentsTableView.Devices.Dispose();
-                // The null-forgiving operator only silences the nullable warning. Anything reading
-                // Devices afterwards must expect null.
-                viewModel.DocumentsTableView.Devices = null!;
-            }
-        }
+        // Закрытие устройств: the invoice view model opens no devices of its own (printing goes
+        // through the print service), so there is nothing to release here.
     }
+
+    /// <summary>
+    /// A "$parent[UserControl]." path reads this view: code-made bindings of columns, behaviours and menu items
+    /// cannot look for their parent, so they take the view as their source.
+    /// </summary>
+    private Binding ViewBinding(string path, BindingMode mode = BindingMode.Default) =>
+        path.StartsWith("$parent[UserControl].") ? new Binding(path.Substring("$parent[UserControl].".Length), mode) { Source = this } : new Binding(path, mode);
 
     private void InitializeComponent()
     {
@@ -87,7 +73,7 @@ public partial class InvoiceView : UserControl
     /// Auto columns keep the refresh button right next to the title instead of pushing it to the
     /// far edge.
     /// </summary>
-    private static Grid CreateTitleContent()
+    private Grid CreateTitleContent()
     {
         var titleGrid = new Grid { ColumnDefinitions = new ColumnDefinitions("Auto,Auto") };
 
@@ -114,7 +100,7 @@ public partial class InvoiceView : UserControl
         return workGrid;
     }
 
-    private static Grid CreateFilterHeader()
+    private Grid CreateFilterHeader()
     {
         // Five Auto columns hold the period, the labels and the two pickers. The last star column
         // lets the search box take the remaining width.
@@ -124,7 +110,7 @@ public partial class InvoiceView : UserControl
 
         var periods = new AxisComboBox { LocalizePlaceholderKey = "strPeriod" };
         Grid.SetColumn(periods, 0);
-        periods.Bind(ItemsControl.ItemsProperty, new Binding("DateFilter.Periods", BindingMode.TwoWay));
+        periods.Bind(ItemsControl.ItemsSourceProperty, new Binding("DateFilter.Periods", BindingMode.TwoWay));
         periods.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("DateFilter.SelectedPeriod", BindingMode.TwoWay));
         periods.ExplanationKey = "SelectOperationPeriod";
         periods.Classes.Add("filterPeriods");
@@ -161,7 +147,7 @@ public partial class InvoiceView : UserControl
     {
         var dataGrid = new AxisDataGrid();
         Grid.SetRow(dataGrid, 1);
-        dataGrid.Bind(DataGrid.ItemsProperty, new Binding("FilteredOperations", BindingMode.OneWay));
+        dataGrid.Bind(DataGrid.ItemsSourceProperty, new Binding("FilteredOperations", BindingMode.OneWay));
         dataGrid.Bind(DataGrid.SelectedItemProperty, new Binding("SelectedItem", BindingMode.TwoWay));
         dataGrid.Classes.Add("documentsDataGrid");
 
@@ -170,7 +156,7 @@ public partial class InvoiceView : UserControl
         // or hides that column.
         var headerMenu = new ContextMenu
         {
-            Items = new AvaloniaList<object>
+            ItemsSource = new AvaloniaList<object>
             {
                 CreateColumnMenuItem("strCity", "$parent[UserControl].DocumentsTableView.IsCityChecked"),
                 CreateColumnMenuItem("strAddress", "$parent[UserControl].DocumentsTableView.IsAddressChecked"),
@@ -217,17 +203,17 @@ public partial class InvoiceView : UserControl
         // City, address and phone bind TwoWay, unlike the other columns, so a cell edit is written
         // back to the item.
         var cityColumn = CreateTextColumn(4, 70, new Binding("ClientCity", BindingMode.TwoWay), "strCity");
-        cityColumn.Bind(DataGridColumn.IsVisibleProperty, new Binding("$parent[UserControl].DocumentsTableView.IsCityChecked", BindingMode.OneWay));
+        cityColumn.Bind(DataGridColumn.IsVisibleProperty, ViewBinding("$parent[UserControl].DocumentsTableView.IsCityChecked", BindingMode.OneWay));
         AddColumnWidthBehaviour(cityColumn, "$parent[UserControl].DocumentsTableView.CityColumnWidth");
         dataGrid.Columns.Add(cityColumn);
 
         var addressColumn = CreateTextColumn(5, 90, new Binding("ClientAddress", BindingMode.TwoWay), "strAddress");
-        addressColumn.Bind(DataGridColumn.IsVisibleProperty, new Binding("$parent[UserControl].DocumentsTableView.IsAddressChecked", BindingMode.OneWay));
+        addressColumn.Bind(DataGridColumn.IsVisibleProperty, ViewBinding("$parent[UserControl].DocumentsTableView.IsAddressChecked", BindingMode.OneWay));
         AddColumnWidthBehaviour(addressColumn, "$parent[UserControl].DocumentsTableView.AddressColumnWidth");
         dataGrid.Columns.Add(addressColumn);
 
         var phoneColumn = CreateTextColumn(6, 90, new Binding("ClientPhone", BindingMode.TwoWay), "strPhone");
-        phoneColumn.Bind(DataGridColumn.IsVisibleProperty, new Binding("$parent[UserControl].DocumentsTableView.IsPhoneChecked", BindingMode.OneWay));
+        phoneColumn.Bind(DataGridColumn.IsVisibleProperty, ViewBinding("$parent[UserControl].DocumentsTableView.IsPhoneChecked", BindingMode.OneWay));
         AddColumnWidthBehaviour(phoneColumn, "$parent[UserControl].DocumentsTableView.PhoneColumnWidth");
         dataGrid.Columns.Add(phoneColumn);
 
@@ -249,15 +235,15 @@ public partial class InvoiceView : UserControl
         return dataGrid;
     }
 
-    private static CheckedMenuItem CreateColumnMenuItem(string textKey, string isCheckedPath)
+    private CheckedMenuItem CreateColumnMenuItem(string textKey, string isCheckedPath)
     {
         var menuItem = new CheckedMenuItem { LocalizeTextKey = textKey };
         // TwoWay, so checking or unchecking the item writes the flag back to the source.
-        menuItem.Bind(CheckedMenuItem.IsCheckedProperty, new Binding(isCheckedPath, BindingMode.TwoWay));
+        menuItem.Bind(CheckedMenuItem.IsCheckedProperty, ViewBinding(isCheckedPath, BindingMode.TwoWay));
         return menuItem;
     }
 
-    private static DataGridTextColumn CreateTextColumn(int displayIndex, double minWidth, Binding binding, string headerKey)
+    private DataGridTextColumn CreateTextColumn(int displayIndex, double minWidth, Binding binding, string headerKey)
     {
         return new DataGridTextColumn
         {
@@ -272,14 +258,14 @@ public partial class InvoiceView : UserControl
     /// The width is bound to a per-column path. Each column that should keep a stored width needs
     /// its own path.
     /// </summary>
-    private static void AddColumnWidthBehaviour(DataGridColumn column, string widthPath)
+    private void AddColumnWidthBehaviour(DataGridColumn column, string widthPath)
     {
         var behaviour = new AttachedToVisualTreeSetDataGridColumnWidthBehaviour();
-        behaviour.Bind(AttachedToVisualTreeSetDataGridColumnWidthBehaviour.ColumnWidthProperty, new Binding(widthPath));
+        behaviour.Bind(AttachedToVisualTreeSetDataGridColumnWidthBehaviour.ColumnWidthProperty, ViewBinding(widthPath));
         Interaction.GetBehaviors(column).Add(behaviour);
     }
 
-    private static Border CreateSeparator(string textKey)
+    private Border CreateSeparator(string textKey)
     {
         var separator = new Border();
         separator.Classes.Add("separatorContainer");
@@ -291,7 +277,7 @@ public partial class InvoiceView : UserControl
         return separator;
     }
 
-    private static Grid CreateAdditionalContent()
+    private Grid CreateAdditionalContent()
     {
         // Rows in order: document data, deal separator, deal data, customer separator, customer
         // data, footer. The helpers set rows 0, 2 and 5 themselves, so changing these definitions
@@ -321,7 +307,7 @@ public partial class InvoiceView : UserControl
         return additionalGrid;
     }
 
-    private static Grid CreateDocumentDataGrid()
+    private Grid CreateDocumentDataGrid()
     {
         var documentGrid = new Grid
         {
@@ -342,13 +328,13 @@ public partial class InvoiceView : UserControl
         documentNumber.Bind(InputElement.IsEnabledProperty, new Binding("!DocumentExist", BindingMode.OneWay));
         // OneTime means the allowed characters and the maximum length are read once, when the
         // binding first resolves. Later changes are not applied.
-        documentNumber.Bind(AxisTextBox.InputDataCheckerProperty, new Binding("$parent[UserControl].DocumentFieldsData.AllowedDocumentNumberCharacters", BindingMode.OneTime));
-        documentNumber.Bind(TextBox.MaxLengthProperty, new Binding("$parent[UserControl].DocumentFieldsData.DocumentNumberMaxLength", BindingMode.OneTime));
+        documentNumber.Bind(AxisTextBox.InputDataCheckerProperty, ViewBinding("$parent[UserControl].DocumentFieldsData.AllowedDocumentNumberCharacters", BindingMode.OneTime));
+        documentNumber.Bind(TextBox.MaxLengthProperty, ViewBinding("$parent[UserControl].DocumentFieldsData.DocumentNumberMaxLength", BindingMode.OneTime));
         documentNumber.Classes.Add("documentParameters");
         // DocumentNumber is carried through this behaviour rather than a Text binding, unlike the
         // other fields.
         var lostFocusBehavior = new LostFocusUpdateTextBindingBehavior();
-        lostFocusBehavior.Bind(LostFocusUpdateTextBindingBehavior.TextProperty, new Binding("DocumentNumber"));
+        lostFocusBehavior.Bind(LostFocusUpdateTextBindingBehavior.TextProperty, new Binding("DataContext.DocumentNumber") { Source = documentNumber });
         Interaction.GetBehaviors(documentNumber).Add(lostFocusBehavior);
         documentGrid.Children.Add(documentNumber);
 
@@ -365,7 +351,7 @@ public partial class InvoiceView : UserControl
         return documentGrid;
     }
 
-    private static Grid CreateDealDataGrid()
+    private Grid CreateDealDataGrid()
     {
         var dealGrid = new Grid
         {
@@ -390,7 +376,7 @@ public partial class InvoiceView : UserControl
         return dealGrid;
     }
 
-    private static Grid CreateCustomerDataGrid()
+    private Grid CreateCustomerDataGrid()
     {
         var customerGrid = new Grid
         {
@@ -424,7 +410,7 @@ public partial class InvoiceView : UserControl
         return customerGrid;
     }
 
-    private static Grid CreateFooter()
+    private Grid CreateFooter()
     {
         // The star columns on both sides center the print button.
         var footerGrid = new Grid { ColumnDefinitions = new ColumnDefinitions("*,Auto,*") };
@@ -446,7 +432,7 @@ public partial class InvoiceView : UserControl
         return footerGrid;
     }
 
-    private static AxisTextBlock CreateLabel(string textKey, int row)
+    private AxisTextBlock CreateLabel(string textKey, int row)
     {
         var label = new AxisTextBlock();
         Grid.SetRow(label, row);
@@ -460,7 +446,7 @@ public partial class InvoiceView : UserControl
     /// The row and column are passed in because the filter header places its pickers in columns 2
     /// and 4 of row 0, and the data grids place theirs in column 1.
     /// </summary>
-    private static AxisDatePicker CreateDatePicker(int row, int column, string datePath, string explanationKey, string isEnabledPath)
+    private AxisDatePicker CreateDatePicker(int row, int column, string datePath, string explanationKey, string isEnabledPath)
     {
         var datePicker = new AxisDatePicker();
         Grid.SetRow(datePicker, row);
@@ -471,7 +457,7 @@ public partial class InvoiceView : UserControl
         return datePicker;
     }
 
-    private static AxisTextBox CreateParameterTextBox(int row, string textPath, string explanationKey, string maxLengthPath)
+    private AxisTextBox CreateParameterTextBox(int row, string textPath, string explanationKey, string maxLengthPath)
     {
         var textBox = new AxisTextBox();
         Grid.SetRow(textBox, row);
@@ -481,12 +467,12 @@ public partial class InvoiceView : UserControl
         textBox.ExplanationKey = explanationKey;
         textBox.Bind(InputElement.IsEnabledProperty, new Binding("!DocumentExist", BindingMode.OneWay));
         // OneTime, so a length limit that changes after binding is not picked up.
-        textBox.Bind(TextBox.MaxLengthProperty, new Binding(maxLengthPath, BindingMode.OneTime));
+        textBox.Bind(TextBox.MaxLengthProperty, ViewBinding(maxLengthPath, BindingMode.OneTime));
         textBox.Classes.Add("documentParameters");
         return textBox;
     }
 
-    private static TextBox CreateCustomerTextBox(int row, string textPath)
+    private TextBox CreateCustomerTextBox(int row, string textPath)
     {
         var textBox = new TextBox();
         Grid.SetRow(textBox, row);

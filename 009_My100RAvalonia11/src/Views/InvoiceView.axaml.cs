@@ -1,3 +1,5 @@
+using Avalonia.Interactivity;
+using AvaloniaControls11.Controls.Containers;
 using Avalonia.Controls;
 using Avalonia.LogicalTree;
 using AxisInfrastructure.ViewHelpers;
@@ -21,6 +23,11 @@ public partial class InvoiceView : UserControl
         // Must follow the view model lookup, since the table takes that view model's serialization
         // service.
         DocumentsTableView = new DocumentsTable<ESerializationGroups>(dataContext.SerializationService);
+        // The closing event is raised inside the OperationContainer child and routed up to this
+        // control, where the attached devices are released.
+        AddHandler(OperationContainer.ClosingViewEvent, OperationContainer_ClosingViewEvent);
+        // Tunnel routing lets this handler see the key before the focused child control does.
+        AddHandler(KeyDownEvent, InvoiceView_KeyDownEvent, RoutingStrategies.Tunnel);
     }
 
     public DocumentsTable<ESerializationGroups> DocumentsTableView { get; private set; }

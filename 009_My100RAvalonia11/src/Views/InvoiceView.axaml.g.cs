@@ -79,7 +79,7 @@ namespace My100R_Avalonia11.Views
 
             var dataGrid = new DataGrid();
             border.Child = dataGrid;
-            dataGrid.Bind(DataGrid.ItemsProperty, new Binding("Source.Details") { Mode = BindingMode.OneWay });
+            dataGrid.Bind(DataGrid.ItemsSourceProperty, new Binding("Source.Details") { Mode = BindingMode.OneWay });
             dataGrid.Classes.Add("operationDetails");
 
             var itemColumn = new DataGridTextColumn

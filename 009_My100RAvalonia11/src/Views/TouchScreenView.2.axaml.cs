@@ -4,7 +4,6 @@ using Avalonia.Controls.Templates;
 using Avalonia.Data;
 using Avalonia.Markup.Xaml;
 using AvaloniaControls11.Controls.Extensions;
-using AvaloniaControls11.ViewModels;
 using AxisInfrastructure.Interfaces;
 using BuildingBlocks.Layouts.Interfaces;
 using BuildingBlocks.Repositories.Models;
@@ -12,7 +11,6 @@ using Infrastructure.Converters;
 using Infrastructure.Models;
 using Telbebex.CommonLibrary.Models;
 using Telbebex.DeviceService;
-using My100R_Avalonia11.Strings;
 using My100R_Avalonia11.ViewModels;
 
 namespace My100R_Avalonia11.Views
@@ -45,7 +43,7 @@ namespace My100R_Avalonia11.Views
         private static Control BuildMeasureComboBox()
         {
             var comboBox = new ComboBox();
-            comboBox.Bind(ItemsControl.ItemsProperty, new Binding("Measures") { Mode = BindingMode.TwoWay });
+            comboBox.Bind(ItemsControl.ItemsSourceProperty, new Binding("Measures") { Mode = BindingMode.TwoWay });
             comboBox.Bind(ComboBox.SelectedItemProperty, new Binding("SelectedMeasure"));
             // The placeholder repeats the current measure, so the box still shows it while no
             // entry is selected.

@@ -19,7 +19,6 @@ using Telbebex.CommonLibrary.Enums;
 using Infrastructure.Extensions;
 using Infrastructure.Helpers;
 using Infrastructure.Enums.AxisUno;
-using Infrastructure.Interfaces;
 using AxisInfrastructure.ViewModels;
 using AxisInfrastructure.Interfaces;
 using BuildingBlocks.Services.GlobalEvents;

@@ -16,6 +16,7 @@ using AvaloniaControls11.Controls.Buttons;
 using AvaloniaControls11.Controls.Extensions;
 using AvaloniaControls11.Converters;
 using AvaloniaControls11.Enums;
+using Infrastructure.Converters;
 using Infrastructure.Enums;
 using Telbebex.CommonLibrary.Enums;
 
@@ -132,17 +133,17 @@ namespace My100R_Avalonia11.Views
             var ordersDataGrid = new AxisDataGrid { Name = "PART_OrdersDataGrid", IsRowNumbersEnabled = true };
             Grid.SetRow(ordersDataGrid, 1);
             nameScope.Register(ordersDataGrid.Name, ordersDataGrid);
-            BindTo(ordersDataGrid, DataGrid.ItemsProperty, "Order.Items", BindingMode.OneWay);
+            BindTo(ordersDataGrid, DataGrid.ItemsSourceProperty, "Order.Items", BindingMode.OneWay);
             BindTo(ordersDataGrid, DataGrid.SelectedItemProperty, "Order.SelectedItem", BindingMode.TwoWay);
             ordersDataGrid.NewRowLoaded += OrdersDataGrid_NewRowLoaded;
             BindTo(ordersDataGrid, InputElement.IsEnabledProperty, "IsOrderTableEnable", BindingMode.OneWay);
             ordersDataGrid.Classes.Add("touchScreenOrdersTable");
 
             var cellInput = new SetInputDataGridCellBehaviour();
-            cellInput.Bind(SetInputDataGridCellBehaviour.InputControlProperty, ParentBinding("OrdersTableCell"));
+            cellInput.Bind(SetInputDataGridCellBehaviour.InputControlProperty, ViewBinding("OrdersTableCell"));
             // EditableColumnsIndexes comes from the view and must stay in step with the column
             // order built below.
-            cellInput.Bind(SetInputDataGridCellBehaviour.InputColumnIndexesProperty, ParentBinding("EditableColumnsIndexes"));
+            cellInput.Bind(SetInputDataGridCellBehaviour.InputColumnIndexesProperty, ViewBinding("EditableColumnsIndexes"));
             Interaction.GetBehaviors(ordersDataGrid).Add(cellInput);
 
             // Columns are added in the same order as their DisplayIndex (0 to 8), so collection
@@ -184,7 +185,7 @@ namespace My100R_Avalonia11.Views
                 DisplayIndex = 3,
                 MinWidth = 50,
                 Binding = new Binding("Qty") { Converter = decimalToString, ConverterParameter = EDigitalFormats.Quantity },
-                CellStyleClasses = new Classes("rightTextAligment"),
+                CellStyleClasses = { "rightTextAligment" },
                 Header = CreateHeader("strQty")
             });
 
@@ -202,7 +203,7 @@ namespace My100R_Avalonia11.Views
                 MinWidth = 60,
                 Binding = new Binding("Price") { Converter = decimalToString, ConverterParameter = EDigitalFormats.Price },
                 IsReadOnly = false,
-                CellStyleClasses = new Classes("rightTextAligment"),
+                CellStyleClasses = { "rightTextAligment" },
                 Header = CreateHeader("strPrice")
             });
 
@@ -211,12 +212,12 @@ namespace My100R_Avalonia11.Views
                 DisplayIndex = 6,
                 Binding = new Binding("Discount") { Converter = decimalToString, ConverterParameter = EDigitalFormats.Price },
                 IsReadOnly = false,
-                CellStyleClasses = new Classes("rightTextAligment"),
+                CellStyleClasses = { "rightTextAligment" },
                 Header = CreateHeader("strDiscount_Percent")
             };
             // OneTime means the column's visibility is fixed when the binding first resolves. A
             // later change to IsDiscountColumnVisible does not show or hide the column.
-            discountColumn.Bind(DataGridColumn.IsVisibleProperty, ParentBinding("IsDiscountColumnVisible", BindingMode.OneTime));
+            discountColumn.Bind(DataGridColumn.IsVisibleProperty, ViewBinding("IsDiscountColumnVisible", BindingMode.OneTime));
             ordersDataGrid.Columns.Add(discountColumn);
 
             // Amount is only displayed here and is never edited in the table.
@@ -225,7 +226,7 @@ namespace My100R_Avalonia11.Views
                 DisplayIndex = 7,
                 MinWidth = 60,
                 Binding = new Binding("Amount") { Converter = decimalToString, ConverterParameter = EDigitalFormats.Price },
-                CellStyleClasses = new Classes("rightTextAligment"),
+                CellStyleClasses = { "rightTextAligment" },
                 IsReadOnly = true,
                 Header = CreateHeader("strSum")
             });
@@ -272,7 +273,7 @@ namespace My100R_Avalonia11.Views
             cashInput.Classes.Add("touchScreenInputCash");
             Interaction.GetBehaviors(cashInput).Add(new IsVisibleChangedUpdateFocusBehavior());
             var restoreFocus = new CaretIndexChangedRestoreFocusBehaviour();
-            BindTo(restoreFocus, CaretIndexChangedRestoreFocusBehaviour.CaretIndexProperty, "CaretIndex");
+            restoreFocus.Bind(CaretIndexChangedRestoreFocusBehaviour.CaretIndexProperty, new Binding("DataContext.CaretIndex") { Source = cashInput });
             Interaction.GetBehaviors(cashInput).Add(restoreFocus);
             inputRow.Children.Add(cashInput);
 
@@ -356,7 +357,7 @@ namespace My100R_Avalonia11.Views
         {
             var itemsGroups = new ListBox { ItemTemplate = CreateItemsGroupTemplate() };
             Grid.SetColumn(itemsGroups, 1);
-            BindTo(itemsGroups, ItemsControl.ItemsProperty, "BaseGroups", BindingMode.OneWay);
+            BindTo(itemsGroups, ItemsControl.ItemsSourceProperty, "BaseGroups", BindingMode.OneWay);
             BindTo(itemsGroups, SelectingItemsControl.SelectedItemProperty, "SelectedItemsGroup", BindingMode.TwoWay);
             BindTo(itemsGroups, InputElement.IsEnabledProperty, "IsNomenclatureChoiceEnable", BindingMode.OneWay);
             itemsGroups.Classes.Add("touchScreenItemsGroups");
@@ -405,22 +406,22 @@ namespace My100R_Avalonia11.Views
             };
             Grid.SetRow(goodsSection, 1);
             nameScope.Register(goodsSection.Name, goodsSection);
-            BindTo(goodsSection, ItemsControl.ItemsProperty, "ItemsSection", BindingMode.OneWay);
+            BindTo(goodsSection, ItemsControl.ItemsSourceProperty, "ItemsSection", BindingMode.OneWay);
             goodsSection.Classes.Add("touchScreenItemsSection");
 
             var behaviors = Interaction.GetBehaviors(goodsSection);
             behaviors.Add(new PointerPressedUpdateStyleSelectorBehaviour { StyleSelector = "pressed" });
 
             var addItemToOrder = new PointerPressedInvokeCommandWithDataContextBehaviour();
-            BindTo(addItemToOrder, PointerPressedInvokeCommandWithDataContextBehaviour.CommandProperty, "AddItemToOrderCommand");
+            addItemToOrder.Bind(PointerPressedInvokeCommandWithDataContextBehaviour.CommandProperty, new Binding("DataContext.AddItemToOrderCommand") { Source = goodsSection });
             behaviors.Add(addItemToOrder);
 
             var adaptiveContainer = new AdaptiveContainerBehaviour();
             // The maximum element count comes from the DataContext, while the minimum sizes come
             // from properties of the view.
-            BindTo(adaptiveContainer, AdaptiveContainerBehaviour.MaxCountElementsProperty, "ItemsCountPerSection");
-            adaptiveContainer.Bind(AdaptiveContainerBehaviour.NewMinWidthProperty, ParentBinding("GoodsContainerMinWidth"));
-            adaptiveContainer.Bind(AdaptiveContainerBehaviour.NewMinHeightProperty, ParentBinding("GoodsContainerMinHeight"));
+            adaptiveContainer.Bind(AdaptiveContainerBehaviour.MaxCountElementsProperty, new Binding("DataContext.ItemsCountPerSection") { Source = goodsSection });
+            adaptiveContainer.Bind(AdaptiveContainerBehaviour.NewMinWidthProperty, ViewBinding("GoodsContainerMinWidth"));
+            adaptiveContainer.Bind(AdaptiveContainerBehaviour.NewMinHeightProperty, ViewBinding("GoodsContainerMinHeight"));
             behaviors.Add(adaptiveContainer);
 
             goodsPanel.Children.Add(goodsSection);
@@ -545,11 +546,10 @@ namespace My100R_Avalonia11.Views
 
         private static IImage LoadImage(string path)
         {
-            var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
-            return new Bitmap(assets.Open(new Uri("avares://My100R_Avalonia11" + path)));
+            return new Bitmap(AssetLoader.Open(new Uri("avares://My100R_Avalonia11" + path)));
         }
 
-        private static void BindTo(IAvaloniaObject target, AvaloniaProperty property, string path, BindingMode mode = BindingMode.Default)
+        private static void BindTo(AvaloniaObject target, AvaloniaProperty property, string path, BindingMode mode = BindingMode.Default)
         {
             // With BindingMode.Default the target property's own default applies. TextBox.Text
             // binds two-way, while TextBlock.Text binds one-way.

@@ -1,12 +1,10 @@
 using Avalonia.Markup.Xaml;
-using AvaloniaControls11.ControlServices;
 using BuildingBlocks.Services.Language;
 using Telbebex.CommonLibrary.Enums;
 
 namespace My100R_Avalonia11.Views;
 
 using System;
-using AddOn.Services;
 using Avalonia.Controls;
 using Infrastructure.Extensions;
 using Splat;

@@ -44,6 +44,11 @@ namespace BuildingBlocks.Services.Payment
         void SetOperatorCode(string operatorCode);
 
         /// <summary>
+        /// (Re)opens the fiscal device and the card terminal the settings name.
+        /// </summary>
+        Task InitializeDevicesAsync();
+
+        /// <summary>
         /// Prints the daily Z report.
         /// </summary>
         Task<IFiscalResult> PrintDailyReportZAsync();

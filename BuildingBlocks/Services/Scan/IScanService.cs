@@ -11,5 +11,10 @@ namespace BuildingBlocks.Services.Scan
         /// Raised with the data of every scan.
         /// </summary>
         event Action<string> SendScannedDataEvent;
+
+        /// <summary>
+        /// (Re)starts listening on the scanner port of the settings; false when there is none.
+        /// </summary>
+        bool Start();
     }
 }

@@ -23,7 +23,8 @@ namespace Telbebex.PDFCreator.Models
     /// <summary>Data of a company (our company or the client) printed in the document head.</summary>
     public class PDFDocumentCompanyModel
     {
-        public PDFDocumentRecord Name { get; set; }
+        // A document without a partner still relabels the (empty) name of its client.
+        public PDFDocumentRecord Name { get; set; } = new PDFDocumentRecord(string.Empty, string.Empty);
         public PDFDocumentRecord Address { get; set; }
         public PDFDocumentRecord Principal { get; set; }
         public PDFDocumentRecord Phone { get; set; }

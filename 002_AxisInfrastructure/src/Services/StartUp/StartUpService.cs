@@ -27,9 +27,9 @@ namespace AxisInfrastructure.Services.StartUp
     /// <summary>
     /// The program's start, step by step: on the first start the choice of country and language;
     /// the interface language and the online search; the fiscal device's operator code and the
-    /// unique sale number it last used; the licence state from the activation server; a backup of
-    /// the database when the settings ask for one at every start. A step that fails is logged and
-    /// the next one runs.
+    /// unique sale number it last used; the licence state from the activation server; the AxisCloud
+    /// link; a backup of the database when the settings ask for one at every start. A step that
+    /// fails is logged and the next one runs.
     /// </summary>
     public class StartUpService : IStartUpService
     {
@@ -120,7 +120,26 @@ namespace AxisInfrastructure.Services.StartUp
                 }
             }, "Devices");
 
-            await Step(protectiveService.CheckLicenseAsync, "License");
+            await Step(async () =>
+            {
+                // The installation takes its serial number (sent with every licence request) from
+                // the activation server the first time it is online.
+                if (settingsService.AppSettings.TryGetValue(ESettingKeys.SerialNumber, out ISettingsElement serialNumber)
+                    && string.IsNullOrEmpty(serialNumber?.Value) && await networkService.CheckConnectionAsync())
+                {
+                    serialNumber.Value = await activationService.GetSoftwareIdAsync(Guid.NewGuid().ToString("N").ToUpperInvariant());
+                    settingsService.UpdateSettings(ESettingGroups.LocalSettings);
+                }
+
+                await protectiveService.CheckLicenseAsync();
+            }, "License");
+
+            // The phone-app link listens only when its settings say it is used.
+            await Step(() =>
+            {
+                axisCloudService.Start();
+                return Task.CompletedTask;
+            }, "AxisCloud");
 
             await Step(async () =>
             {

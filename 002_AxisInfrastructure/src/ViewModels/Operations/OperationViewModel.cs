@@ -92,6 +92,7 @@ namespace AxisInfrastructure.ViewModels.Operations
         private readonly List<IAxisPartner> partners = new();
         private IAxisGroup selectedItemsGroup;
         private string filterItemsString = string.Empty;
+        private string searchedText = string.Empty;
         private string amountToPay = string.Empty;
         private string usn = string.Empty;
         private bool isPaymentPanelVisible;
@@ -293,6 +294,7 @@ namespace AxisInfrastructure.ViewModels.Operations
         {
             try
             {
+                searchedText = text ?? string.Empty;
                 await barcodeChain.Invoke(text ?? string.Empty);
             }
             catch (Exception exception)
@@ -436,11 +438,41 @@ namespace AxisInfrastructure.ViewModels.Operations
             _ = RefreshItemsAsync();
         }
 
-        /// <summary>Runs when a scanned barcode names no item: tells the user.</summary>
+        /// <summary>
+        /// Runs when a scanned barcode names no item: offers to create it (without the models service
+        /// the user is only told). The models service names it from the online catalogue (else the
+        /// placeholder name); it gets the base measure, the first stored group and the standard (highest)
+        /// VAT rate, is stored when it passes the item rules, and goes on the order.
+        /// </summary>
         protected virtual async Task<bool> ItemNotFoundAction()
         {
-            await dialogBoxService.ShowOkDialogAsync(translationService.LocalizeInterface("msgItemNotFound"),
-                translationService.LocalizeInterface("strAttention"), EDialogBoxIcons.Warning);
+            string barcode = searchedText.Trim('\n');
+            if (modelsService is null)
+            {
+                await dialogBoxService.ShowOkDialogAsync(translationService.LocalizeInterface("msgItemNotFound"),
+                    translationService.LocalizeInterface("strAttention"), EDialogBoxIcons.Warning);
+                return true;
+            }
+
+            if (await dialogBoxService.ShowYesNoDialogAsync(translationService.LocalizeInterface("msgCreateNewItem"),
+                translationService.LocalizeInterface("strAttention")) != EDialogBoxResults.Yes)
+            {
+                return true;
+            }
+
+            ItemModel item = (ItemModel)await NomenclatureHelper.CreateDefaultItemInstanceAsync(configuration, itemsCodesRepository,
+                translationService.LocalizeInterface("strMeasureItem"), nomenclatureHelper);
+            item.Barcode = barcode;
+            item.Name = (await modelsService.FindItemAsync(barcode))?.Name;
+            item.Group = itemsGroups.FirstOrDefault()?.Children.FirstOrDefault();
+            IBaseVATGroup vat = (await vATsRepository.GetVATGroupsAsync() ?? new List<IBaseVATGroup>()).OrderByDescending(v => v.Value).FirstOrDefault();
+            item.VATGroup = vat is null ? null : new VATGroupModel(vat);
+            if (await modelsService.SaveItemAsync(item) && await itemRepository.GetItemByBarcodeAsync(barcode) is IBaseItem stored)
+            {
+                AddFoundItem(stored, null);
+                await RefreshItemsAsync();
+            }
+
             return true;
         }
 
@@ -516,6 +548,27 @@ namespace AxisInfrastructure.ViewModels.Operations
 
             Order.SelectedItem = line;
             Order.AddDefaultItem();
+            if (barcodeType == EBarcodeTypes.Standart && scalesService is not null && item.Measure == translationService.LocalizeInterface("strMeasureKilo"))
+            {
+                _ = WeighAsync(line);
+            }
+        }
+
+        /// <summary>A weighed item (sold by the kilogram) takes its quantity from the scales, when they give one.</summary>
+        private async Task WeighAsync(IAxisOrderItem line)
+        {
+            try
+            {
+                int grams = await scalesService.GetWeightAsync();
+                if (grams > 0)
+                {
+                    line.Qty = grams / 1000M;
+                }
+            }
+            catch (Exception exception)
+            {
+                loggerService.RegisterError(this, exception, nameof(WeighAsync));
+            }
         }
 
         private void FilterItems(string text)

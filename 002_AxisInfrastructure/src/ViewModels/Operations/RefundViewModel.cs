@@ -309,7 +309,11 @@ public class RefundViewModel<SG, ScT> : OperationViewModel<SG, ScT> where SG : E
 		// closes, so the user can enter the items by hand.
 		if (baseOperationHeader != null)
 		{
-			Order.UpdateCustomer(new PartnerModel(baseOperationHeader.Partner));
+			// A sale without a customer stores none; the refund then has none either.
+			if (baseOperationHeader.Partner != null)
+			{
+				Order.UpdateCustomer(new PartnerModel(baseOperationHeader.Partner));
+			}
 			foreach (IBaseOperationDetails detail in baseOperationHeader.Details)
 			{
 				// Each original line is written into the trailing empty row, then a new empty row

@@ -190,8 +190,16 @@ namespace AxisInfrastructure.ViewModels.Settings
                 if (Uri.IsWellFormedUriString(path, UriKind.RelativeOrAbsolute))
                 {
                     // UseShellExecute is needed on .NET Core and later for a URL to open in the
-                    // default browser instead of being run as a file.
-                    Process.Start(new ProcessStartInfo { FileName = path, UseShellExecute = true });
+                    // default browser instead of being run as a file. Where no browser can be
+                    // started the link is shown instead (an exception here would end the program).
+                    try
+                    {
+                        Process.Start(new ProcessStartInfo { FileName = path, UseShellExecute = true });
+                    }
+                    catch (System.ComponentModel.Win32Exception)
+                    {
+                        this.Status = path;
+                    }
                 }
             });
         }

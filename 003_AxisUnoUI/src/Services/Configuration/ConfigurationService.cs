@@ -50,11 +50,13 @@ namespace AxisUnoUI.Services.Configuration
             documentHeaderName = "documentHeader";
             documentFooterName = "documentFooter";
 
-            // Only OUTCOMING_INVOICE has an entry. Other operation types have no key, so reading
-            // them through the indexer throws KeyNotFoundException; callers need TryGetValue.
+            // The invoice and the sale (the sale screen's order and the document appearance sample
+            // read it) have an entry. Other operation types have no key, so reading them through
+            // the indexer throws KeyNotFoundException; callers need TryGetValue.
             operationsPriceMode = new Dictionary<EOperTypes, EPurchasePriceModes>()
             {
                 { EOperTypes.OUTCOMING_INVOICE, EPurchasePriceModes.Last },
+                { EOperTypes.Sale, EPurchasePriceModes.Last },
             };
 
             // Holds a single state, None; nothing in this class adds to it later.

@@ -251,10 +251,9 @@ namespace Infrastructure.Services.Document
         newData.PropertyChanged += this.PageParameters_PropertyChanged;
       }
 
-      if (!string.IsNullOrEmpty(headerPath))
+      // A header or footer image not saved yet (clean install) falls back to the default image.
+      if (File.Exists(headerPath))
       {
-        // File.ReadAllBytes throws if the path does not exist, so a bad header or footer path
-        // causes the constructor to fail.
         var imageBytes = File.ReadAllBytes(headerPath);
         this.headerImage = new MemoryStream(imageBytes);
       }
@@ -263,7 +262,7 @@ namespace Infrastructure.Services.Document
         this.headerImage = new MemoryStream(this.pdfDocument.DefaultHeaderImage);
       }
 
-      if (!string.IsNullOrEmpty(footerPath))
+      if (File.Exists(footerPath))
       {
         var imageBytes = File.ReadAllBytes(footerPath);
         this.footerImage = new MemoryStream(imageBytes);

@@ -148,6 +148,85 @@ namespace My100R_Avalonia11.Services.Serialization
 				default:
 					break;
 			}
+
+			AddViewHelpersData(group);
+		}
+
+		/// <summary>
+		/// Adds the keys the shared tables and view models (orders, items, partners and documents tables,
+		/// operations, reports, print view) read for the group, with their starting values.
+		/// </summary>
+		/// <param name="group">Serialization group</param>
+		private void AddViewHelpersData(ESerializationGroups group)
+		{
+			void Add(ESerializationKeys key, string value) =>
+				serializationData.Add(key, new SerializationElement<ESerializationGroups, ESerializationKeys>(storage, key, group, value));
+
+			switch (group)
+			{
+				case ESerializationGroups.Sale:
+				case ESerializationGroups.Purchase:
+				case ESerializationGroups.Refund:
+				case ESerializationGroups.Revision:
+				case ESerializationGroups.POSScreen:
+					Add(ESerializationKeys.AddColumns, "0");
+					Add(ESerializationKeys.ColCodeWidth, "70");
+					Add(ESerializationKeys.ColBarcodeWidth, "110");
+					Add(ESerializationKeys.ColMeasureWidth, "80");
+					Add(ESerializationKeys.ColStoreQuantityWidth, "80");
+					Add(ESerializationKeys.ColQuantityWidth, "80");
+					Add(ESerializationKeys.ColQuantityGapWidth, "80");
+					Add(ESerializationKeys.ColBalancePriceWidth, "80");
+					Add(ESerializationKeys.ColPriceWidth, "80");
+					Add(ESerializationKeys.ColDiscountWidth, "80");
+					Add(ESerializationKeys.ColAmountWidth, "145");
+					Add(ESerializationKeys.ColNoteWidth, "100");
+					Add(ESerializationKeys.ChoiceOfPartnerIsEnabled, bool.FalseString);
+					Add(ESerializationKeys.LastPartnerID, "0");
+					break;
+				case ESerializationGroups.Invoice:
+					Add(ESerializationKeys.ColAcctWidth, "75");
+					Add(ESerializationKeys.ColDateWidth, "100");
+					Add(ESerializationKeys.ColCityWidth, "50");
+					Add(ESerializationKeys.ColAddressWidth, "70");
+					Add(ESerializationKeys.ColPhoneWidth, "50");
+					Add(ESerializationKeys.ColSumWidth, "66");
+					Add(ESerializationKeys.ColDocumentNumberWidth, "85");
+					Add(ESerializationKeys.ColDocumentDateWidth, "100");
+					Add(ESerializationKeys.AddColumns, "0");
+					Add(ESerializationKeys.SelectedPeriod, "0");
+					Add(ESerializationKeys.DateFrom, DateTime.Now.ToString());
+					Add(ESerializationKeys.DateTo, DateTime.Now.ToString());
+					break;
+				case ESerializationGroups.Report:
+					Add(ESerializationKeys.SelectedGroupId, "0");
+					Add(ESerializationKeys.SelectedPeriod, "0");
+					Add(ESerializationKeys.DateFrom, DateTime.Now.ToString());
+					Add(ESerializationKeys.DateTo, DateTime.Now.ToString());
+					break;
+				case ESerializationGroups.ItemsNomenclature:
+					Add(ESerializationKeys.AddColumns, "0");
+					Add(ESerializationKeys.ColCodeWidth, "35");
+					Add(ESerializationKeys.ColBarcodeWidth, "90");
+					Add(ESerializationKeys.ColMeasureWidth, "60");
+					Add(ESerializationKeys.ColPriceWidth, "60");
+					Add(ESerializationKeys.ColVATGroupWidth, "35");
+					break;
+				case ESerializationGroups.PartnersNomenclature:
+					Add(ESerializationKeys.AddColumns, "0");
+					Add(ESerializationKeys.ColPrincipalWidth, "90");
+					Add(ESerializationKeys.ColPhoneWidth, "100");
+					Add(ESerializationKeys.ColCityWidth, "150");
+					Add(ESerializationKeys.ColAddressWidth, "75");
+					Add(ESerializationKeys.ColTaxNumberWidth, "75");
+					Add(ESerializationKeys.ColVATNumberWidth, "65");
+					Add(ESerializationKeys.ColEMailWidth, "80");
+					Add(ESerializationKeys.ColDiscountCardWidth, "90");
+					break;
+				case ESerializationGroups.Print:
+					Add(ESerializationKeys.LastSelectedPrinter, string.Empty);
+					break;
+			}
 		}
 	}
 }

@@ -6,22 +6,8 @@ using Avalonia.Data;
 using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 using Avalonia.VisualTree;
-using GadjetStore;
-using GadjetStore.Devices;
-using GadjetStore.Devices.Collection;
-using GadjetStore.Models;
-using Telbebex.CommonLibrary.Devices.FiscalRegistration;
-using Telbebex.CommonLibrary.Devices.FiscalRegistration.MX2016;
-using Telbebex.CommonLibrary.Devices.Keyboard;
-using Telbebex.DeviceService.Devices.Collection;
-using Telbebex.DeviceService.ServiceSettings;
-using Telbebex.DeviceService.ServiceSettings.CollectionSettings;
-using Telbebex.DeviceService.ServiceSettings.ConnectionSettings;
-using Telbebex.DeviceService.ServiceSettings.DeviceSettings;
 using Microsoft.EntityFrameworkCore.Update;
 using Splat;
-using DeviceSettingsService = GadjetStore.Services.DeviceSettingsService;
-using SerialPortService = Telbebex.DeviceService.Devices.Collection.SerialPortService;
 
 namespace My100R_Avalonia11.Views.Settings;
 

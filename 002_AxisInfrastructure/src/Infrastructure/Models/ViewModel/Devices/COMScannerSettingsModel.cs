@@ -10,6 +10,7 @@ using BuildingBlocks.Services.Settings;
 using BuildingBlocks.Services.Translation;
 using BuildingBlocks.Services.Validation;
 using Infrastructure.Models.BaseModels;
+using Infrastructure.Services.GlobalEvents.EventsArgs;
 using ReactiveUI;
 
 // Compiled in AxisInfrastructure: only its device settings screen uses this section.
@@ -52,6 +53,14 @@ namespace Infrastructure.Models.ViewModel.Devices
             {
                 settingsService.AppSettings[ESettingKeys.ScannerSerialPort].Value = serialPort;
                 settingsService.UpdateSettings(ESettingGroups.Devices);
+
+                // The scanner listens on the saved port from now on.
+                bool isListening = scanService.Start();
+                if (!string.IsNullOrEmpty(serialPort))
+                {
+                    eventsAggregator.InvokeCallBacks(new DeviceConnectionEventArgs(EDevices.Scanner, isListening,
+                        isListening ? string.Empty : $"{serialPort}: {translationService.LocalizeInterface("msgCheckDeviceSettingsAndSaveThem")}"));
+                }
             }
 
             return result;
