@@ -88,8 +88,8 @@ namespace AxisInfrastructure.Tests
 
         private class AdditionalPage : AbstractAdditionalSettingsViewModel
         {
-            public AdditionalPage(TestEnvironment env, IDialogBoxService dialogs)
-                : base(env.Settings, env.Logger, env.Validation, env.Translation, env.Events, Fake<IPaymentService>.Create((m, a) => null),
+            public AdditionalPage(TestEnvironment env, IDialogBoxService dialogs, Infrastructure.Services.Settings.SettingsService settings = null)
+                : base(settings ?? env.Settings, env.Logger, env.Validation, env.Translation, env.Events, Fake<IPaymentService>.Create((m, a) => null),
                       Fake<IReceiptProvider>.Create((m, a) => null), new ZipService(env.Logger, env.Events, env.Translation, env.Configuration),
                       env.Configuration, Fake<IOperations>.Create((m, a) => null), dialogs) { }
         }
@@ -208,6 +208,30 @@ namespace AxisInfrastructure.Tests
             Assert.True(await await ((ReactiveUI.ReactiveCommand<Unit, Task<bool>>)page.RestoreDatabaseCommand).Execute());
 
             Assert.Equal("bread", Execute(env.Configuration.DatabasePath, "SELECT Name FROM Items;"));
+        }
+
+        [AvaloniaFact]
+        public async Task Saved_additional_settings_come_back_after_a_restart()
+        {
+            using var env = new TestEnvironment();
+            var shown = new List<string>();
+            var page = new AdditionalPage(env, Dialogs(shown));
+            page.USN = "25";
+            page.OperatorCode = "7";
+            var company = (AxisInfrastructure.Models.CompanyModel)page.Company; // the page binds to the model's setters
+            company.OnlineShopNumber = "RS0001";
+            company.ShopType = page.OnlineShopTypes.First(t => Equals(t.Value, EOnlineShopTypes.OwnShop));
+            company.OnlineShopDomainName = "shop.example";
+
+            ((ReactiveUI.ReactiveCommand<Unit, Unit>)page.SaveCommand).Execute().Subscribe();
+            await WaitFor(() => shown.Count > 0);
+
+            Assert.Equal(env.Translation.LocalizeInterface("msgSettingsSuccessfullySaved"), shown[0]);
+            var restarted = new SettingsService(new SettingsRepository(env.Options), env.Translation, env.Events, typeof(TestEnvironment));
+            var reopened = new AdditionalPage(env, Dialogs(shown), restarted);
+            Assert.Equal(("25", "7", 25UL), (reopened.USN, reopened.OperatorCode, restarted.UniqueSaleNumber));
+            Assert.Equal(("RS0001", "shop.example"), (reopened.Company.OnlineShopNumber, reopened.Company.OnlineShopDomainName));
+            Assert.Equal(EOnlineShopTypes.OwnShop, reopened.Company.ShopType.Value);
         }
 
         [AvaloniaFact]

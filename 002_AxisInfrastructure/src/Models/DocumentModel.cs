@@ -84,7 +84,7 @@ namespace AxisInfrastructure.Models
             }
         }
 
-        public string DocumentDateString => documentDate.ToString(settingsService?.DateFormat ?? "d", CultureInfo.CurrentCulture);
+        public string DocumentDateString => !IsDocumentIssued ? string.Empty : documentDate.ToString(settingsService?.DateFormat ?? "d", CultureInfo.CurrentCulture);
 
         public DateTime TaxDate { get => taxDate; private set => this.RaiseAndSetIfChanged(ref taxDate, value); }
 
@@ -153,6 +153,7 @@ namespace AxisInfrastructure.Models
             SourceDocumentNumber = document.SourceDocumentNumber ?? string.Empty;
             SourceDocumentDate = document.SourceDocumentDate;
             IsDocumentIssued = true;
+            this.RaisePropertyChanged(nameof(DocumentDateString));
         }
     }
 }

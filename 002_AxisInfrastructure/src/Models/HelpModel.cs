@@ -3,18 +3,18 @@ using System.Collections.Generic;
 namespace AxisInfrastructure.Models
 {
     /// <summary>
-    /// A help topic: its title key and its lines.
+    /// A help topic: its title key and its lines (the help page binds Title and, per line, HotKey and KeyDescription).
     /// </summary>
     public class HelpModel
     {
         public HelpModel(string titleKey, List<HelpItemModel> items)
         {
-            TitleKey = titleKey;
+            Title = titleKey;
             Items = items;
         }
 
         /// <summary>Gets the localization key of the title.</summary>
-        public string TitleKey { get; }
+        public string Title { get; }
 
         /// <summary>Gets the lines of the topic.</summary>
         public IReadOnlyList<HelpItemModel> Items { get; }
@@ -28,13 +28,13 @@ namespace AxisInfrastructure.Models
         public HelpItemModel(string hotKey, string descriptionKey)
         {
             HotKey = hotKey;
-            DescriptionKey = descriptionKey;
+            KeyDescription = descriptionKey;
         }
 
         /// <summary>Gets the hot key text, e.g. "Ctrl+F2".</summary>
         public string HotKey { get; }
 
         /// <summary>Gets the localization key of the description.</summary>
-        public string DescriptionKey { get; }
+        public string KeyDescription { get; }
     }
 }

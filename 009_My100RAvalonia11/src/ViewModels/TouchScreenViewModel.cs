@@ -497,10 +497,10 @@ namespace My100R_Avalonia11.ViewModels
                             }
                             break;
                         case Key.Enter:
-                            // The keypad is hidden before paying, and payment is requested with
-                            // EPaymentTypes.Unknown.
+                            // The keypad is hidden before paying in cash (the sum is checked against
+                            // the total).
                             IsPayInCashPanelVisible = false;
-                            PaymentSale(EPaymentTypes.Unknown);
+                            PaymentSale(EPaymentTypes.Cash);
                             break;
                         default:
                             break;

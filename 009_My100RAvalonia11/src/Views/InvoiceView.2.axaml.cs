@@ -2,6 +2,7 @@ using System;
 using Avalonia.Collections;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Templates;
 using Avalonia.Data;
 using Avalonia.Data.Converters;
 using Avalonia.Interactivity;
@@ -52,6 +53,11 @@ public partial class InvoiceView : UserControl
         {
             Source = new Uri("/Styles/StandartStyle.axaml", UriKind.Relative)
         });
+
+        // The converters the columns look up by key (built in InvoiceView.axaml.g.cs).
+        Resources["DocNumberToString"] = CreateDocumentNumberToStringConverter();
+        Resources["DateToString"] = CreateDateToStringConverter();
+        Resources["DoubleToString"] = CreateDoubleToStringConverter();
 
         var operationContainer = new OperationContainer();
         operationContainer.Bind(OperationContainer.ViewCloseCommandProperty, new Binding("CloseViewCommand"));
@@ -112,6 +118,7 @@ public partial class InvoiceView : UserControl
         Grid.SetColumn(periods, 0);
         periods.Bind(ItemsControl.ItemsSourceProperty, new Binding("DateFilter.Periods", BindingMode.TwoWay));
         periods.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("DateFilter.SelectedPeriod", BindingMode.TwoWay));
+        periods.ItemTemplate = new FuncDataTemplate<object>((_, _) => BuildKeyTextBlock());
         periods.ExplanationKey = "SelectOperationPeriod";
         periods.Classes.Add("filterPeriods");
         headerGrid.Children.Add(periods);
@@ -174,8 +181,12 @@ public partial class InvoiceView : UserControl
             Setters = { new Setter(Avalonia.Visual.IsVisibleProperty, new Binding("$self.DataContext.IsDetailsVisible", BindingMode.OneWay)) }
         });
 
-        // An empty template column at display index 0 that the user cannot resize.
-        dataGrid.Columns.Add(new DataGridTemplateColumn { DisplayIndex = 0, CanUserResize = false });
+        // The details expander column at display index 0 that the user cannot resize; the details
+        // (the sale's lines) are the row details, shown by the style above.
+        dataGrid.Columns.Add(new DataGridTemplateColumn { DisplayIndex = 0, CanUserResize = false,
+            CellTemplate = new FuncDataTemplate<object>((_, _) => BuildDetailsExpanderButton()) });
+        dataGrid.RowDetailsTemplate = new FuncDataTemplate<object>((_, _) => BuildOperationDetails());
+        dataGrid.RowDetailsVisibilityMode = DataGridRowDetailsVisibilityMode.Visible;
 
         // If the converter key is not found, the as-cast leaves Converter null and the raw value
         // is displayed.

@@ -79,12 +79,15 @@ namespace My100R_Avalonia11.Views
                 if (this.DataContext is ReportsViewModel reportsViewModel)
                 {
                     var columns = AxisInfrastructure.Helpers.ReportsHelper.GenerateDataGridColumns(reportsViewModel.ColumnsData, false);
-                    foreach (var column in columns)
+                    // A header control has one parent, so the summary grid's columns are generated
+                    // again rather than cloned (a clone would take the header away from the report grid).
+                    var summaryColumns = AxisInfrastructure.Helpers.ReportsHelper.GenerateDataGridColumns(reportsViewModel.ColumnsData, false);
+                    for (var i = 0; i < columns.Count; i++)
                     {
-                        this.PART_ReportGrid.Columns.Add(column);
+                        this.PART_ReportGrid.Columns.Add(columns[i]);
                         // The summary grid gets its own copy of each column, added in the same
                         // order, so the two grids line up column for column.
-                        this.PART_SummaryRowGrid.Columns.Add(column.Clone());
+                        this.PART_SummaryRowGrid.Columns.Add(summaryColumns[i]);
                     }
                 }
             }

@@ -18,6 +18,8 @@ namespace My100R_Avalonia11.Views
         {
             InitializeLayout();
             PART_OrdersDataGrid = this.FindControl<AxisDataGrid>("PART_OrdersDataGrid");
+            // Row numbers come on top of the column headers (IsRowNumbersEnabled alone leaves only the row headers).
+            PART_OrdersDataGrid.HeadersVisibility = DataGridHeadersVisibility.All;
         }
 
         /// <summary>

@@ -120,7 +120,7 @@ namespace My100R_Avalonia11.Views
             total.Children.Add(CreateLabel("strTotal", "touchScreenHeaderLabel"));
             total.Children.Add(CreateText(": ", "touchScreenHeaderLabel"));
             var totalAmount = new TextBlock();
-            BindTo(totalAmount, TextBlock.TextProperty, "TotalAmount", BindingMode.OneWay);
+            BindTo(totalAmount, TextBlock.TextProperty, "Order.TotalAmount", BindingMode.OneWay);
             totalAmount.Classes.Add("touchScreenTotalAmount");
             total.Children.Add(totalAmount);
             header.Children.Add(total);
@@ -330,6 +330,7 @@ namespace My100R_Avalonia11.Views
             {
                 Name = "PART_PayByCardButton",
                 PaymentType = EPaymentTypes.ByCard,
+                CommandParameter = EPaymentTypes.Card,
                 ImageSource = LoadImage("/Assets/Icons/payment_card.png"),
                 LocalizeTextKey = "strByCard"
             };
@@ -341,6 +342,7 @@ namespace My100R_Avalonia11.Views
             var payInCash = new PaymentButton
             {
                 PaymentType = EPaymentTypes.InCash,
+                CommandParameter = EPaymentTypes.Cash,
                 ImageSource = LoadImage("/Assets/Icons/payment_cash.png"),
                 LocalizeTextKey = "strInCash"
             };

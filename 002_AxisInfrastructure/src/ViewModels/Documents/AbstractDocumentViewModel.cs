@@ -91,6 +91,13 @@ namespace AxisInfrastructure.ViewModels.Documents
 
             RefreshItemsListCommand = ReactiveCommand.CreateFromTask(RefreshAsync);
             PrintCommand = ReactiveCommand.CreateFromTask(PrintAsync);
+            ShowDetailsCommand = ReactiveCommand.Create<IAxisDocument>(document =>
+            {
+                if (document is not null)
+                {
+                    document.IsDetailsVisible = !document.IsDetailsVisible;
+                }
+            });
             eventsAggregator.AddCallBack<DocumentValidationErrorEventArgs>(DocumentValidationError);
             _ = RefreshAsync();
         }
@@ -153,6 +160,9 @@ namespace AxisInfrastructure.ViewModels.Documents
 
         /// <summary>Gets the command that issues the document (when not yet issued) and shows its print preview.</summary>
         public ReactiveCommand<Unit, Unit> PrintCommand { get; }
+
+        /// <summary>Gets the command that shows or hides the lines of a listed sale.</summary>
+        public ReactiveCommand<IAxisDocument, Unit> ShowDetailsCommand { get; }
 
         private IBasePartner Customer => (selectedItem as DocumentModel)?.Source?.Partner;
 

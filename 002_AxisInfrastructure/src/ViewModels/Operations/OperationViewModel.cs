@@ -359,6 +359,57 @@ namespace AxisInfrastructure.ViewModels.Operations
             return true;
         }
 
+        /// <summary>
+        /// Makes the partner the text names (name, tax or VAT number, discount card) the order's customer: a stored one or,
+        /// unknown, one the user agrees to create (from the online catalogue, else named by the text); the models service's
+        /// partner rules decide whether it is stored. Tells whether the order has the partner.
+        /// </summary>
+        public async Task<bool> FindPartner(string text)
+        {
+            string key = text?.Trim() ?? string.Empty;
+            IAxisPartner partner = key.Length == 0 ? null : partners.FirstOrDefault(p => string.Equals(p.Name, key, StringComparison.CurrentCultureIgnoreCase)
+                || p.TaxNumber == key || p.VATNumber == key || p.DiscountCard == key);
+            if (partner is null && key.Length > 0 && modelsService is not null)
+            {
+                IPartner found = await modelsService.FindPartnerAsync(key);
+                if (found is null || found.Id == 0)
+                {
+                    if (await dialogBoxService.ShowYesNoDialogAsync(translationService.LocalizeInterface("msgCreateNewPartner"),
+                        translationService.LocalizeInterface("strAttention")) != EDialogBoxResults.Yes)
+                    {
+                        return false;
+                    }
+
+                    bool isNumber = key.All(char.IsDigit);
+                    IPartner created = found ?? (IPartner)await new Infrastructure.Commands.Partner.CreateNewPartner(
+                        new Infrastructure.Models.BaseModels.PartnerModel { Name = isNumber ? string.Empty : key, TaxNumber = isNumber ? key : string.Empty },
+                        translationService).Invoke(key);
+                    if (created is Infrastructure.Models.BaseModels.PartnerModel model)
+                    {
+                        model.Group ??= (await partnersGroupsRepository.GetGroupsAsync())?.FirstOrDefault();
+                    }
+
+                    found = await modelsService.SavePartnerAsync(created) ? created : null;
+                }
+
+                IBasePartner stored = found is null ? null : await partnerRepository.GetPartnerByNameAsync(found.Name);
+                if (stored is not null)
+                {
+                    partner = NomenclatureHelper.CreatePartnerInstance(configuration.DomainType, stored);
+                    partners.Add(partner);
+                    this.RaisePropertyChanged(nameof(Partners));
+                }
+            }
+
+            if (partner is null)
+            {
+                return false;
+            }
+
+            Order.UpdateCustomer(partner);
+            return true;
+        }
+
         /// <summary>Reads the screen's stored state: whether a partner is chosen, and the last customer.</summary>
         public void DeserializeTempData()
         {

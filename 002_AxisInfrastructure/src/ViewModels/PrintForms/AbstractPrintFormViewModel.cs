@@ -133,8 +133,10 @@ namespace AxisInfrastructure.ViewModels.PrintForms
         {
             foreach (IGrouping<decimal, IBaseOperationDetails> rate in (lines ?? Enumerable.Empty<IBaseOperationDetails>()).GroupBy(l => l.Item?.VATGroup?.Value ?? 0M))
             {
-                decimal vat = Math.Round(rate.Sum(l => l.VAT * l.Qty), 2);
-                decimal vatBase = Math.Round(rate.Sum(l => l.Amount), 2) - vat;
+                // The amounts include VAT: its part is amount * rate / (100 + rate), as the reports count it.
+                decimal amount = Math.Round(rate.Sum(l => l.Amount), 2);
+                decimal vat = Math.Round(amount * rate.Key / (100M + rate.Key), 2);
+                decimal vatBase = amount - vat;
                 documentService.AddNewVATRecord(new DocumentVATModel((float)rate.Key, (double)vatBase, (double)vat));
             }
         }

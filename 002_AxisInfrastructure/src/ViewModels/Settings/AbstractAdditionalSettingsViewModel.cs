@@ -329,14 +329,14 @@ namespace AxisInfrastructure.ViewModels.Settings
                 if (ValidateData(out invalidDataDescription, out invalidSettingsField))
                 {
                     // The type pattern also covers the null cases. A shop type that does not hold
-                    // an EOnlineShopTypes leaves the stored OnlineType unchanged.
+                    // an EOnlineShopTypes leaves the stored OnlineShopType unchanged.
                     if (Company.ShopType != null && Company.ShopType.Value != null && Company.ShopType.Value is EOnlineShopTypes newOnlineType)
                     {
-                        settingsService.AppSettings[ESettingKeys.OnlineType].Value = ((int)newOnlineType).ToString();
+                        settingsService.AppSettings[ESettingKeys.OnlineShopType].Value = ((int)newOnlineType).ToString();
                     }
 
                     settingsService.AppSettings[ESettingKeys.OnlineShopNumber].Value = Company.OnlineShopNumber;
-                    settingsService.AppSettings[ESettingKeys.OnlineDomain].Value = Company.OnlineShopDomainName;
+                    settingsService.AppSettings[ESettingKeys.OnlineShopDomainName].Value = Company.OnlineShopDomainName;
 
                     // ValidateData has already required USN to parse as a positive int, so this
                     // ulong.Parse cannot fail here, and values above int.MaxValue never reach it.

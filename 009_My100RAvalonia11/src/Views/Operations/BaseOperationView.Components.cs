@@ -1,7 +1,9 @@
 using System.Collections;
 using Avalonia.Controls;
 using Avalonia.Input;
+using Avalonia.Data;
 using Avalonia.Markup.Xaml;
+using Avalonia.Threading;
 using AvaloniaControls11.Controls.Extensions;
 using AxisInfrastructure.Interfaces;
 
@@ -25,6 +27,62 @@ namespace My100R_Avalonia11.Views.Operations
         }
 
         /// <summary>
+        /// The view's settings that the orders table can't bind: price and discount are edited only where the operation
+        /// allows it (a stock-taking counts quantities only).
+        /// </summary>
+        private void ApplyOrdersTableSettings()
+        {
+            foreach (DataGridColumn column in PART_OrdersTable.Columns)
+            {
+                string path = (column as DataGridBoundColumn)?.Binding is Binding binding ? binding.Path : string.Empty;
+                if (path == nameof(IAxisOrderItem.Price) || path == nameof(IAxisOrderItem.Discount))
+                {
+                    column.IsReadOnly = path == nameof(IAxisOrderItem.Price) ? !IsPriceColumnEnabled : !IsDiscountColumnVisible;
+                }
+            }
+        }
+
+        /// <summary>
+        /// A barcode from the scanner goes through the screen's barcode chain (a known item goes on the order).
+        /// </summary>
+        private void SetScannedItem(string barcode)
+        {
+            _ = Dispatcher.UIThread.InvokeAsync(() => ViewModel.SearchItems(barcode.Trim('\n', '\r')));
+        }
+
+        /// <summary>
+        /// Enter in the search box puts the only match on the order, or moves to the items table when there are more.
+        /// </summary>
+        private void SearchTextBox_KeyDown(object? sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter)
+            {
+                if (ViewModel.Items.Count == 1)
+                {
+                    ViewModel.AddItemsToOrder(ViewModel.Items);
+                }
+                else if (ViewModel.Items.Count > 1)
+                {
+                    SelectFirstItemsTableRow();
+                }
+
+                e.Handled = true;
+            }
+        }
+
+        /// <summary>
+        /// Enter on the items table adds the selected items to the order.
+        /// </summary>
+        private void ItemsTable_KeyDown(object? sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter)
+            {
+                ItemsTable_DoubleTapped(sender, null);
+                e.Handled = true;
+            }
+        }
+
+        /// <summary>
         /// A double tap on the items table adds the selected items to the order.
         /// </summary>
         private void ItemsTable_DoubleTapped(object? sender, TappedEventArgs e)
@@ -32,6 +90,18 @@ namespace My100R_Avalonia11.Views.Operations
             if (PART_ItemsTable.SelectedItems.Count > 0)
             {
                 ViewModel.AddItemsToOrder(new ArrayList(PART_ItemsTable.SelectedItems));
+            }
+        }
+
+        /// <summary>
+        /// Enter in the partner box makes the partner it names the customer (or offers to create it).
+        /// </summary>
+        private async void OperationPartnerTextBox_KeyDown(object? sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter && sender is TextBox box)
+            {
+                e.Handled = true;
+                await ViewModel.FindPartner(box.Text);
             }
         }
 

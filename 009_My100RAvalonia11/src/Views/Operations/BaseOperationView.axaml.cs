@@ -204,6 +204,8 @@ namespace My100R_Avalonia11.Views.Operations
 
         protected override void OnAttachedToVisualTree(VisualTreeAttachmentEventArgs e)
         {
+            ApplyOrdersTableSettings();
+            scanningService.SendScannedDataEvent += SetScannedItem;
             if (dataContext is not null)
             {
                 //Здесь сериализация форм. Вполне возможно что, для других документов нужны будут свои классы формы.
@@ -242,6 +244,7 @@ namespace My100R_Avalonia11.Views.Operations
             }
 
             eventsAggregator.RemoveCallBack<Infrastructure.Services.GlobalEvents.EventsArgs.OperationElementsStateChangedEventArgs>(OrdersListChanged);
+            scanningService.SendScannedDataEvent -= SetScannedItem;
 
             // Removing a handler that was never attached does nothing for a C# event, so these
             // removals are harmless when the matching box was set to null earlier.

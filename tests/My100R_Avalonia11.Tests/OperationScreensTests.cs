@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Avalonia.Headless.XUnit;
+using Avalonia.Input;
+using Avalonia.Threading;
+using AxisInfrastructure.Interfaces;
+using BuildingBlocks.Enums;
+using BuildingBlocks.Repositories;
+using BuildingBlocks.Services.GlobalEvents;
+using BuildingBlocks.Services.Payment;
+using BuildingBlocks.Services.Settings;
+using Common.Helpers;
+using Infrastructure.Extensions;
+using Infrastructure.Services.GlobalEvents.EventsArgs;
+using Infrastructure.Services.Payment;
+using My100R_Avalonia11.ViewModels;
+using Splat;
+using Telbebex.CommonLibrary.Enums;
+using Xunit;
+
+namespace My100R_Avalonia11.Tests
+{
+    /// <summary>
+    /// The touch-screen sale as the program resolves it, on the fiscal-printer stand-in (the other operation screens are
+    /// tested on their view-model bases in AxisInfrastructure.Tests.OperationScreensTests).
+    /// </summary>
+    public class OperationScreensTests
+    {
+        [AvaloniaFact]
+        public async Task Touch_sale_in_cash_from_the_keypad_prints_the_receipt_and_stores_the_sale()
+        {
+            DeviceJournal.Folder = Path.Combine(Path.GetTempPath(), "touch-" + Guid.NewGuid().ToString("N"));
+            var settings = Locator.Current.GetRequiredService<ISettingsService>();
+            foreach (var (key, value) in new[] { (ESettingKeys.Manufacturer, "StandIn"), (ESettingKeys.ModelType, "StandInFiscalPrinter"),
+                (ESettingKeys.Protocol, "LAN"), (ESettingKeys.IPAddress, "127.0.0.1"), (ESettingKeys.OperatorCode, "0001"), (ESettingKeys.Password, "0000") })
+            {
+                settings.FiscalSettings[key].Value = value;
+            }
+
+            // The program's payment service opened its devices when first resolved; this one opens the stand-in.
+            Locator.CurrentMutable.RegisterConstant<IPaymentService>(new PaymentService());
+            var items = Locator.Current.GetRequiredService<IItemRepository>();
+            string name = "Touch " + Guid.NewGuid().ToString("N")[..8];
+            int id = await items.AddItemAsync(new DataBase.Entities.Item
+            {
+                Code = name, Name = name, Measure = "pcs.", Group = new DataBase.Entities.ItemsGroup { Id = 1 }, VATGroup = new DataBase.Entities.VATGroup { Id = 2 }
+            });
+            var stores = Locator.Current.GetRequiredService<IStoreRepository>();
+            await stores.AddAsync(new AxisInfrastructure.Models.StoreModel(0, EOperTypes.Purchase, null, await items.GetItemByIdAsync(id), 5, 1));
+
+            var touch = Locator.Current.GetRequiredService<TouchScreenViewModel>();
+            for (int i = 0; i < 100 && !touch.Items.Any(x => x.Id == id); i++)
+            {
+                await Task.Delay(50);
+                Dispatcher.UIThread.RunJobs();
+            }
+
+            touch.AddItemToOrderCommand.Execute(touch.Items.Single(x => x.Id == id)).Subscribe();
+            IAxisOrderItem line = touch.Order.Items.First(l => l.Item.Id == id);
+            line.UpdatePrice(3M);
+            touch.IncreaseSelectedItemQtyCommand.Execute(line).Subscribe();
+            touch.ChangeIsDigitalKeyboardVisibleCommand.Execute(EPaymentTypes.Cash).Subscribe();
+            for (int i = 0; i < 100 && !touch.IsPayInCashPanelVisible; i++)
+            {
+                await Task.Delay(50);
+                Dispatcher.UIThread.RunJobs();
+            }
+
+            Assert.Equal(6M, decimal.Parse(touch.AmountToPay, System.Globalization.CultureInfo.CurrentCulture));
+            var saved = new TaskCompletionSource();
+            Locator.Current.GetRequiredService<IEventsAggregator>().AddCallBack<IsBusyStateChangedEventArgs>(e => { if (!e.IsBusy) saved.TrySetResult(); });
+            touch.AmountToPay = "10";
+            touch.DigitalKeyCommand.Execute(Key.Enter).Subscribe();
+            while (!saved.Task.IsCompleted)
+            {
+                await Task.WhenAny(saved.Task, Task.Delay(50));
+                Dispatcher.UIThread.RunJobs();
+            }
+
+            Assert.Equal(3M, await stores.GetItemQtyAsync(id));
+            var sales = Locator.Current.GetRequiredService<IOperationHeaderRepository>();
+            var sale = (await sales.GetOperationsAsync(DateTime.Today, DateTime.Today.AddDays(1), 0, 0)).Single(o => o.Details.Any(d => d.Item.Id == id));
+            Assert.Equal(EOperTypes.Sale, sale.OperType);
+            Assert.StartsWith("ST000001-0001-", sale.USN);
+            string receipt = File.ReadAllText(DeviceJournal.DocumentPath("ST000001", "receipt-" + sale.ReceiptNumber.ToString("0000000")));
+            Assert.Contains(name, receipt);
+            Assert.Contains("4.00", receipt);
+            Assert.DoesNotContain(touch.Order.Items, l => l.Item.Id != 0);
+        }
+    }
+}
