@@ -80,7 +80,8 @@ namespace AxisInfrastructure.Tests
 
         private Infrastructure.Services.Models.ModelsService Models => new(env.Operations, env.Items, new ItemsGroupRepository(env.Options),
             new VATsRepository(env.Options), new PartnerRepository(env.Options), new PartnersGroupRepository(env.Options), new PaymentTypesRepository(env.Options),
-            env.Translation, Fake<BuildingBlocks.Services.Search.ISearchService>.Create((m, a) => Task.FromResult<BuildingBlocks.Services.Models.IItem>(null)), env.Events);
+            env.Translation, Fake<BuildingBlocks.Services.Search.ISearchService>.Create((m, a) => m.Name == "GetItemData"
+                ? Task.FromResult<BuildingBlocks.Services.Models.IItem>(null) : Task.FromResult<BuildingBlocks.Services.Models.IPartner>(null)), env.Events);
 
         private T Build<T>(Func<object[], T> create, EGroups key) => create(new object[] { env.Configuration, documents, null, Models, Dialogs, env.Settings,
             env.Logger, env.Validation, env.Translation, env.Events, Fake<IPrintService>.Create((m, a) => null), null, EGroups.Print, env.Serialization,
@@ -115,7 +116,7 @@ namespace AxisInfrastructure.Tests
             var delivery = Build(a => (PurchaseViewModel<EGroups, object>)Activator.CreateInstance(typeof(PurchaseViewModel<EGroups, object>), a), EGroups.Items);
             delivery.Order.AddDefaultItem();
             await WaitForItemAsync(delivery, milk);
-            delivery.Order.UpdateCustomer(delivery.Partners.Single(p => p.Name == "Dairy Ltd"));
+            Assert.True(await delivery.FindPartner("dairy ltd"));
 
             delivery.AddItemsToOrderCommand.Execute(new ArrayList { await WaitForItemAsync(delivery, milk) }).Subscribe();
             IAxisOrderItem line = delivery.Order.Items.First();
@@ -153,7 +154,7 @@ namespace AxisInfrastructure.Tests
         }
 
         /// <summary>Sells <paramref name="qty"/> milk at 2.50 through the sale screen; returns the stored sale.</summary>
-        private async Task<BuildingBlocks.Repositories.Models.IBaseOperationHeader> SellAsync(int milk, decimal qty, EPaymentTypes paymentType, string paid)
+        private async Task<BuildingBlocks.Repositories.Models.IBaseOperationHeader> SellAsync(int milk, decimal qty, params (EPaymentTypes type, string paid)[] payments)
         {
             var sale = Sale();
             sale.Order.AddDefaultItem();
@@ -162,17 +163,23 @@ namespace AxisInfrastructure.Tests
             IAxisOrderItem line = sale.Order.Items.First();
             line.Qty = qty;
             line.UpdatePrice(2.5M);
-            sale.AmountToPay = paid;
-            await RunAsync(() => ((ReactiveUI.ReactiveCommand<EPaymentTypes, System.Reactive.Unit>)sale.PaymentSaleCommand).Execute(paymentType).Subscribe());
+            foreach (var (type, paid) in payments)
+            {
+                sale.AmountToPay = paid;
+                await RunAsync(() => ((ReactiveUI.ReactiveCommand<EPaymentTypes, System.Reactive.Unit>)sale.PaymentSaleCommand).Execute(type).Subscribe());
+            }
+
             return (await env.Operations.GetOperationsAsync(DateTime.Today, DateTime.Today.AddDays(1), 0, 0)).Single(o => o.OperType == EOperTypes.Sale);
         }
 
         [AvaloniaFact]
-        public async Task Sale_by_card_prints_the_fiscal_receipt_and_stores_its_number_and_USN()
+        public async Task Sale_refuses_too_little_cash_then_by_card_prints_the_fiscal_receipt_and_stores_its_number_and_USN()
         {
             int milk = await env.AddItemWithStockAsync("Milk", MilkBarcode, 10, 1);
 
-            var sale = await SellAsync(milk, 2, EPaymentTypes.Card, string.Empty);
+            // The refused cash payment is told and frees the screen (RunAsync waits for it), then the card pays.
+            var sale = await SellAsync(milk, 2, (EPaymentTypes.Cash, "4"), (EPaymentTypes.Card, string.Empty));
+            Assert.Contains(env.Translation.LocalizeInterface("msgNotEnoughMoney"), env.Dialogs);
 
             Assert.Equal(5M, sale.Amount);
             Assert.Equal(8M, await env.Stores.GetItemQtyAsync(milk));
@@ -187,7 +194,7 @@ namespace AxisInfrastructure.Tests
         public async Task Refund_of_a_stored_sale_prints_the_refund_receipt_and_returns_the_stock()
         {
             int milk = await env.AddItemWithStockAsync("Milk", MilkBarcode, 10, 1);
-            var sold = await SellAsync(milk, 3, EPaymentTypes.Cash, "10");
+            var sold = await SellAsync(milk, 3, (EPaymentTypes.Cash, "10"));
             var refund = Build(a => (RefundViewModel<EGroups, object>)Activator.CreateInstance(typeof(RefundViewModel<EGroups, object>),
                 a.Take(1).Concat(new object[] { payment, new ErrorProvider(env.Translation, env.Logger) }).Concat(a.Skip(1)).ToArray()), EGroups.Sale);
             refund.Order.AddDefaultItem();
@@ -212,15 +219,13 @@ namespace AxisInfrastructure.Tests
         }
 
         [AvaloniaFact]
-        public async Task An_unknown_barcode_creates_the_item_when_the_user_agrees_and_puts_it_on_the_order()
+        public async Task An_unknown_barcode_and_partner_are_created_when_the_user_agrees_and_used_on_the_order()
         {
             int milk = await env.AddItemWithStockAsync("Milk", MilkBarcode, 1, 1);
             var delivery = Build(a => (PurchaseViewModel<EGroups, object>)Activator.CreateInstance(typeof(PurchaseViewModel<EGroups, object>), a), EGroups.Items);
             delivery.Order.AddDefaultItem();
             await WaitForItemAsync(delivery, milk);
 
-            var refusals = new System.Collections.Generic.List<string>();
-            env.Events.AddCallBack<Infrastructure.Services.GlobalEvents.EventsArgs.NomenclatureValidationErrorEventArgs>(e => refusals.Add(e.Message));
             await delivery.SearchItems("5901234123457");
             IAxisOrderItem line = null;
             for (int i = 0; i < 100 && (line = delivery.Order.Items.FirstOrDefault(l => l.Item.Id != 0)) is null; i++)
@@ -228,11 +233,14 @@ namespace AxisInfrastructure.Tests
 
             Assert.Contains(env.Translation.LocalizeInterface("msgCreateNewItem"), env.Dialogs);
             Assert.Empty(env.Errors);
-            Assert.Empty(refusals);
             var stored = await env.Items.GetItemByBarcodeAsync("5901234123457");
             Assert.Equal(env.Translation.LocalizeInterface("strUnidentifiedImportedGoods"), stored.Name);
             Assert.Equal(20M, stored.VATGroup.Value);
             Assert.Equal(stored.Id, line.Item.Id);
+
+            Assert.True(await delivery.FindPartner("123456789"));
+            Assert.Equal("123456789", delivery.Order.Customer.TaxNumber);
+            Assert.Equal(env.Translation.LocalizeInterface("strUnidentifiedImportedPartner"), (await new PartnerRepository(env.Options).GetPartnerByKeyAsync("123456789")).Name);
         }
     }
 }

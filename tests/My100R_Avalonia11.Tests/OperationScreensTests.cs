@@ -15,6 +15,7 @@ using Common.Helpers;
 using Infrastructure.Extensions;
 using Infrastructure.Services.GlobalEvents.EventsArgs;
 using Infrastructure.Services.Payment;
+using Microsoft.EntityFrameworkCore;
 using My100R_Avalonia11.ViewModels;
 using Splat;
 using Telbebex.CommonLibrary.Enums;
@@ -39,8 +40,40 @@ namespace My100R_Avalonia11.Tests
                 settings.FiscalSettings[key].Value = value;
             }
 
-            // The program's payment service opened its devices when first resolved; this one opens the stand-in.
-            Locator.CurrentMutable.RegisterConstant<IPaymentService>(new PaymentService());
+            // The screen works on a database of its own (the program's repositories over it) and on a payment service that
+            // opens the stand-in (the program's one opened its devices when first resolved); both are unregistered after.
+            using var connection = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=:memory:");
+            connection.Open();
+            var options = new Microsoft.EntityFrameworkCore.DbContextOptionsBuilder<Microsoft.EntityFrameworkCore.DbContext>().UseSqlite(connection).Options;
+            using (var context = new DataBase.DatabaseContext(options))
+            {
+                Microsoft.EntityFrameworkCore.RelationalDatabaseFacadeExtensions.Migrate(context.Database);
+            }
+
+            var registered = new (Type, object)[] { (typeof(IItemRepository), new DataBase.Repositories.ItemRepository(options)),
+                (typeof(IStoreRepository), new DataBase.Repositories.StoreRepository(options)), (typeof(IOperationHeaderRepository), new DataBase.Repositories.OperationHeaderRepository(options)),
+                (typeof(IItemsGroupRepository), new DataBase.Repositories.ItemsGroupRepository(options)), (typeof(IPartnerRepository), new DataBase.Repositories.PartnerRepository(options)),
+                (typeof(IPaymentService), new PaymentService()) };
+            foreach (var (type, instance) in registered)
+            {
+                Locator.CurrentMutable.Register(() => instance, type);
+            }
+
+            try
+            {
+                await SellOnTheTouchScreenAsync();
+            }
+            finally
+            {
+                foreach (var (type, _) in registered)
+                {
+                    Locator.CurrentMutable.UnregisterCurrent(type);
+                }
+            }
+        }
+
+        private static async Task SellOnTheTouchScreenAsync()
+        {
             var items = Locator.Current.GetRequiredService<IItemRepository>();
             string name = "Touch " + Guid.NewGuid().ToString("N")[..8];
             int id = await items.AddItemAsync(new DataBase.Entities.Item

@@ -21,6 +21,7 @@ using BuildingBlocks.Services.DialogBox;
 using BuildingBlocks.Services.GlobalEvents;
 using BuildingBlocks.Services.Models;
 using BuildingBlocks.Services.Network;
+using BuildingBlocks.Services.Payment;
 using BuildingBlocks.Services.Protective;
 using BuildingBlocks.Services.Settings;
 using BuildingBlocks.Services.Translation;
@@ -63,6 +64,7 @@ namespace AxisInfrastructure.ViewModels
         private bool isNewAppVersionAvailable;
         private string lastAppVersion;
         private readonly Dictionary<EDevices, (bool isConnected, string description)> devices = new();
+        private readonly IPaymentService paymentService;
 
         protected AbstractMainWindowViewModel(ISettingsService settingsService, IConfigurationService configuration, ITranslationService translationService,
             IEventsAggregator eventsAggregator, IAvaloniaNavigationService navigationService, IProtectiveService protectiveService,
@@ -101,6 +103,16 @@ namespace AxisInfrastructure.ViewModels
             Content = InitDefaultView();
             _ = CheckConnectionAsync();
             _ = CheckAppVersionAsync(Splat.Locator.Current.GetService(typeof(IActivationService)) as IActivationService);
+
+            // The fiscal device and the card terminal report whether they opened (at start and after
+            // their settings are saved).
+            paymentService = Splat.Locator.Current.GetService(typeof(IPaymentService)) as IPaymentService;
+            if (paymentService is not null)
+            {
+                devices[EDevices.FiscalDevice] = (paymentService.FiscalDeviceInitialized, string.Empty);
+                devices[EDevices.POSTerminal] = (paymentService.POSTerminalInitialized, string.Empty);
+                paymentService.DeviceInitializedStateChanged += DeviceInitializedStateChanged;
+            }
         }
 
         /// <summary>Occurs when a screen that takes the whole window was opened (the main menu collapses).</summary>
@@ -226,6 +238,11 @@ namespace AxisInfrastructure.ViewModels
         public void Dispose()
         {
             protectiveService.LicenseStateChanged -= LicenseStateChanged;
+            if (paymentService is not null)
+            {
+                paymentService.DeviceInitializedStateChanged -= DeviceInitializedStateChanged;
+            }
+
             eventsAggregator.RemoveCallBack<IsBusyStateChangedEventArgs>(BusyStateChanged);
             eventsAggregator.RemoveCallBack<DeviceConnectionEventArgs>(DeviceConnectionChanged);
             eventsAggregator.RemoveCallBack<SettingsParameterChangedEventArgs>(SettingsParameterChanged);
@@ -445,6 +462,9 @@ namespace AxisInfrastructure.ViewModels
             devices[args.Device] = (args.IsConnected, args.Description);
             this.RaisePropertyChanged(string.Empty);
         }
+
+        private void DeviceInitializedStateChanged(EDevices device, bool isInitialized) =>
+            Avalonia.Threading.Dispatcher.UIThread.Post(() => DeviceConnectionChanged(new DeviceConnectionEventArgs(device, isInitialized, string.Empty)));
 
         private void SettingsParameterChanged(SettingsParameterChangedEventArgs args)
         {

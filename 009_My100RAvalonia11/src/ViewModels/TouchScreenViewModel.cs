@@ -166,6 +166,8 @@ namespace My100R_Avalonia11.ViewModels
             // The handler is attached after all fields are set, so changes during setup do not
             // reach it. CloseView detaches it.
             PropertyChanged += TouchScreenViewModel_PropertyChanged;
+            // A refused payment ends busy without a saved sale; the order and the items are free again.
+            eventsAggregator.AddCallBack<IsBusyStateChangedEventArgs>(UnlockAfterPayment);
         }
 
         /// <summary> Представляет индекс позиции курсора ввода суммы к оплате. </summary>
@@ -434,7 +436,18 @@ namespace My100R_Avalonia11.ViewModels
         protected override void CloseView()
         {
             PropertyChanged -= TouchScreenViewModel_PropertyChanged;
+            eventsAggregator.RemoveCallBack<IsBusyStateChangedEventArgs>(UnlockAfterPayment);
             base.CloseView();
+        }
+
+        /// <summary> Unlocks the order and the items when the work that locked them ends. </summary>
+        private void UnlockAfterPayment(IsBusyStateChangedEventArgs e)
+        {
+            if (!e.IsBusy)
+            {
+                IsNomenclatureChoiceEnable = true;
+                IsOrderTableEnable = true;
+            }
         }
 
         /// <summary> Уменьшает количество выбранной позиции документа. </summary>

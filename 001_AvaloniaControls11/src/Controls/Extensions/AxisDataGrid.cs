@@ -151,13 +151,32 @@ namespace AvaloniaControls11.Controls.Extensions
         }
 
         /// <inheritdoc />
+        protected override void OnApplyTemplate(Avalonia.Controls.Primitives.TemplateAppliedEventArgs e)
+        {
+            base.OnApplyTemplate(e);
+            // The theme's HeadersVisibility (Column) is in force only now: a row flag set before would hide the column headers.
+            isTemplateApplied = true;
+            if (IsRowNumbersEnabled)
+            {
+                UpdateRowHeadersVisibility();
+            }
+        }
+
+        /// <inheritdoc />
         protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
         {
             base.OnPropertyChanged(change);
-            if (change.Property == IsRowNumbersEnabledProperty)
+            if (change.Property == IsRowNumbersEnabledProperty && isTemplateApplied)
             {
-                HeadersVisibility = IsRowNumbersEnabled ? HeadersVisibility | DataGridHeadersVisibility.Row : HeadersVisibility & ~DataGridHeadersVisibility.Row;
+                UpdateRowHeadersVisibility();
             }
+        }
+
+        private bool isTemplateApplied;
+
+        private void UpdateRowHeadersVisibility()
+        {
+            HeadersVisibility = IsRowNumbersEnabled ? HeadersVisibility | DataGridHeadersVisibility.Row : HeadersVisibility & ~DataGridHeadersVisibility.Row;
         }
     }
 }

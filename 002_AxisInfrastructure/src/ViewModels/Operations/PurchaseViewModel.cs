@@ -61,7 +61,11 @@ public class PurchaseViewModel<SG, ScT> : OperationViewModel<SG, ScT> where SG :
 			// No receipt is printed for a purchase, so an empty fiscal result is attached before
 			// the chain starts.
 			paymentObject.SetFiscalResult((FiscalResultModel)new FiscalExecutionResult());
-			await saveOrder.Invoke(paymentObject);
+			// An aborted save stops the chain; the screen is free again.
+			if (await saveOrder.Invoke(paymentObject) is -1)
+			{
+				eventsAggregator.InvokeCallBacks(new IsBusyStateChangedEventArgs(isBusy: false));
+			}
 		}
 		catch (Exception exception)
 		{

@@ -262,7 +262,11 @@ public class RefundViewModel<SG, ScT> : OperationViewModel<SG, ScT> where SG : E
 			// An empty ReceiptNumber is passed as 0, but non-numeric text throws here and ends up
 			// in the catch below. SelectedRefundReason must not be null.
 			var paymentObject = new RefundObject(payments, storage, Order.Customer, FiscalMemoryNumber, FiscalSerialNumber, OperatorNumber, SaleNumber, USN, string.IsNullOrEmpty(ReceiptNumber) ? 0 : ulong.Parse(ReceiptNumber), ReceiptDate, (ERefundReasons)SelectedRefundReason.Value);
-			await prinfRefundReceipt.Invoke(paymentObject);
+			// An aborted refund receipt stops the chain; the screen is free again.
+			if (await prinfRefundReceipt.Invoke(paymentObject) is -1)
+			{
+				eventsAggregator.InvokeCallBacks(new IsBusyStateChangedEventArgs(isBusy: false));
+			}
 		}
 		catch (Exception exception)
 		{

@@ -112,7 +112,22 @@ public class SaleViewModel<SG, ScT> : OperationViewModel<SG, ScT> where SG : Enu
 			IStage? obj = sumToPayIsEnough;
 			var payments = await Order.PreparePaymentData();
 			var storage = await Order.PrepareStorageData();
-			await obj.Invoke(new PaymentObject(payments, storage, paymentType, AmountToPay.ParseToDecimal(), Order.Customer));
+			// A refused payment (sum too small, card declined, receipt aborted) stops the chain: the user is told why
+			// and the screen is free again.
+			Action<PaymentValidationErrorEventArgs> refused = e => _ = dialogBoxService.ShowOkDialogAsync(e.Message,
+				translationService.LocalizeInterface("strAttention"), BuildingBlocks.Enums.EDialogBoxIcons.Warning);
+			eventsAggregator.AddCallBack(refused);
+			try
+			{
+				if (await obj.Invoke(new PaymentObject(payments, storage, paymentType, AmountToPay.ParseToDecimal(), Order.Customer)) is -1)
+				{
+					eventsAggregator.InvokeCallBacks(new IsBusyStateChangedEventArgs(isBusy: false));
+				}
+			}
+			finally
+			{
+				eventsAggregator.RemoveCallBack(refused);
+			}
 		}
 		catch (Exception exception)
 		{

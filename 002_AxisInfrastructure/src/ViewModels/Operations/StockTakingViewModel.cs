@@ -161,7 +161,11 @@ public class StockTakingViewModel<SG, ScT> :
             // but the pipeline expects a result to be present.
             paymentObject.SetFiscalResult((FiscalResultModel)new FiscalExecutionResult());
 
-            await saveOrder.Invoke(paymentObject);
+            // An aborted save stops the chain; the screen is free again.
+            if (await saveOrder.Invoke(paymentObject) is -1)
+            {
+                eventsAggregator.InvokeCallBacks(new IsBusyStateChangedEventArgs(false));
+            }
         }
         catch (Exception exception)
         {

@@ -61,6 +61,8 @@ namespace AxisInfrastructure.ViewModels.PrintForms
             serializationService?.InitSerializationData(serializationKey);
             string printer = serializationService?[ESerializationKeys.LastSelectedPrinter].Value;
             SelectedPrinter = Printers.Contains(printer) ? printer : Printers.FirstOrDefault();
+            // The preview starts in the orientation the screen gave the document (reports: landscape).
+            SelectedPageOrientation = PageOrientations.FirstOrDefault(o => o.Type == documentService?.PageParameters?.PageOrientation) ?? SelectedPageOrientation;
             PropertyChanged += (s, e) =>
             {
                 if (e.PropertyName is nameof(SelectedPageOrientation) or nameof(SelectedPageFormat) or nameof(SelectedDocumentVersion))
