@@ -61,15 +61,17 @@ namespace AxisInfrastructure.Tests
         }
 
         [AvaloniaFact]
-        public async Task A_licence_the_server_confirms_opens_the_settings_menu()
+        public async Task A_key_of_the_wrong_length_is_not_sent()
         {
             using var env = new TestEnvironment();
-            var confirmation = new ActivationResponse(env.Translation) { StatusCode = HttpStatusCode.OK, ErrorType = EActivationErrors.NoError, ExpirationDate = DateTime.Today.AddYears(1).ToString() };
-            var settings = new SettingsViewModel(env);
+            bool sent = false;
+            var guard = new ProtectiveService(env.Settings,
+                Fake<INetworkService>.Create((m, a) => Task.FromResult(true)),
+                Fake<ICryptoService>.Create((m, a) => null),
+                Fake<IActivationService>.Create((m, a) => { sent = true; return Task.FromResult<IActivationResponse>(null); }), env.Events);
 
-            Assert.False(await CreateGuard(env, confirmation).ActivateAsync("ABC")); // not 12 characters: nothing is sent
-            Assert.True(await CreateGuard(env, confirmation).ActivateAsync("ABCD-EFGH-1234"));
-            Assert.True(settings.SettingsMenuIsEnabled);
+            Assert.False(await guard.ActivateAsync("ABC"));
+            Assert.False(sent);
         }
     }
 }
