@@ -203,11 +203,16 @@ namespace AxisInfrastructure.Tests
             refund.FiscalSerialNumber = sold.FiscalDeviceSerialNumber;
             refund.OperatorNumber = "0001";
             refund.SaleNumberString = sold.USN.Split('-').Last();
-            refund.ReceiptNumber = sold.ReceiptNumber.ToString();
+            refund.ReceiptNumber = "99";
             refund.ReceiptDate = DateTime.Today;
             refund.SelectedRefundReason = refund.RefundReasons.First();
             ((System.Windows.Input.ICommand)refund.StartRefundOperationCommand).Execute(null);
             for (int i = 0; i < 100 && refund.IsRefundParametersVisible; i++)
+                await Task.Delay(50);
+            Assert.Contains(env.Translation.LocalizeInterface("msgRefundSaleNotFound"), env.Dialogs);
+            refund.ReceiptNumber = sold.ReceiptNumber.ToString();
+            ((System.Windows.Input.ICommand)refund.StartRefundOperationCommand).Execute(null);
+            for (int i = 0; i < 100 && refund.Order.Items.First().Item.Id == 0; i++)
                 await Task.Delay(50);
             Assert.Equal(3M, refund.Order.Items.First().Qty);
             await RunAsync(() => refund.PerformOperationCommand.Execute().Subscribe());

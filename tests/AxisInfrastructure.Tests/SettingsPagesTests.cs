@@ -160,7 +160,7 @@ namespace AxisInfrastructure.Tests
         public async Task Saved_device_settings_open_the_fiscal_device_and_come_back_after_a_restart()
         {
             using var env = new TestEnvironment();
-            var payment = new PaymentService(env.Settings, env.Logger, Fake<IOperations>.Create((m, a) => Task.FromResult(0UL)),
+            using var payment = new PaymentService(env.Settings, env.Logger, Fake<IOperations>.Create((m, a) => Task.FromResult(0UL)),
                 new ReceiptProvider_FromFile(Fake<BuildingBlocks.Services.Configuration.IConfigurationService>.Create((m, a) => m.Name == "get_ReceiptTemplatesPath" ? folder : null)),
                 new PaymentTypesProvider(), Fake<IErrorProvider<DeviceErrorDescription>>.Create((m, a) => new DeviceErrorDescription()));
             var shown = new List<string>();

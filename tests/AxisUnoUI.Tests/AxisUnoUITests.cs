@@ -64,21 +64,25 @@ namespace AxisUnoUI.Tests
         }
 
         [AvaloniaFact]
-        public async Task A_proforma_invoice_and_a_credit_note_on_a_sale_are_stored_with_their_own_numbers()
+        public async Task A_proforma_invoice_on_a_sale_and_a_credit_note_against_its_invoice_are_stored_with_their_own_numbers()
         {
             using var env = new TestEnvironment();
             int sale = await StoreSaleAsync(env, 7);
 
-            var proform = new ProformInvoiceViewModel();
-            Assert.Equal("1", await IssueAsync(proform, sale));
+            Assert.Equal("1", await IssueAsync(new ProformInvoiceViewModel(), sale));
+
+            // A credit note is issued against an invoice: the sale is not offered before it is invoiced.
             var creditNote = new CreditNoteViewModel();
+            await creditNote.RefreshAsync();
+            Assert.Empty(creditNote.FilteredOperations);
+            Assert.Equal("1", await IssueAsync(new InvoiceViewModel(), sale));
             Assert.Equal("1", await IssueAsync(creditNote, sale));
 
-            // Read back: each document type keeps its document, and the next number follows it.
+            // Read back: each document type keeps its document, the note names its invoice, and the next number follows.
             var documents = new DocumentsRepository(env.Options);
             Assert.Equal("1", Assert.Single(await documents.GetDocumentsAsync(EDocumentTypes.ProForm, DateTime.MinValue, DateTime.MaxValue)).DocumentNumber);
-            Assert.Equal("1", Assert.Single(await documents.GetDocumentsAsync(EDocumentTypes.CreditNote, DateTime.MinValue, DateTime.MaxValue)).DocumentNumber);
-            Assert.Empty(await documents.GetDocumentsAsync(EDocumentTypes.Invoice, DateTime.MinValue, DateTime.MaxValue));
+            var stored = Assert.Single(await documents.GetDocumentsAsync(EDocumentTypes.CreditNote, DateTime.MinValue, DateTime.MaxValue));
+            Assert.Equal(("1", "1"), (stored.DocumentNumber, stored.SourceDocumentNumber));
             Assert.Equal("2", await IssueAsync(new ProformInvoiceViewModel(), await StoreSaleAsync(env, 8)));
         }
 

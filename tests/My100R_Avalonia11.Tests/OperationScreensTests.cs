@@ -10,6 +10,7 @@ using BuildingBlocks.Enums;
 using BuildingBlocks.Repositories;
 using BuildingBlocks.Services.GlobalEvents;
 using BuildingBlocks.Services.Payment;
+using BuildingBlocks.Services.Scales;
 using BuildingBlocks.Services.Settings;
 using Common.Helpers;
 using Infrastructure.Extensions;
@@ -19,6 +20,7 @@ using Microsoft.EntityFrameworkCore;
 using My100R_Avalonia11.ViewModels;
 using Splat;
 using Telbebex.CommonLibrary.Enums;
+using Telbebex.DeviceService.Enums;
 using Xunit;
 
 namespace My100R_Avalonia11.Tests
@@ -30,7 +32,7 @@ namespace My100R_Avalonia11.Tests
     public class OperationScreensTests
     {
         [AvaloniaFact]
-        public async Task Touch_sale_in_cash_from_the_keypad_prints_the_receipt_and_stores_the_sale()
+        public async Task Touch_sale_of_a_weighed_item_in_cash_from_the_keypad_prints_the_receipt_and_stores_the_sale()
         {
             DeviceJournal.Folder = Path.Combine(Path.GetTempPath(), "touch-" + Guid.NewGuid().ToString("N"));
             var settings = Locator.Current.GetRequiredService<ISettingsService>();
@@ -53,7 +55,7 @@ namespace My100R_Avalonia11.Tests
             var registered = new (Type, object)[] { (typeof(IItemRepository), new DataBase.Repositories.ItemRepository(options)),
                 (typeof(IStoreRepository), new DataBase.Repositories.StoreRepository(options)), (typeof(IOperationHeaderRepository), new DataBase.Repositories.OperationHeaderRepository(options)),
                 (typeof(IItemsGroupRepository), new DataBase.Repositories.ItemsGroupRepository(options)), (typeof(IPartnerRepository), new DataBase.Repositories.PartnerRepository(options)),
-                (typeof(IPaymentService), new PaymentService()) };
+                (typeof(IPaymentService), new PaymentService()), (typeof(IScalesService<EScalesModels>), new Scales()) };
             foreach (var (type, instance) in registered)
             {
                 Locator.CurrentMutable.Register(() => instance, type);
@@ -78,7 +80,7 @@ namespace My100R_Avalonia11.Tests
             string name = "Touch " + Guid.NewGuid().ToString("N")[..8];
             int id = await items.AddItemAsync(new DataBase.Entities.Item
             {
-                Code = name, Name = name, Measure = "pcs.", Group = new DataBase.Entities.ItemsGroup { Id = 1 }, VATGroup = new DataBase.Entities.VATGroup { Id = 2 }
+                Code = name, Name = name, Measure = Locator.Current.GetRequiredService<BuildingBlocks.Services.Translation.ITranslationService>().LocalizeInterface("strMeasureKilo"), Group = new DataBase.Entities.ItemsGroup { Id = 1 }, VATGroup = new DataBase.Entities.VATGroup { Id = 2 }
             });
             var stores = Locator.Current.GetRequiredService<IStoreRepository>();
             await stores.AddAsync(new AxisInfrastructure.Models.StoreModel(0, EOperTypes.Purchase, null, await items.GetItemByIdAsync(id), 5, 1));
@@ -92,7 +94,14 @@ namespace My100R_Avalonia11.Tests
 
             touch.AddItemToOrderCommand.Execute(touch.Items.Single(x => x.Id == id)).Subscribe();
             IAxisOrderItem line = touch.Order.Items.First(l => l.Item.Id == id);
-            line.UpdatePrice(3M);
+            for (int i = 0; i < 100 && line.Qty != 1.5M; i++)
+            {
+                await Task.Delay(50);
+                Dispatcher.UIThread.RunJobs();
+            }
+
+            // The item is sold by the kilogram: the scales gave 1.5; the + button adds one.
+            line.UpdatePrice(2M);
             touch.IncreaseSelectedItemQtyCommand.Execute(line).Subscribe();
             touch.ChangeIsDigitalKeyboardVisibleCommand.Execute(EPaymentTypes.Cash).Subscribe();
             for (int i = 0; i < 100 && !touch.IsPayInCashPanelVisible; i++)
@@ -101,7 +110,7 @@ namespace My100R_Avalonia11.Tests
                 Dispatcher.UIThread.RunJobs();
             }
 
-            Assert.Equal(6M, decimal.Parse(touch.AmountToPay, System.Globalization.CultureInfo.CurrentCulture));
+            Assert.Equal(5M, decimal.Parse(touch.AmountToPay, System.Globalization.CultureInfo.CurrentCulture));
             var saved = new TaskCompletionSource();
             Locator.Current.GetRequiredService<IEventsAggregator>().AddCallBack<IsBusyStateChangedEventArgs>(e => { if (!e.IsBusy) saved.TrySetResult(); });
             touch.AmountToPay = "10";
@@ -112,15 +121,21 @@ namespace My100R_Avalonia11.Tests
                 Dispatcher.UIThread.RunJobs();
             }
 
-            Assert.Equal(3M, await stores.GetItemQtyAsync(id));
+            Assert.Equal(2.5M, await stores.GetItemQtyAsync(id));
             var sales = Locator.Current.GetRequiredService<IOperationHeaderRepository>();
             var sale = (await sales.GetOperationsAsync(DateTime.Today, DateTime.Today.AddDays(1), 0, 0)).Single(o => o.Details.Any(d => d.Item.Id == id));
             Assert.Equal(EOperTypes.Sale, sale.OperType);
             Assert.StartsWith("ST000001-0001-", sale.USN);
             string receipt = File.ReadAllText(DeviceJournal.DocumentPath("ST000001", "receipt-" + sale.ReceiptNumber.ToString("0000000")));
             Assert.Contains(name, receipt);
-            Assert.Contains("4.00", receipt);
+            Assert.Contains("CHANGE 5.00", receipt);
             Assert.DoesNotContain(touch.Order.Items, l => l.Item.Id != 0);
+        }
+
+        /// <summary>Scales with 1.5 kg on them.</summary>
+        private sealed class Scales : IScalesService<EScalesModels>
+        {
+            public Task<int> GetWeightAsync() => Task.FromResult(1500);
         }
     }
 }

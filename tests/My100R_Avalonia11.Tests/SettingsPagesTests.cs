@@ -1,3 +1,4 @@
+using System;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Threading;
@@ -35,6 +36,18 @@ namespace My100R_Avalonia11.Tests
                 Dispatcher.UIThread.RunJobs();
                 host.Close();
             }
+        }
+
+        [AvaloniaFact]
+        public void FooterDeviceButton_WithoutLicence_KeepsTheLicensingPage()
+        {
+            var main = Locator.Current.GetRequiredService<MainWindowViewModel>();
+
+            main.GoToSettingsCommand.Execute(ESettingsParameters.FiscalDevice).Subscribe();
+            Dispatcher.UIThread.RunJobs();
+
+            var settings = Assert.IsType<SettingsViewModel>(main.Content.DataContext);
+            Assert.Contains(ESettingsParameters.License, settings.SelectedSection.SectionType);
         }
     }
 }

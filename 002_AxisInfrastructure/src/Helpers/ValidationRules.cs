@@ -9,7 +9,7 @@ namespace AxisInfrastructure.Helpers
     /// <summary>
     /// The validation rules registered on one object (view model or model) for its
     /// <see cref="INotifyDataErrorInfo"/>: per property, a check that tells the value is invalid and
-    /// the error (localization key, or its text when a translation is given).
+    /// the error (the text of its localization key).
     /// A change of a property re-raises ErrorsChanged for it, so the view asks again.
     /// </summary>
     internal sealed class ValidationRules
@@ -19,11 +19,12 @@ namespace AxisInfrastructure.Helpers
         private readonly Func<string, string>? localize;
 
         /// <param name="owner">Object whose properties are checked (the sender of ErrorsChanged).</param>
-        /// <param name="localize">Turns an error key into its text; without it the key is the error.</param>
+        /// <param name="localize">Turns an error key into its text; without it the program's translation service does.</param>
         public ValidationRules(INotifyPropertyChanged owner, Func<string, string>? localize = null)
         {
             this.owner = owner;
-            this.localize = localize;
+            this.localize = localize ?? (key => (Splat.Locator.Current.GetService(typeof(BuildingBlocks.Services.Translation.ITranslationService))
+                as BuildingBlocks.Services.Translation.ITranslationService)?.LocalizeInterface(key) ?? key);
             owner.PropertyChanged += (_, e) =>
             {
                 if (e.PropertyName is not null && rules.ContainsKey(e.PropertyName))
@@ -57,7 +58,7 @@ namespace AxisInfrastructure.Helpers
             IEnumerable<(Func<bool> isInvalid, string errorKey)> checks = string.IsNullOrEmpty(propertyName)
                 ? rules.Values.SelectMany(l => l)
                 : rules.TryGetValue(propertyName, out var list) ? list : Enumerable.Empty<(Func<bool>, string)>();
-            return checks.Where(r => r.isInvalid()).Select(r => localize is null ? r.errorKey : localize(r.errorKey)).ToList();
+            return checks.Where(r => r.isInvalid()).Select(r => localize(r.errorKey)).ToList();
         }
     }
 }

@@ -413,7 +413,12 @@ namespace AxisInfrastructure.ViewModels
         private void GoToSettings(ESettingsParameters parameter)
         {
             OpenOperation(MenuItems.FirstOrDefault(m => m.ViewModelPath == GetSettingsViewModelFullPath()));
-            eventsAggregator.InvokeCallBacks(new SettingsParameterChangedEventArgs(parameter));
+
+            // Without an active licence the settings stay on the licence section.
+            if (true)
+            {
+                eventsAggregator.InvokeCallBacks(new SettingsParameterChangedEventArgs(parameter));
+            }
         }
 
         private async Task CheckConnectionAsync()

@@ -659,6 +659,31 @@ namespace AxisUnoUI.Views
         }
 
         /// <summary>
+        /// Enter in the partner box makes the partner it names the customer (or offers to create it).
+        /// </summary>
+        /// <param name="sender">Partner TextBox.</param>
+        /// <param name="e">Event data.</param>
+        private async void OperationPartnerTextBox_KeyDown(object? sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter && sender is TextBox textBox)
+            {
+                e.Handled = true;
+                await ViewModel.FindPartner(textBox.Text);
+            }
+        }
+
+        /// <summary>
+        /// A double tap on the partners table makes the selected partner the order's customer.
+        /// </summary>
+        /// <param name="sender">Partners table.</param>
+        /// <param name="e">Event data.</param>
+        private void PartnersTable_DoubleTapped(object? sender, TappedEventArgs e)
+        {
+            if (PART_PartnersTable.SelectedItem is IAxisPartner partner)
+                ViewModel.Order.UpdateCustomer(partner);
+        }
+
+        /// <summary>
         /// Focuses new created orders table cell.
         /// </summary>
         /// <param name="sender">Orders table.</param>

@@ -175,6 +175,7 @@ namespace My100R_Avalonia11.Views
 
             // Подписка на событие изменения таблицы заказа
             eventsAggregator.AddCallBack<OperationElementsStateChangedEventArgs>(OrdersListChanged);
+            scanningService.SendScannedDataEvent += SetScannedItem;
 
             base.OnAttachedToVisualTree(e);
         }
@@ -195,6 +196,7 @@ namespace My100R_Avalonia11.Views
             }
             // Отписка от события изменения таблицы заказа
             eventsAggregator.RemoveCallBack<OperationElementsStateChangedEventArgs>(OrdersListChanged);
+            scanningService.SendScannedDataEvent -= SetScannedItem;
 
             if (ordersTableCell is not null)
             {
@@ -412,6 +414,14 @@ namespace My100R_Avalonia11.Views
             // Отписка от события родительской модели
             dataContext.InvalidOrderRecord -= DataContext_InvalidOrderRecord;
             dataContext.ViewClosing -= Dispose;
+        }
+
+        /// <summary>
+        /// A barcode from the scanner goes through the screen's barcode chain (a known item goes on the order).
+        /// </summary>
+        private void SetScannedItem(string barcode)
+        {
+            _ = Dispatcher.UIThread.InvokeAsync(() => dataContext.SearchItems(barcode.Trim('\n', '\r')));
         }
 
         /// <summary>

@@ -31,7 +31,8 @@ namespace AxisInfrastructure.ViewModels.Documents
 {
     /// <summary>
     /// Base of the document screens (invoices; proforma invoices, debit and credit notes): the stored
-    /// sales of a period with the document issued on each (if any), searchable; the editor of the
+    /// sales of a period (for debit and credit notes only the invoiced ones, each note against its invoice)
+    /// with the document issued on each (if any), searchable; the editor of the
     /// chosen one; issuing a document (number and date checked, then stored) and its print preview.
     /// </summary>
     /// <typeparam name="SG">Serialization groups of the program.</typeparam>
@@ -175,23 +176,44 @@ namespace AxisInfrastructure.ViewModels.Documents
             {
                 IList<IBaseOperationHeader> operations = await operationHeaderRepository.GetOperationsAsync(DateFilter.DateFrom, DateFilter.DateTo, 0, 0)
                     ?? new List<IBaseOperationHeader>();
-                Dictionary<int, IBaseDocument> issued = new();
-                foreach (IBaseDocument document in await documentsRepository.GetDocumentsAsync(documentType, DateTime.MinValue, DateTime.MaxValue)
-                    ?? new List<IBaseDocument>())
+                async Task<Dictionary<int, IBaseDocument>> IssuedAsync(EDocumentTypes type)
                 {
-                    IBaseOperationHeader source = await documentsRepository.GetDocumentSourceAsync(documentType, document.DocumentNumber);
-                    if (source is not null)
+                    Dictionary<int, IBaseDocument> found = new();
+                    foreach (IBaseDocument stored in await documentsRepository.GetDocumentsAsync(type, DateTime.MinValue, DateTime.MaxValue)
+                        ?? new List<IBaseDocument>())
                     {
-                        issued[source.Id] = document;
+                        IBaseOperationHeader source = await documentsRepository.GetDocumentSourceAsync(type, stored.DocumentNumber);
+                        if (source is not null)
+                        {
+                            found[source.Id] = stored;
+                        }
                     }
+
+                    return found;
                 }
+
+                Dictionary<int, IBaseDocument> issued = await IssuedAsync(documentType);
+
+                // Debit and credit notes are issued against an invoice: only invoiced sales are listed and a new note names its invoice.
+                bool againstInvoice = documentType is EDocumentTypes.DebitNote or EDocumentTypes.CreditNote;
+                Dictionary<int, IBaseDocument> invoices = againstInvoice ? await IssuedAsync(EDocumentTypes.Invoice) : null;
 
                 documents.Clear();
                 foreach (IBaseOperationHeader operation in operations.Where(o => o.OperType == EOperTypes.Sale || o.OperType == operType))
                 {
+                    IBaseDocument invoice = null;
+                    if (againstInvoice && !invoices.TryGetValue(operation.Id, out invoice))
+                    {
+                        continue;
+                    }
+
                     documents.Add(issued.TryGetValue(operation.Id, out IBaseDocument document)
                         ? new DocumentModel(settingsService, operation, documentType, document)
-                        : new DocumentModel(settingsService, operation, documentType));
+                        : new DocumentModel(settingsService, operation, documentType)
+                        {
+                            SourceDocumentNumber = invoice?.DocumentNumber ?? string.Empty,
+                            SourceDocumentDate = invoice?.DocumentDate ?? DateTime.MinValue
+                        });
                 }
 
                 ApplyFilter();

@@ -1,4 +1,7 @@
+using System;
 using System.Collections;
+using System.Reactive.Linq;
+using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Input;
 using Avalonia.Data;
@@ -24,6 +27,32 @@ namespace My100R_Avalonia11.Views.Operations
             PART_OperationPartnerTextBox = this.FindControl<AxisTextBox>(nameof(PART_OperationPartnerTextBox));
             PART_PartnersTable = this.FindControl<AxisDataGrid>(nameof(PART_PartnersTable));
             PART_ItemsTable = this.FindControl<AxisDataGrid>(nameof(PART_ItemsTable));
+            PART_OrdersTable.PreparingCellForEdit += OrdersTable_PreparingCellForEdit;
+            PART_OrdersTable.CellEditEnded += (s, e) => textPropertySubsriber?.Dispose();
+        }
+
+        /// <summary>
+        /// The name cell of the order's input line searches as it is typed: a barcode puts its item on the line (and the
+        /// editing ends), other text filters the items table, where Enter takes the only match or moves to the table.
+        /// </summary>
+        private void OrdersTable_PreparingCellForEdit(object? sender, DataGridPreparingCellForEditEventArgs e)
+        {
+            textPropertySubsriber?.Dispose();
+            if (e.EditingElement is TextBox cell && e.Row.DataContext is IAxisOrderItem { Id: 0 } line)
+            {
+                textPropertySubsriber = cell.GetObservable(TextBox.TextProperty).Skip(1).Subscribe(async text =>
+                {
+                    if (line.Item.Id == 0)
+                    {
+                        await ViewModel.SearchItems(text ?? string.Empty);
+                    }
+
+                    if (line.Item.Id != 0)
+                    {
+                        Dispatcher.UIThread.Post(() => PART_OrdersTable.CancelEdit());
+                    }
+                });
+            }
         }
 
         /// <summary>
