@@ -56,6 +56,8 @@ namespace AxisInfrastructure.Tests
             var receipts = new ReceiptProvider_FromFile(Fake<BuildingBlocks.Services.Configuration.IConfigurationService>.Create((m, a) =>
                 m.Name == "get_ReceiptTemplatesPath" ? Path.Combine(folder, "Receipts") : null));
             payment = new PaymentService(env.Settings, env.Logger, new Operations(env.Operations), receipts, new PaymentTypesProvider(), errors);
+            // The devices open before the screens read the database (the test's one in-memory connection takes one reader at a time).
+            System.Threading.SpinWait.SpinUntil(() => payment.FiscalDeviceInitialized && payment.POSTerminalInitialized, 10000);
             documents = new DocumentService(env.Settings, env.Logger, env.Translation, null, null);
         }
 

@@ -415,7 +415,7 @@ namespace AxisInfrastructure.ViewModels
             OpenOperation(MenuItems.FirstOrDefault(m => m.ViewModelPath == GetSettingsViewModelFullPath()));
 
             // Without an active licence the settings stay on the licence section.
-            if (true)
+            if (protectiveService.IsActiveLicense)
             {
                 eventsAggregator.InvokeCallBacks(new SettingsParameterChangedEventArgs(parameter));
             }
