@@ -41,23 +41,17 @@ namespace AxisInfrastructure.Tests
         {
             DeviceJournal.Folder = folder;
             foreach (var (key, value) in new[] { (ESettingKeys.Manufacturer, "StandIn"), (ESettingKeys.ModelType, "StandInFiscalPrinter"),
-                (ESettingKeys.Protocol, "LAN"), (ESettingKeys.IPAddress, "127.0.0.1"), (ESettingKeys.OperatorCode, "0001"), (ESettingKeys.Password, "0000") })
+                (ESettingKeys.Protocol, "LAN"), (ESettingKeys.IPAddress, "127.0.0.1"), (ESettingKeys.OperatorCode, "0001"), (ESettingKeys.Password, "0000"),
+                (ESettingKeys.POSTerminalIsUsed, "True"), (ESettingKeys.POSTerminalManufacturer, "StandIn"), (ESettingKeys.POSTerminalModel, "StandIn"),
+                (ESettingKeys.POSTerminalProtocol, "LAN"), (ESettingKeys.POSTerminalIPAddress, "127.0.0.1"), (ESettingKeys.POSTerminalIPPort, "4100") })
             {
-                env.Settings.FiscalSettings[key].Value = value;
+                (env.Settings.FiscalSettings.TryGetValue(key, out var element) ? element : env.Settings.POSTerminalSettings[key]).Value = value;
             }
 
-            env.Settings.POSTerminalSettings[ESettingKeys.POSTerminalIsUsed].Value = "True";
-            env.Settings.POSTerminalSettings[ESettingKeys.POSTerminalManufacturer].Value = "StandIn";
-            env.Settings.POSTerminalSettings[ESettingKeys.POSTerminalModel].Value = "StandIn";
-            env.Settings.POSTerminalSettings[ESettingKeys.POSTerminalProtocol].Value = "LAN";
-            env.Settings.POSTerminalSettings[ESettingKeys.POSTerminalIPAddress].Value = "127.0.0.1";
-            env.Settings.POSTerminalSettings[ESettingKeys.POSTerminalIPPort].Value = "4100";
             var errors = new ErrorProvider(env.Translation, env.Logger);
             var receipts = new ReceiptProvider_FromFile(Fake<BuildingBlocks.Services.Configuration.IConfigurationService>.Create((m, a) =>
                 m.Name == "get_ReceiptTemplatesPath" ? Path.Combine(folder, "Receipts") : null));
             payment = new PaymentService(env.Settings, env.Logger, new Operations(env.Operations), receipts, new PaymentTypesProvider(), errors);
-            // The devices open before the screens read the database (the test's one in-memory connection takes one reader at a time).
-            System.Threading.SpinWait.SpinUntil(() => payment.FiscalDeviceInitialized && payment.POSTerminalInitialized, 10000);
             documents = new DocumentService(env.Settings, env.Logger, env.Translation, null, null);
         }
 
@@ -85,14 +79,24 @@ namespace AxisInfrastructure.Tests
             env.Translation, Fake<BuildingBlocks.Services.Search.ISearchService>.Create((m, a) => m.Name == "GetItemData"
                 ? Task.FromResult<BuildingBlocks.Services.Models.IItem>(null) : Task.FromResult<BuildingBlocks.Services.Models.IPartner>(null)), env.Events);
 
-        private T Build<T>(Func<object[], T> create, EGroups key) => create(new object[] { env.Configuration, documents, null, Models, Dialogs, env.Settings,
-            env.Logger, env.Validation, env.Translation, env.Events, Fake<IPrintService>.Create((m, a) => null), null, EGroups.Print, env.Serialization,
-            env.Serialization, env.Serialization, env.Serialization, key, EGroups.Items, EGroups.Partners, env.Operations, env.Stores,
-            new PaymentTypesRepository(env.Options), env.Items, new ItemsCodesRepository(env.Options), new ItemsGroupRepository(env.Options),
-            new VATsRepository(env.Options), new PartnerRepository(env.Options), new PartnersGroupRepository(env.Options) });
+        /// <summary>A screen's view model with the arguments the bootstrapper gives it (sale and refund also take the payment service).</summary>
+        private T Screen<T>(EGroups key)
+        {
+            object[] a = { env.Configuration, documents, null, Models, Dialogs, env.Settings, env.Logger, env.Validation, env.Translation, env.Events,
+                Fake<IPrintService>.Create((m, a) => null), null, EGroups.Print, env.Serialization, env.Serialization, env.Serialization, env.Serialization,
+                key, EGroups.Items, EGroups.Partners, env.Operations, env.Stores, new PaymentTypesRepository(env.Options), env.Items,
+                new ItemsCodesRepository(env.Options), new ItemsGroupRepository(env.Options), new VATsRepository(env.Options),
+                new PartnerRepository(env.Options), new PartnersGroupRepository(env.Options) };
+            bool pays = typeof(T).Name.StartsWith("Sale") || typeof(T).Name.StartsWith("Refund");
+            return (T)Activator.CreateInstance(typeof(T), pays ? a.Take(1).Concat(new object[] { payment, new ErrorProvider(env.Translation, env.Logger) }).Concat(a.Skip(1)).ToArray() : a);
+        }
 
-        private SaleViewModel<EGroups, object> Sale() => Build(a => (SaleViewModel<EGroups, object>)Activator.CreateInstance(typeof(SaleViewModel<EGroups, object>),
-            a.Take(1).Concat(new object[] { payment, new ErrorProvider(env.Translation, env.Logger) }).Concat(a.Skip(1)).ToArray()), EGroups.Sale);
+        /// <summary>Waits for the devices to open before a screen reads the database (the test's one in-memory connection takes one reader at a time).</summary>
+        private async Task DevicesReadyAsync()
+        {
+            for (int i = 0; i < 100 && !(payment.FiscalDeviceInitialized && payment.POSTerminalInitialized); i++)
+                await Task.Delay(50);
+        }
 
         /// <summary>Runs a command and waits until the screen is no longer busy.</summary>
         private async Task RunAsync(Action run)
@@ -113,9 +117,10 @@ namespace AxisInfrastructure.Tests
         [AvaloniaFact]
         public async Task Delivery_stores_the_purchase_raises_the_stock_and_exports_the_stock_receipt()
         {
+            await DevicesReadyAsync();
             int milk = await env.AddItemWithStockAsync("Milk", MilkBarcode, 2, 1);
             await new PartnerRepository(env.Options).AddPartnerAsync(new DataBase.Entities.Partner { Name = "Dairy Ltd", Group = new DataBase.Entities.PartnersGroup { Id = 1 } });
-            var delivery = Build(a => (PurchaseViewModel<EGroups, object>)Activator.CreateInstance(typeof(PurchaseViewModel<EGroups, object>), a), EGroups.Items);
+            var delivery = Screen<PurchaseViewModel<EGroups, object>>(EGroups.Items);
             delivery.Order.AddDefaultItem();
             await WaitForItemAsync(delivery, milk);
             Assert.True(await delivery.FindPartner("dairy ltd"));
@@ -141,8 +146,9 @@ namespace AxisInfrastructure.Tests
         [AvaloniaFact]
         public async Task Stock_taking_books_the_counted_difference_and_shows_the_protocol()
         {
+            await DevicesReadyAsync();
             int milk = await env.AddItemWithStockAsync("Milk", MilkBarcode, 10, 1);
-            var inventory = Build(a => (StockTakingViewModel<EGroups, object>)Activator.CreateInstance(typeof(StockTakingViewModel<EGroups, object>), a), EGroups.Items);
+            var inventory = Screen<StockTakingViewModel<EGroups, object>>(EGroups.Items);
             inventory.Order.AddDefaultItem();
             await WaitForItemAsync(inventory, milk);
 
@@ -158,7 +164,7 @@ namespace AxisInfrastructure.Tests
         /// <summary>Sells <paramref name="qty"/> milk at 2.50 through the sale screen; returns the stored sale.</summary>
         private async Task<BuildingBlocks.Repositories.Models.IBaseOperationHeader> SellAsync(int milk, decimal qty, params (EPaymentTypes type, string paid)[] payments)
         {
-            var sale = Sale();
+            var sale = Screen<SaleViewModel<EGroups, object>>(EGroups.Sale);
             sale.Order.AddDefaultItem();
             await WaitForItemAsync(sale, milk);
             await sale.SearchItems(MilkBarcode);
@@ -177,6 +183,7 @@ namespace AxisInfrastructure.Tests
         [AvaloniaFact]
         public async Task Sale_refuses_too_little_cash_then_by_card_prints_the_fiscal_receipt_and_stores_its_number_and_USN()
         {
+            await DevicesReadyAsync();
             int milk = await env.AddItemWithStockAsync("Milk", MilkBarcode, 10, 1);
 
             // The refused cash payment is told and frees the screen (RunAsync waits for it), then the card pays.
@@ -195,10 +202,10 @@ namespace AxisInfrastructure.Tests
         [AvaloniaFact]
         public async Task Refund_of_a_stored_sale_prints_the_refund_receipt_and_returns_the_stock()
         {
+            await DevicesReadyAsync();
             int milk = await env.AddItemWithStockAsync("Milk", MilkBarcode, 10, 1);
             var sold = await SellAsync(milk, 3, (EPaymentTypes.Cash, "10"));
-            var refund = Build(a => (RefundViewModel<EGroups, object>)Activator.CreateInstance(typeof(RefundViewModel<EGroups, object>),
-                a.Take(1).Concat(new object[] { payment, new ErrorProvider(env.Translation, env.Logger) }).Concat(a.Skip(1)).ToArray()), EGroups.Sale);
+            var refund = Screen<RefundViewModel<EGroups, object>>(EGroups.Sale);
             refund.Order.AddDefaultItem();
 
             refund.FiscalMemoryNumber = sold.FiscalMemoryNumber;
@@ -228,8 +235,9 @@ namespace AxisInfrastructure.Tests
         [AvaloniaFact]
         public async Task An_unknown_barcode_and_partner_are_created_when_the_user_agrees_and_used_on_the_order()
         {
+            await DevicesReadyAsync();
             int milk = await env.AddItemWithStockAsync("Milk", MilkBarcode, 1, 1);
-            var delivery = Build(a => (PurchaseViewModel<EGroups, object>)Activator.CreateInstance(typeof(PurchaseViewModel<EGroups, object>), a), EGroups.Items);
+            var delivery = Screen<PurchaseViewModel<EGroups, object>>(EGroups.Items);
             delivery.Order.AddDefaultItem();
             await WaitForItemAsync(delivery, milk);
 

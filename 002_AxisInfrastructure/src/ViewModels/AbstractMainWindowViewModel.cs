@@ -17,6 +17,7 @@ using AxisInfrastructure.Services.Configuration;
 using AxisInfrastructure.Services.GlobalEvents.EventsArgs;
 using BuildingBlocks.Enums;
 using BuildingBlocks.Services.Activation;
+using BuildingBlocks.Services.AxisCloud;
 using BuildingBlocks.Services.DialogBox;
 using BuildingBlocks.Services.GlobalEvents;
 using BuildingBlocks.Services.Models;
@@ -65,6 +66,7 @@ namespace AxisInfrastructure.ViewModels
         private string lastAppVersion;
         private readonly Dictionary<EDevices, (bool isConnected, string description)> devices = new();
         private readonly IPaymentService paymentService;
+        private readonly IAxisCloudService axisCloudService;
 
         protected AbstractMainWindowViewModel(ISettingsService settingsService, IConfigurationService configuration, ITranslationService translationService,
             IEventsAggregator eventsAggregator, IAvaloniaNavigationService navigationService, IProtectiveService protectiveService,
@@ -112,6 +114,13 @@ namespace AxisInfrastructure.ViewModels
                 devices[EDevices.FiscalDevice] = (paymentService.FiscalDeviceInitialized, string.Empty);
                 devices[EDevices.POSTerminal] = (paymentService.POSTerminalInitialized, string.Empty);
                 paymentService.DeviceInitializedStateChanged += DeviceInitializedStateChanged;
+            }
+
+            // The AxisCloud mark follows its listener (started and stopped by the start and the device settings).
+            axisCloudService = Splat.Locator.Current.GetService(typeof(IAxisCloudService)) as IAxisCloudService;
+            if (axisCloudService is not null)
+            {
+                axisCloudService.ConnectionStateChanged += AxisCloudConnectionStateChanged;
             }
         }
 
@@ -173,9 +182,11 @@ namespace AxisInfrastructure.ViewModels
         public bool IsScalesConnected => DeviceState(EDevices.Scales).isConnected;
         public string ScalesConnectedToolTip => DeviceToolTip(EDevices.Scales, "strScales");
 
-        /// <summary>Gets a value indicating whether the AxisCloud link is on (its settings say it is used).</summary>
-        public bool IsAxisCloudConnected => settingsService.AppSettings.TryGetValue(ESettingKeys.AxisCloudIsUsed, out ISettingsElement used) && used.ParseTo<bool>();
-        public string AxisCloudConnectedToolTip => translationService.LocalizeInterface(IsAxisCloudConnected ? "strAxisCloudConnected" : "strAxisCloudNotConnected");
+        /// <summary>Gets a value indicating whether the AxisCloud listener serves the phone application.</summary>
+        public bool IsAxisCloudConnected => axisCloudService?.IsConnected ?? false;
+        public string AxisCloudConnectedToolTip => string.IsNullOrEmpty(axisCloudService?.StatusDescription)
+            ? translationService.LocalizeInterface(IsAxisCloudConnected ? "strAxisCloudConnected" : "strAxisCloudNotConnected")
+            : axisCloudService.StatusDescription;
 
         /// <summary>Gets a value indicating whether the database is backed up at every start.</summary>
         public bool IsAutoBackupEnabled => settingsService.AppSettings.TryGetValue(ESettingKeys.UpdateOption, out ISettingsElement option)
@@ -241,6 +252,11 @@ namespace AxisInfrastructure.ViewModels
             if (paymentService is not null)
             {
                 paymentService.DeviceInitializedStateChanged -= DeviceInitializedStateChanged;
+            }
+
+            if (axisCloudService is not null)
+            {
+                axisCloudService.ConnectionStateChanged -= AxisCloudConnectionStateChanged;
             }
 
             eventsAggregator.RemoveCallBack<IsBusyStateChangedEventArgs>(BusyStateChanged);
@@ -317,6 +333,7 @@ namespace AxisInfrastructure.ViewModels
             MainMenuItemModel operation = new(item.Title, item.MenuExplanation, item.ViewModelPath, Key.None, KeyModifiers.Alt, item.IconPath,
                 item.IsSingleton, item.IsFullScreenMode);
             operation.UpdateContent(view);
+            operation.UpdateTitle(translationService.LocalizeInterface(item.Title));
             if (view.DataContext is ViewModelBase viewModel)
             {
                 openViewModels[operation] = viewModel;
@@ -470,6 +487,13 @@ namespace AxisInfrastructure.ViewModels
 
         private void DeviceInitializedStateChanged(EDevices device, bool isInitialized) =>
             Avalonia.Threading.Dispatcher.UIThread.Post(() => DeviceConnectionChanged(new DeviceConnectionEventArgs(device, isInitialized, string.Empty)));
+
+        private void AxisCloudConnectionStateChanged(bool isConnected) =>
+            Avalonia.Threading.Dispatcher.UIThread.Post(() =>
+            {
+                this.RaisePropertyChanged(nameof(IsAxisCloudConnected));
+                this.RaisePropertyChanged(nameof(AxisCloudConnectedToolTip));
+            });
 
         private void SettingsParameterChanged(SettingsParameterChangedEventArgs args)
         {

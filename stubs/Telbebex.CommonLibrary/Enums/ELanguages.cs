@@ -58,5 +58,10 @@ namespace Telbebex.CommonLibrary.Enums
         /// Culture code, e.g. "bg-BG".
         /// </summary>
         public string CombineCode { get; }
+
+        /// <summary>
+        /// ISO 639-2 code, e.g. "bul" (from the culture).
+        /// </summary>
+        public string Alpha3Code => System.Globalization.CultureInfo.GetCultureInfo(CombineCode).ThreeLetterISOLanguageName;
     }
 }

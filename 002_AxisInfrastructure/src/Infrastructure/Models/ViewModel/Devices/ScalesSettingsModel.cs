@@ -10,6 +10,7 @@ using BuildingBlocks.Services.Settings;
 using BuildingBlocks.Services.Translation;
 using BuildingBlocks.Services.Validation;
 using Infrastructure.Models.BaseModels;
+using Infrastructure.Services.GlobalEvents.EventsArgs;
 using ReactiveUI;
 using Telbebex.DeviceService.Enums;
 
@@ -18,7 +19,8 @@ namespace Infrastructure.Models.ViewModel.Devices
 {
     /// <summary>
     /// Settings section of the scales: model and connection (serial port and speed, or address and
-    /// port), kept in the device settings. No model means no scales.
+    /// port), kept in the device settings. No model means no scales. Once saved, the scales are asked
+    /// for a weight and whether they answered is reported as their connection state.
     /// </summary>
     public class ScalesSettingsModel : CommonDeviceSettingsModel, ISettingsSection, IDisposable
     {
@@ -74,6 +76,15 @@ namespace Infrastructure.Models.ViewModel.Devices
             settingsService.AppSettings[ESettingKeys.ScalesIPAddress].Value = ipAddress ?? string.Empty;
             settingsService.AppSettings[ESettingKeys.ScalesIPPort].Value = ipPort.ToString();
             settingsService.UpdateSettings(ESettingGroups.Devices);
+
+            // The scales answer with the saved settings, or they are not connected.
+            if (IsUsed)
+            {
+                bool isConnected = await WeighAsync() >= 0;
+                eventsAggregator.InvokeCallBacks(new DeviceConnectionEventArgs(EDevices.Scales, isConnected,
+                    isConnected ? string.Empty : translationService.LocalizeInterface("msgCheckDeviceSettingsAndSaveThem")));
+            }
+
             return result;
         }
 
@@ -82,6 +93,20 @@ namespace Infrastructure.Models.ViewModel.Devices
         {
             ScalesModel = string.Empty;
             await SaveAsync();
+        }
+
+        /// <summary>Weight on the scales in grams; -1 when they can not be read.</summary>
+        private async Task<int> WeighAsync()
+        {
+            try
+            {
+                return await scalesService.GetWeightAsync();
+            }
+            catch (Exception exception)
+            {
+                loggerService.RegisterError(this, exception, nameof(WeighAsync));
+                return -1;
+            }
         }
 
         private string Read(ESettingKeys key) =>
