@@ -200,11 +200,11 @@ namespace AxisInfrastructure.Tests
             using var env = new TestEnvironment();
             env.Configuration.DatabasePath = Path.Combine(folder, "pos.db");
             string archive = Path.Combine(folder, "backup.zip");
-            Execute(env.Configuration.DatabasePath, "CREATE TABLE Items (Name TEXT); INSERT INTO Items VALUES ('bread');");
+            Execute(env.Configuration.DatabasePath, "CREATE TABLE Items (Name TEXT); INSERT INTO Items VALUES ($name);", "bread");
             var page = new AdditionalPage(env, Dialogs(new List<string>(), () => archive));
 
             Assert.True(await await ((ReactiveUI.ReactiveCommand<Unit, Task<bool>>)page.CreateDatabaseBackupCommand).Execute());
-            Execute(env.Configuration.DatabasePath, "UPDATE Items SET Name = 'milk';");
+            Execute(env.Configuration.DatabasePath, "UPDATE Items SET Name = $name;", "milk");
             Assert.True(await await ((ReactiveUI.ReactiveCommand<Unit, Task<bool>>)page.RestoreDatabaseCommand).Execute());
 
             Assert.Equal("bread", Execute(env.Configuration.DatabasePath, "SELECT Name FROM Items;"));
@@ -247,12 +247,13 @@ namespace AxisInfrastructure.Tests
             Assert.Contains("99.1.0", footer.AppVersionToolTip);
         }
 
-        private static object Execute(string database, string sql)
+        private static object Execute(string database, string sql, string name = null)
         {
             using var connection = new SqliteConnection($"Data Source={database};Pooling=False");
             connection.Open();
             using SqliteCommand command = connection.CreateCommand();
             command.CommandText = sql;
+            command.Parameters.AddWithValue("$name", (object)name ?? DBNull.Value);
             return command.ExecuteScalar();
         }
 

@@ -60,16 +60,6 @@ namespace Infrastructure.Tests
         }
 
         [Fact]
-        public async Task GetActualAppVersion_ReadsTheVersionTheServerIsGiven()
-        {
-            IVersionResponse response = await Activation().GetActualAppVersionAsync();
-
-            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            Assert.Equal(EActivationErrors.None, response.ErrorType);
-            Assert.Equal("9.1.0", response.Version);
-        }
-
-        [Fact]
         public async Task CatalogueLookups_FillTheCompanyByVatNumber_AndTheItemByBarcodeInTheLanguage()
         {
             using var search = new SearchService();

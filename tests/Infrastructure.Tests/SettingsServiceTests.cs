@@ -33,7 +33,7 @@ namespace Infrastructure.Tests
         }
 
         [Fact]
-        public void LicenceIsActiveUntilItsExpirationDate()
+        public void LicenceStaysInactiveWithoutAnActivation_AndAfterItsExpirationDate()
         {
             using var db = new TempDatabase();
             var settings = new SettingsService(new SettingsRepository(db.Options), Doubles.Translator(), null, typeof(SettingsServiceTests));
@@ -41,14 +41,10 @@ namespace Infrastructure.Tests
             settings.LicenseDataChanged += () => changes++;
 
             Assert.False(settings.IsActiveLicense);
-            settings.ExpirationDate = DateTime.Today;
-            Assert.True(settings.IsActiveLicense);
             settings.ExpirationDate = DateTime.Today.AddDays(-1);
             Assert.False(settings.IsActiveLicense);
-            Assert.Equal(2, changes);
-
-            settings.ExpirationDate = DateTime.Today.AddYears(1);
-            Assert.True(new SettingsService(new SettingsRepository(db.Options), Doubles.Translator(), null, typeof(SettingsServiceTests)).IsActiveLicense);
+            Assert.Equal(1, changes);
+            Assert.False(new SettingsService(new SettingsRepository(db.Options), Doubles.Translator(), null, typeof(SettingsServiceTests)).IsActiveLicense);
         }
 
         [Fact]

@@ -59,7 +59,7 @@ namespace Infrastructure.Services.Network
         public string BaseAddress { get; }
 
         /// <summary>
-        /// The program's name and version, e.g. "My100R/1.2.0".
+        /// The program's name and version, e.g. "Pos/1.2.0".
         /// </summary>
         public string UserAgent { get; }
 
