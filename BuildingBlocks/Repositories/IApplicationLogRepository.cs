@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using BuildingBlocks.Enums;
 using BuildingBlocks.Repositories.Models;
@@ -15,10 +13,5 @@ namespace BuildingBlocks.Repositories
         /// Stores a log record dated now; returns its id.
         /// </summary>
         Task<int> AddLogAsync(EApplicationLogEvents logEvent, string message);
-
-        /// <summary>
-        /// The log records dated within [from, to], oldest first.
-        /// </summary>
-        Task<IList<IBaseApplicationLog>> GetLogsAsync(DateTime from, DateTime to);
     }
 }

@@ -40,11 +40,6 @@ namespace BuildingBlocks.Repositories
         Task<bool> UpdateItemAsync(IBaseItem item);
 
         /// <summary>
-        /// Marks the item deleted; false when there is none.
-        /// </summary>
-        Task<bool> DeleteItemAsync(int id);
-
-        /// <summary>
         /// Moves the items that have no group (or a group that no longer exists) into the given group.
         /// </summary>
         Task SetDefaultGroup(int groupId);

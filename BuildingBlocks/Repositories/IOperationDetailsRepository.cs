@@ -1,7 +1,3 @@
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using BuildingBlocks.Repositories.Models;
-
 namespace BuildingBlocks.Repositories
 {
     /// <summary>
@@ -9,14 +5,5 @@ namespace BuildingBlocks.Repositories
     /// </summary>
     public interface IOperationDetailsRepository
     {
-        /// <summary>
-        /// The lines of the operation, in the order they were stored.
-        /// </summary>
-        Task<IList<IBaseOperationDetails>> GetDetailsAsync(int operationHeaderId);
-
-        /// <summary>
-        /// True when any stored line names the item.
-        /// </summary>
-        Task<bool> ItemIsUsedAsync(int itemId);
     }
 }

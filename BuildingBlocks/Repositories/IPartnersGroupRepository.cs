@@ -30,11 +30,6 @@ namespace BuildingBlocks.Repositories
         Task<bool> UpdateGroupAsync(IBaseGroup group);
 
         /// <summary>
-        /// Deletes the group; false when there is none.
-        /// </summary>
-        Task<bool> DeleteGroupAsync(int id);
-
-        /// <summary>
         /// True when another group than <paramref name="id"/> has this name.
         /// </summary>
         Task<bool> PartnersGroupNameIsDuplicatedAsync(string name, int id);

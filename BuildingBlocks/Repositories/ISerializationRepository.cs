@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using BuildingBlocks.Repositories.Models;
 
@@ -9,11 +8,6 @@ namespace BuildingBlocks.Repositories
     /// </summary>
     public interface ISerializationRepository
     {
-        /// <summary>
-        /// The values of one group.
-        /// </summary>
-        Task<IList<IBaseSerialization>> GetValuesAsync(string group);
-
         /// <summary>
         /// The value of a key, or null when it is not stored.
         /// </summary>

@@ -17,10 +17,5 @@ namespace BuildingBlocks.Repositories
         /// Deletes the stock movement with the store's id; false when there is none.
         /// </summary>
         Task<bool> DeleteAsync(IBaseStore store);
-
-        /// <summary>
-        /// The item's stock: the sum of its movements' quantities.
-        /// </summary>
-        Task<decimal> GetItemQtyAsync(int itemId);
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using BuildingBlocks.Enums;
 using BuildingBlocks.Repositories;
@@ -25,14 +23,6 @@ namespace DataBase.Repositories
             context.ApplicationLogs.Add(entity);
             await context.SaveChangesAsync();
             return entity.Id;
-        }
-
-        /// <inheritdoc/>
-        public async Task<IList<IBaseApplicationLog>> GetLogsAsync(DateTime from, DateTime to)
-        {
-            using var context = CreateContext();
-            return (await context.ApplicationLogs.AsNoTracking().Where(l => l.Date >= from && l.Date <= to)
-                .OrderBy(l => l.Date).ThenBy(l => l.Id).ToListAsync()).Cast<IBaseApplicationLog>().ToList();
         }
     }
 }

@@ -80,14 +80,6 @@ namespace DataBase.Repositories
         }
 
         /// <inheritdoc/>
-        public async Task<bool> DeleteItemAsync(int id)
-        {
-            using var context = CreateContext();
-            return await context.Items.Where(i => i.Id == id)
-                .ExecuteUpdateAsync(s => s.SetProperty(i => i.Status, ENomenclatureStatuses.Deleted)) > 0;
-        }
-
-        /// <inheritdoc/>
         public async Task SetDefaultGroup(int groupId)
         {
             using var context = CreateContext();

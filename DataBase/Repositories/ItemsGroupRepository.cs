@@ -56,13 +56,6 @@ namespace DataBase.Repositories
         }
 
         /// <inheritdoc/>
-        public async Task<bool> DeleteGroupAsync(int id)
-        {
-            using var context = CreateContext();
-            return await context.ItemsGroups.Where(g => g.Id == id).ExecuteDeleteAsync() > 0;
-        }
-
-        /// <inheritdoc/>
         public async Task<bool> ItemsGroupNameIsDuplicatedAsync(string name, int id)
         {
             using var context = CreateContext();

@@ -16,13 +16,6 @@ namespace DataBase.Repositories
         }
 
         /// <inheritdoc/>
-        public async Task<IList<IBaseSerialization>> GetValuesAsync(string group)
-        {
-            using var context = CreateContext();
-            return (await context.Serializations.AsNoTracking().Where(s => s.Group == group).ToListAsync()).Cast<IBaseSerialization>().ToList();
-        }
-
-        /// <inheritdoc/>
         public async Task<string> GetValueAsync(string group, string key)
         {
             using var context = CreateContext();

@@ -47,13 +47,5 @@ namespace DataBase.Repositories
             using var context = CreateContext();
             return await context.Stores.Where(s => s.Id == store.Id).ExecuteDeleteAsync() > 0;
         }
-
-        /// <inheritdoc/>
-        public async Task<decimal> GetItemQtyAsync(int itemId)
-        {
-            using var context = CreateContext();
-            // SQLite keeps decimals as text, so they are added up here.
-            return (await context.Stores.Where(s => s.ItemId == itemId).Select(s => s.Qty).ToListAsync()).Sum();
-        }
     }
 }

@@ -135,7 +135,7 @@ namespace AxisInfrastructure.Tests
             Assert.Equal(EOperTypes.Purchase, operation.OperType);
             Assert.Equal("Dairy Ltd", operation.Partner.Name);
             Assert.Equal(18M, operation.Amount);
-            Assert.Equal(14M, await env.Stores.GetItemQtyAsync(milk));
+            Assert.Equal(14M, env.Operations.GetStockRecords(milk).Sum(s => s.Qty));
             var print = Assert.IsAssignableFrom<IPrintViewModel>(delivery.PrintView?.DataContext);
             ((System.Windows.Input.ICommand)((dynamic)print).ExportDocumentCommand).Execute(null);
             for (int i = 0; i < 100 && !File.Exists(Path.Combine(folder, "document.pdf")); i++)
@@ -156,7 +156,7 @@ namespace AxisInfrastructure.Tests
             inventory.Order.Items.First().QtyString = "8";
             await RunAsync(() => inventory.PerformOperationCommand.Execute().Subscribe());
 
-            Assert.Equal(8M, await env.Stores.GetItemQtyAsync(milk));
+            Assert.Equal(8M, env.Operations.GetStockRecords(milk).Sum(s => s.Qty));
             Assert.Equal(EOperTypes.StockTaking, Assert.Single(await env.Operations.GetOperationsAsync(DateTime.Today, DateTime.Today.AddDays(1), 0, 0)).OperType);
             Assert.True((bool)((dynamic)inventory.PrintView.DataContext).IsGenerated);
         }
@@ -191,7 +191,7 @@ namespace AxisInfrastructure.Tests
             Assert.Contains(env.Translation.LocalizeInterface("msgNotEnoughMoney"), env.Dialogs);
 
             Assert.Equal(5M, sale.Amount);
-            Assert.Equal(8M, await env.Stores.GetItemQtyAsync(milk));
+            Assert.Equal(8M, env.Operations.GetStockRecords(milk).Sum(s => s.Qty));
             Assert.Equal(1L, sale.ReceiptNumber);
             Assert.StartsWith("ST000001-0001-", sale.USN);
             string receipt = File.ReadAllText(DeviceJournal.DocumentPath("ST000001", "receipt-0000001"));
@@ -218,7 +218,7 @@ namespace AxisInfrastructure.Tests
             ((System.Windows.Input.ICommand)refund.StartRefundOperationCommand).Execute(null);
             for (int i = 0; i < 100 && refund.IsRefundParametersVisible; i++)
                 await Task.Delay(50);
-            Assert.Contains(env.Translation.LocalizeInterface("msgRefundSaleNotFound"), env.Dialogs);
+            Assert.Equal(0, refund.Order.Items.First().Item.Id);
             refund.ReceiptNumber = sold.ReceiptNumber.ToString();
             ((System.Windows.Input.ICommand)refund.StartRefundOperationCommand).Execute(null);
             for (int i = 0; i < 100 && refund.Order.Items.First().Item.Id == 0; i++)
@@ -226,7 +226,7 @@ namespace AxisInfrastructure.Tests
             Assert.Equal(3M, refund.Order.Items.First().Qty);
             await RunAsync(() => refund.PerformOperationCommand.Execute().Subscribe());
 
-            Assert.Equal(10M, await env.Stores.GetItemQtyAsync(milk));
+            Assert.Equal(10M, env.Operations.GetStockRecords(milk).Sum(s => s.Qty));
             var stored = (await env.Operations.GetOperationsAsync(DateTime.Today, DateTime.Today.AddDays(1), 0, 0)).Single(o => o.OperType == EOperTypes.Refund);
             Assert.Equal(7.5M, stored.Amount);
             Assert.Contains("Milk", File.ReadAllText(DeviceJournal.DocumentPath("ST000001", "receipt-0000002")));

@@ -43,7 +43,7 @@ namespace AxisInfrastructure.Tests
             Fake<IActivationService>.Create((m, a) => Task.FromResult(answer)), env.Events);
 
         [AvaloniaFact]
-        public async Task Without_activation_the_licence_is_inactive_and_a_refused_key_keeps_settings_on_the_licence_section()
+        public async Task Without_activation_the_licence_is_inactive_and_a_refused_status_keeps_settings_on_the_licence_section()
         {
             using var env = new TestEnvironment();
             var refusal = new ActivationResponse(env.Translation) { StatusCode = HttpStatusCode.OK, ErrorType = EActivationErrors.InvalidUserAgent, ExpirationDate = DateTime.Today.AddYears(1).ToString() };
@@ -53,25 +53,36 @@ namespace AxisInfrastructure.Tests
             var settings = new SettingsViewModel(env);
             Assert.False(settings.SettingsMenuIsEnabled);
             Assert.Contains(ESettingsParameters.License, settings.SelectedSection.SectionType);
+        }
 
-            Assert.False(await guard.ActivateAsync("ABCD-EFGH-1234"));
-            Assert.False(env.Settings.IsActiveLicense);
-            Assert.False(settings.SettingsMenuIsEnabled);
-            Assert.Contains(ESettingsParameters.License, settings.SelectedSection.SectionType);
+        private class LicensingViewModel : AbstractLicensingViewModel
+        {
+            public LicensingViewModel(TestEnvironment env, IActivationService activation)
+                : base(env.Settings, env.Logger, env.Validation, env.Translation, env.Events, env.Configuration, activation)
+            {
+            }
         }
 
         [AvaloniaFact]
-        public async Task A_key_of_the_wrong_length_is_not_sent()
+        public async Task Licensing_page_sends_only_a_key_of_twelve_characters_and_a_refusal_keeps_the_licence_inactive()
         {
             using var env = new TestEnvironment();
-            bool sent = false;
-            var guard = new ProtectiveService(env.Settings,
-                Fake<INetworkService>.Create((m, a) => Task.FromResult(true)),
-                Fake<ICryptoService>.Create((m, a) => null),
-                Fake<IActivationService>.Create((m, a) => { sent = true; return Task.FromResult<IActivationResponse>(null); }), env.Events);
+            int sent = 0;
+            var refusal = new ActivationResponse(env.Translation) { StatusCode = HttpStatusCode.OK, ErrorType = EActivationErrors.InvalidUserAgent, Message = "msgInvalidLicenseKey" };
+            var page = new LicensingViewModel(env, Fake<IActivationService>.Create((m, a) => { sent++; return Task.FromResult<IActivationResponse>(refusal); }));
 
-            Assert.False(await guard.ActivateAsync("ABC"));
-            Assert.False(sent);
+            page.LicenseCode = "ABC";
+            ((System.Windows.Input.ICommand)page.ActivateCommand).Execute(null);
+            Assert.Equal(0, sent);
+            Assert.Equal(env.Translation.LocalizeInterface("msgInvalidLicenseKey"), page.Status);
+
+            page.LicenseCode = "ABCD-EFGH-1234";
+            page.Status = string.Empty;
+            ((System.Windows.Input.ICommand)page.ActivateCommand).Execute(null);
+            for (int i = 0; i < 100 && page.Status == string.Empty; i++)
+                await Task.Delay(20);
+            Assert.Equal(1, sent);
+            Assert.False(env.Settings.IsActiveLicense);
         }
     }
 }

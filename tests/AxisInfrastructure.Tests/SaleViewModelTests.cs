@@ -73,7 +73,7 @@ namespace AxisInfrastructure.Tests
             Assert.Equal(EOperTypes.Sale, operation.OperType);
             Assert.Equal(5M, operation.Amount);
             Assert.Equal(itemId, Assert.Single(operation.Details).Item.Id);
-            Assert.Equal(9M, await env.Stores.GetItemQtyAsync(itemId));
+            Assert.Equal(9M, env.Operations.GetStockRecords(itemId).Sum(s => s.Qty));
             Assert.DoesNotContain(sale.Order.Items, i => i.Item.Id != 0);
         }
     }

@@ -158,7 +158,6 @@ namespace AxisInfrastructure.Tests
         public string DatabaseName => string.Empty;
         public string ReceiptTemplatesPath => string.Empty;
         public DbContextOptions<DbContext> GetDatabaseOptions() => null;
-        public Task CreateMSIXShortcutAsync() => Task.CompletedTask;
         public string Logo { get; set; }
         public string DocumentHeader { get; set; }
         public string DocumentFooter { get; set; }

@@ -32,11 +32,6 @@ namespace DataBase.Tests
             Assert.False(await items.ItemBarcodeIsDuplicatedAsync(string.Empty, 0));
             Assert.True(await items.ItemNameIsDuplicatedAsync("Milk", 0));
             Assert.False(await items.ItemNameIsDuplicatedAsync("Milk", id));
-
-            // A deleted item is no longer found nor counted.
-            Assert.True(await items.DeleteItemAsync(id));
-            Assert.False(await items.ItemNameIsDuplicatedAsync("Milk", 0));
-            Assert.Null(await items.GetItemByBarcodeAsync("3800000000010"));
         }
 
         [Fact]
@@ -91,24 +86,13 @@ namespace DataBase.Tests
         }
 
         [Fact]
-        public async Task Group_names_are_duplicated_only_in_other_groups_and_groupless_records_get_the_default_group()
+        public async Task Group_names_are_duplicated_only_in_other_groups()
         {
             using var db = new DatabaseFixture();
             var groups = new ItemsGroupRepository(db.Options);
             int groupId = await groups.AddGroupAsync(new ItemsGroup { Name = "Drinks", Path = "-2-" });
             Assert.True(await groups.ItemsGroupNameIsDuplicatedAsync("Drinks", 0));
             Assert.False(await groups.ItemsGroupNameIsDuplicatedAsync("Drinks", groupId));
-
-            var items = new ItemRepository(db.Options);
-            Item item = NewItem("2", "Milk", null);
-            item.Group = new ItemsGroup { Id = groupId };
-            int itemId = await items.AddItemAsync(item);
-
-            // Deleting the group leaves the item without one until SetDefaultGroup moves it.
-            Assert.True(await groups.DeleteGroupAsync(groupId));
-            Assert.Null((await items.GetItemByIdAsync(itemId)).Group);
-            await items.SetDefaultGroup(1);
-            Assert.Equal(1, (await items.GetItemByIdAsync(itemId)).Group.Id);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using DataBase.Entities;
 using DataBase.Repositories;
@@ -53,15 +54,16 @@ namespace DataBase.Tests
         {
             using var db = new DatabaseFixture();
             var stores = new StoreRepository(db.Options);
+            var operations = new OperationHeaderRepository(db.Options);
 
             int first = await stores.AddAsync(new Store { OperType = EOperTypes.Purchase, Item = new Item { Id = 1 }, Qty = 5, Price = 1 });
             int second = await stores.AddAsync(new Store { OperType = EOperTypes.Sale, Item = new Item { Id = 1 }, Qty = -2, Price = 2 });
             Assert.True(first > 0 && second > first);
-            Assert.Equal(3M, await stores.GetItemQtyAsync(1));
+            Assert.Equal(3M, operations.GetStockRecords(1).Sum(s => s.Qty));
 
             Assert.True(await stores.DeleteAsync(new Store { Id = second }));
             Assert.False(await stores.DeleteAsync(new Store { Id = second }));
-            Assert.Equal(5M, await stores.GetItemQtyAsync(1));
+            Assert.Equal(5M, operations.GetStockRecords(1).Sum(s => s.Qty));
 
             // A movement of an item that is not stored is refused with 0, as SaveStockData expects.
             Assert.Equal(0, await stores.AddAsync(new Store { OperType = EOperTypes.Sale, Item = new Item { Id = 999 }, Qty = 1 }));

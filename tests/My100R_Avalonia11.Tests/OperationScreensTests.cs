@@ -115,14 +115,15 @@ namespace My100R_Avalonia11.Tests
             Locator.Current.GetRequiredService<IEventsAggregator>().AddCallBack<IsBusyStateChangedEventArgs>(e => { if (!e.IsBusy) saved.TrySetResult(); });
             touch.AmountToPay = "10";
             touch.DigitalKeyCommand.Execute(Key.Enter).Subscribe();
-            while (!saved.Task.IsCompleted)
+            for (int i = 0; i < 200 && !saved.Task.IsCompleted; i++)
             {
                 await Task.WhenAny(saved.Task, Task.Delay(50));
                 Dispatcher.UIThread.RunJobs();
             }
 
-            Assert.Equal(2.5M, await stores.GetItemQtyAsync(id));
+            Assert.True(saved.Task.IsCompleted, "the sale was not saved within 10 s");
             var sales = Locator.Current.GetRequiredService<IOperationHeaderRepository>();
+            Assert.Equal(2.5M, sales.GetStockRecords(id).Sum(s => s.Qty));
             var sale = (await sales.GetOperationsAsync(DateTime.Today, DateTime.Today.AddDays(1), 0, 0)).Single(o => o.Details.Any(d => d.Item.Id == id));
             Assert.Equal(EOperTypes.Sale, sale.OperType);
             Assert.StartsWith("ST000001-0001-", sale.USN);

@@ -104,9 +104,6 @@ namespace AxisInfrastructure.ViewModels
             where TObj : ViewModelBase
             => validation.Register(propertyName, isInvalid, errorKey);
 
-        /// <summary>Tells the views that the errors of a property may have changed.</summary>
-        protected void RaiseErrorsChanged(string propertyName) => ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(propertyName));
-
         /// <summary>
         /// Closes the screen: raises <see cref="ViewClosing"/>. Derived screens release their
         /// subscriptions first and then call this.

@@ -29,11 +29,6 @@ namespace BuildingBlocks.Services.Activation
         string Link { get; set; }
 
         /// <summary>
-        /// Whether the update is required.
-        /// </summary>
-        bool? UpdateRequired { get; set; }
-
-        /// <summary>
         /// Error code.
         /// </summary>
         EActivationErrors ErrorType { get; set; }

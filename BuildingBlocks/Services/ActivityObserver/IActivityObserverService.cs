@@ -21,16 +21,6 @@ namespace BuildingBlocks.Services.ActivityObserver
         event Action<INotifyPropertyChanged> NonChangingTimeLimitExceeded;
 
         /// <summary>
-        /// Starts observing an object.
-        /// </summary>
-        void SetObservedItem(INotifyPropertyChanged newItem);
-
-        /// <summary>
-        /// Stops observing an object.
-        /// </summary>
-        void RemoveObservedItem(INotifyPropertyChanged removedItem);
-
-        /// <summary>
         /// Marks a COM port as in use.
         /// </summary>
         void AddActiveCOMPort(string port);
@@ -39,11 +29,6 @@ namespace BuildingBlocks.Services.ActivityObserver
         /// Marks a COM port as free.
         /// </summary>
         void RemoveActiveCOMPort(string port);
-
-        /// <summary>
-        /// Marks every COM port as free.
-        /// </summary>
-        void ClearActiveCOMPorts();
 
         /// <summary>
         /// Whether a COM port is in use.

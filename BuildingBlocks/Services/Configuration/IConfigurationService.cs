@@ -1,4 +1,3 @@
-using System.Threading.Tasks;
 using BuildingBlocks.Enums;
 using Microsoft.EntityFrameworkCore;
 
@@ -63,10 +62,5 @@ namespace BuildingBlocks.Services.Configuration
         /// Options of the database context.
         /// </summary>
         DbContextOptions<DbContext> GetDatabaseOptions();
-
-        /// <summary>
-        /// Creates the start-menu shortcut of a packaged installation.
-        /// </summary>
-        Task CreateMSIXShortcutAsync();
     }
 }

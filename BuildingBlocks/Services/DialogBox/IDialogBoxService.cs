@@ -20,11 +20,6 @@ namespace BuildingBlocks.Services.DialogBox
         Task<EDialogBoxResults> ShowYesNoDialogAsync(string message, string header);
 
         /// <summary>
-        /// Question with Yes, No and Cancel buttons.
-        /// </summary>
-        Task<EDialogBoxResults> ShowYesNoCancelDialogAsync(string message, string header);
-
-        /// <summary>
         /// Question with Cancel and Retry buttons.
         /// </summary>
         Task<EDialogBoxResults> ShowCancelRetryDialogAsync(string message, string header);
@@ -48,10 +43,5 @@ namespace BuildingBlocks.Services.DialogBox
         /// Paths of the files chosen to open, or null.
         /// </summary>
         Task<string[]?> ShowOpenFileDialogAsync(IList<IFileFilter>? fileDialogFilter, bool allowMulty = false);
-
-        /// <summary>
-        /// Path of the folder chosen.
-        /// </summary>
-        Task<string> ShowOpenFolderDialogAsync();
     }
 }

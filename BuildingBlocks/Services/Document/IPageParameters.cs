@@ -49,11 +49,6 @@ namespace BuildingBlocks.Services.Document
         double WorkAreaWidth { get; }
 
         /// <summary>
-        /// Height inside the margins.
-        /// </summary>
-        double WorkAreaHeight { get; }
-
-        /// <summary>
         /// Sets the size of the page.
         /// </summary>
         void UpdatePageSize(SizeHelper newPageSize);

@@ -28,19 +28,9 @@ namespace BuildingBlocks.Services.Models
         Task<bool> SaveItemAsync(IBaseItem item);
 
         /// <summary>
-        /// Adds (id 0) or updates the items group when it passes the group rules.
-        /// </summary>
-        Task<bool> SaveItemsGroupAsync(IBaseGroup group);
-
-        /// <summary>
         /// Adds (id 0) or updates the partner when it passes the partner rules.
         /// </summary>
         Task<bool> SavePartnerAsync(IBasePartner partner);
-
-        /// <summary>
-        /// Adds (id 0) or updates the partners group when it passes the group rules.
-        /// </summary>
-        Task<bool> SavePartnersGroupAsync(IBaseGroup group);
 
         /// <summary>
         /// The VAT groups.

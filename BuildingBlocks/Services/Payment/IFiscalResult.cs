@@ -84,10 +84,5 @@ namespace BuildingBlocks.Services.Payment
         /// Error of the device, or null.
         /// </summary>
         Exception ErrorDescription { get; }
-
-        /// <summary>
-        /// Sets whether the data was fiscalized.
-        /// </summary>
-        void SetFiscalizationStatus(bool isSuccess);
     }
 }

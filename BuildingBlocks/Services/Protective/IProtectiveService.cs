@@ -27,10 +27,5 @@ namespace BuildingBlocks.Services.Protective
         /// Asks the activation server for the licence of this installation and keeps what it confirms.
         /// </summary>
         Task<bool> CheckLicenseAsync();
-
-        /// <summary>
-        /// Activates the licence with a key; returns whether the licence is active afterwards.
-        /// </summary>
-        Task<bool> ActivateAsync(string licenseKey);
     }
 }

@@ -16,10 +16,5 @@ namespace BuildingBlocks.Services.Settings
         /// Saves the section.
         /// </summary>
         Task<SettingsSectionDescription> SaveAsync();
-
-        /// <summary>
-        /// Switches the section's device off.
-        /// </summary>
-        Task DisableAsync();
     }
 }

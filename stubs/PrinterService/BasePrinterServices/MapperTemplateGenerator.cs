@@ -40,20 +40,6 @@ namespace PrinterService.BasePrinterServices
             return result;
         }
 
-        /// <summary>
-        /// The place names of a line, in order.
-        /// </summary>
-        internal static IEnumerable<string> GetPlaces(string line)
-        {
-            int start = line.IndexOf('{');
-            while (start >= 0)
-            {
-                int end = line.IndexOf('}', start);
-                yield return line.Substring(start + 1, end - start - 1);
-                start = line.IndexOf('{', end);
-            }
-        }
-
         private static bool TryParseLine(string line, out ETemplateLineKinds kind)
         {
             kind = ETemplateLineKinds.Text;

@@ -65,25 +65,6 @@ namespace AxisInfrastructure.Services.Protective
             return IsActiveLicense;
         }
 
-        /// <inheritdoc/>
-        public async Task<bool> ActivateAsync(string licenseKey)
-        {
-            string key = (licenseKey ?? string.Empty).Replace("-", string.Empty).Replace(" ", string.Empty);
-            if (key.Length == 12)
-            {
-                try
-                {
-                    Accept(await activationService.ActivateLicenseAsync(SerialNumber, key));
-                }
-                catch (Exception)
-                {
-                    // A server that cannot be reached activates nothing.
-                }
-            }
-
-            return IsActiveLicense;
-        }
-
         private string SerialNumber => settingsService.AppSettings.TryGetValue(ESettingKeys.SerialNumber, out ISettingsElement element)
             ? element?.ParseTo<string>() ?? string.Empty : string.Empty;
 

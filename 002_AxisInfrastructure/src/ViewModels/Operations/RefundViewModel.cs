@@ -309,8 +309,8 @@ public class RefundViewModel<SG, ScT> : OperationViewModel<SG, ScT> where SG : E
 		// long.Parse throws on non-numeric text; because the method is async void, that exception
 		// is not observed by the command.
 		IBaseOperationHeader baseOperationHeader = await operationHeaderRepository.GetRefundData(USN, long.Parse(ReceiptNumber), ReceiptDate);
-		// When no original document is found, the user is told, the order is left as it is and the
-		// panel still closes, so the user can enter the items by hand.
+		// When no original document is found, the order is left as it is and the panel still
+		// closes, so the user can enter the items by hand.
 		if (baseOperationHeader != null)
 		{
 			// A sale without a customer stores none; the refund then has none either.
@@ -327,11 +327,6 @@ public class RefundViewModel<SG, ScT> : OperationViewModel<SG, ScT> where SG : E
 				Order.SelectedItem.UpdatePrice(detail.Price);
 				Order.AddDefaultItem();
 			}
-		}
-		else
-		{
-			await dialogBoxService.ShowOkDialogAsync(translationService.LocalizeInterface("msgRefundSaleNotFound"),
-				translationService.LocalizeInterface("strAttention"), EDialogBoxIcons.Warning);
 		}
 		IsRefundParametersVisible = false;
 		// The element state depends on whether the original document gave the order a customer.

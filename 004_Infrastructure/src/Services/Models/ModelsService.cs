@@ -122,25 +122,6 @@ namespace Infrastructure.Services.Models
         }
 
         /// <summary>
-        /// Name given and not held by another group; discount from 0 to under 100.
-        /// </summary>
-        public async Task<bool> SaveItemsGroupAsync(IBaseGroup group)
-        {
-            IStage rules = group is null ? new ObjectIsNotNull(null) : Chain(
-                new ObjectIsNotNull(group),
-                new ItemsGroupNameIsNotEmpty(translationService, eventsAggregator, group.Name),
-                new GroupDiscountIsValid(translationService, eventsAggregator, group.Discount, EValidatedNomenclatureFields.ItemsGroupName),
-                new ItemsGroupNameIsNotDuplicated(itemsGroupRepository, translationService, eventsAggregator, group));
-
-            if (await IsRefused(rules, group))
-            {
-                return false;
-            }
-
-            return group.Id == 0 ? await itemsGroupRepository.AddGroupAsync(group) > 0 : await itemsGroupRepository.UpdateGroupAsync(group);
-        }
-
-        /// <summary>
         /// Name and group given; name, tax number, VAT number, phone and e-mail not held by another partner.
         /// </summary>
         public async Task<bool> SavePartnerAsync(IBasePartner partner)
@@ -161,25 +142,6 @@ namespace Infrastructure.Services.Models
             }
 
             return partner.Id == 0 ? await partnerRepository.AddPartnerAsync(partner) > 0 : await partnerRepository.UpdatePartnerAsync(partner);
-        }
-
-        /// <summary>
-        /// Name given and not held by another group; discount from 0 to under 100.
-        /// </summary>
-        public async Task<bool> SavePartnersGroupAsync(IBaseGroup group)
-        {
-            IStage rules = group is null ? new ObjectIsNotNull(null) : Chain(
-                new ObjectIsNotNull(group),
-                new PartnersGroupNameIsNotEmpty(translationService, eventsAggregator, group.Name),
-                new GroupDiscountIsValid(translationService, eventsAggregator, group.Discount, EValidatedNomenclatureFields.PartnersGroupName),
-                new PartnersGroupNameIsNotDuplicated(partnersGroupRepository, translationService, eventsAggregator, group));
-
-            if (await IsRefused(rules, group))
-            {
-                return false;
-            }
-
-            return group.Id == 0 ? await partnersGroupRepository.AddGroupAsync(group) > 0 : await partnersGroupRepository.UpdateGroupAsync(group);
         }
 
         /// <inheritdoc/>

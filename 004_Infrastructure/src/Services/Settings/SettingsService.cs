@@ -258,7 +258,7 @@ namespace Infrastructure.Services.Settings
         }
 
         /// <summary>
-        /// Remembers a command-line flag of the program (see <see cref="HasAppFlag"/>).
+        /// Remembers a command-line flag of the program.
         /// </summary>
         public void AddAppFlag(string flag)
         {
@@ -267,11 +267,6 @@ namespace Infrastructure.Services.Settings
                 appFlags.Add(flag.Trim());
             }
         }
-
-        /// <summary>
-        /// Whether the program was started with the flag.
-        /// </summary>
-        public bool HasAppFlag(string flag) => appFlags.Contains(flag?.Trim() ?? string.Empty);
 
         #endregion
 

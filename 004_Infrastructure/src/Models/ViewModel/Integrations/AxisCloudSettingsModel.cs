@@ -1,8 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Net.NetworkInformation;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using ReactiveUI;
 using BuildingBlocks.Enums;
@@ -86,14 +82,6 @@ namespace Infrastructure.Models.ViewModel.Integrations
 
         /// <summary>State of the server as text.</summary>
         public string StatusDescription => axisCloudService?.StatusDescription ?? string.Empty;
-
-        /// <summary>IPv4 addresses of this machine the phone application can reach the server on.</summary>
-        public IList<string> LocalAddresses =>
-            NetworkInterface.GetAllNetworkInterfaces()
-                .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
-                .SelectMany(n => n.GetIPProperties().UnicastAddresses)
-                .Where(a => a.Address.AddressFamily == AddressFamily.InterNetwork)
-                .Select(a => a.Address.ToString()).Distinct().ToList();
         #endregion
 
         #region Public methods
@@ -143,15 +131,6 @@ namespace Infrastructure.Models.ViewModel.Integrations
                 loggerService?.RegisterError(this, ex, nameof(SaveAsync));
                 return new SettingsSectionDescription(false, GetType(), ex.Message);
             }
-        }
-
-        /// <summary>
-        /// Switches the server off and saves that.
-        /// </summary>
-        public async Task DisableAsync()
-        {
-            IsUsed = false;
-            await SaveAsync();
         }
         #endregion
 

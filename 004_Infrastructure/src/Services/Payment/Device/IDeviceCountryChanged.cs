@@ -1,5 +1,3 @@
-using Telbebex.CommonLibrary.Enums;
-
 namespace Infrastructure.Services.Payment.Device
 {
     /// <summary>
@@ -7,7 +5,5 @@ namespace Infrastructure.Services.Payment.Device
     /// </summary>
     public interface IDeviceCountryChanged
     {
-        /// <summary>Reloads the country-dependent lists for <paramref name="newCountry"/>.</summary>
-        void OnDeviceCountryChanged(ECountries newCountry);
     }
 }

@@ -66,13 +66,6 @@ namespace Infrastructure.Models.ViewModel.Devices
             return result;
         }
 
-        /// <inheritdoc/>
-        public async Task DisableAsync()
-        {
-            SerialPort = string.Empty;
-            await SaveAsync();
-        }
-
         private string Stored => settingsService.AppSettings.TryGetValue(ESettingKeys.ScannerSerialPort, out ISettingsElement element) ? element?.Value : null;
     }
 }

@@ -117,13 +117,6 @@ namespace Infrastructure.Models.ViewModel.Devices
             return result;
         }
 
-        /// <inheritdoc/>
-        public async Task DisableAsync()
-        {
-            Fiscal.Manufacturer = null;
-            await SaveAsync();
-        }
-
         /// <summary>
         /// Fills the list that depends on the changed choice: a manufacturer gives its models, a
         /// model its connections; the stored choice is selected again, a single connection at once.

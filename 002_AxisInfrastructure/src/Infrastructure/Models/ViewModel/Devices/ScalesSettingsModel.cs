@@ -88,13 +88,6 @@ namespace Infrastructure.Models.ViewModel.Devices
             return result;
         }
 
-        /// <inheritdoc/>
-        public async Task DisableAsync()
-        {
-            ScalesModel = string.Empty;
-            await SaveAsync();
-        }
-
         /// <summary>Weight on the scales in grams; -1 when they can not be read.</summary>
         private async Task<int> WeighAsync()
         {
