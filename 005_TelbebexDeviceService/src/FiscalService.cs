@@ -540,7 +540,7 @@ namespace Telbebex.DeviceService
                 CloseCommunicator();
                 this.PrinterEnabled = true;
                 communicationError = String.Empty;
-                result.ReceiptType = EECCheckTypes.DepositCash;
+                result.ReceiptType = EECCheckTypes.CashOut;
             }
             return result;
         }
@@ -611,7 +611,7 @@ namespace Telbebex.DeviceService
                 CloseCommunicator();
                 this.PrinterEnabled = true;
                 communicationError = String.Empty;
-                result.ReceiptType = EECCheckTypes.CurrentMonthlyReport;
+                result.ReceiptType = EECCheckTypes.PreviousMonthlyReport;
             }
             return result;
         }

@@ -73,5 +73,20 @@ namespace AxisInfrastructure.Tests
             Assert.Contains(env.Translation.LocalizeInterface("msgErrorDuplicateDocumentNumber"), env.Dialogs);
             Assert.False(invoices.FilteredOperations.Single(d => ((DocumentModel)d).Source.Id == secondSale).IsDocumentIssued);
         }
+
+        [Fact]
+        public async Task A_refused_number_is_told_once_while_another_invoice_screen_is_open()
+        {
+            using var env = new TestEnvironment();
+            int sale = await StoreSaleAsync(env, 1);
+            var invoices = new InvoiceViewModel(env);
+            _ = new InvoiceViewModel(env);
+            await invoices.RefreshAsync();
+            await SelectAsync(invoices, sale);
+
+            invoices.DocumentNumber = string.Empty;
+            Assert.False(await invoices.SaveDocumentAsync());
+            Assert.Single(env.Dialogs, env.Translation.LocalizeInterface("msgInvalidDocumentNumber"));
+        }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the device sessions of the printer driver library (fiscal printers, receipt printers,
 // system printers). No device is driven: each document is filled from the session's templates and
 // written as a text file under Common.Helpers.DeviceJournal.Folder/<device>, fiscal receipts are
-// numbered, and the day's totals and the cash in the drawer are kept as counters there.
+// numbered, and the day's totals, each receipt's total and the cash in the drawer are kept as
+// counters there.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,7 +84,7 @@ namespace PrinterService.BasePrinterServices
 
             string text = "DUPLICATE" + Environment.NewLine + File.ReadAllText(original);
             DeviceJournal.WriteDocument(Device, ReceiptName(number) + "-duplicate-" + DeviceJournal.NextNumber(Device, DocumentCounter), text);
-            return Result((ulong)number, 0);
+            return Result((ulong)number, ToMoney(DeviceJournal.ReadCounter(Device, ReceiptName(number))));
         }
 
         public FiscalResult MoneyTransfer(MoneyTransferEnum transferType, decimal amount, string userNumber, string userPassword)
@@ -168,6 +169,7 @@ namespace PrinterService.BasePrinterServices
             var values = new Dictionary<string, object> { { "Total", total } };
             FiscalResult result = Print(document, ReceiptName(number), printData, values, (ulong)number, total);
 
+            DeviceJournal.AddToCounter(Device, ReceiptName(number), ToCents(total));
             DeviceJournal.NextNumber(Device, DayReceiptsCounter);
             DeviceJournal.AddToCounter(Device, isRefund ? DayRefundsCounter : DaySalesCounter, ToCents(total));
             long cashPaid = printData.TotalAmounts.Where(p => p.PaymentType == PaymentEnum.type0 || p.PaymentType == PaymentEnum.PaymentCash).Sum(p => ToCents(p.Amount));

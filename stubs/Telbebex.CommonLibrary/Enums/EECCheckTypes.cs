@@ -33,6 +33,7 @@ namespace Telbebex.CommonLibrary.Enums
         SummaryMonthReport,
         Sale,
         NoFiscalReceipt,
-        Refund
+        Refund,
+        PreviousMonthlyReport
     }
 }

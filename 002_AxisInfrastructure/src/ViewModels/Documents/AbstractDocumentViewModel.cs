@@ -99,7 +99,6 @@ namespace AxisInfrastructure.ViewModels.Documents
                     document.IsDetailsVisible = !document.IsDetailsVisible;
                 }
             });
-            eventsAggregator.AddCallBack<DocumentValidationErrorEventArgs>(DocumentValidationError);
             _ = RefreshAsync();
         }
 
@@ -257,16 +256,12 @@ namespace AxisInfrastructure.ViewModels.Documents
                          saved = true;
                      }
                  }));
+            // The rules' messages are shown by the screen that checks its document, not by every open one.
+            eventsAggregator.AddCallBack<DocumentValidationErrorEventArgs>(DocumentValidationError);
             await chain.Invoke(true);
+            eventsAggregator.RemoveCallBack<DocumentValidationErrorEventArgs>(DocumentValidationError);
             DocumentExist = document.IsDocumentIssued;
             return saved;
-        }
-
-        /// <inheritdoc/>
-        protected override void CloseView()
-        {
-            eventsAggregator.RemoveCallBack<DocumentValidationErrorEventArgs>(DocumentValidationError);
-            base.CloseView();
         }
 
         private async Task PrintAsync()
