@@ -19,7 +19,7 @@ namespace Common.Helpers
         /// </summary>
         public static string Folder
         {
-            get => folder ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DeviceJournal");
+            get => folder ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "DeviceJournal");
             set => folder = value;
         }
 

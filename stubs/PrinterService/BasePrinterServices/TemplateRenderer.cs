@@ -20,16 +20,21 @@ namespace PrinterService.BasePrinterServices
         internal static string Render(IEnumerable<TemplateSemantic> template, object document, IDictionary<string, object> values)
         {
             var text = new StringBuilder();
-            foreach (TemplateSemantic line in template)
+            List<TemplateSemantic> lines = template.ToList();
+            for (int i = 0; i < lines.Count; i++)
             {
+                TemplateSemantic line = lines[i];
                 switch (line.Kind)
                 {
                     case ETemplateLineKinds.Item:
+                        // Item lines that follow one another are one block, printed whole for each item.
+                        List<TemplateSemantic> block = lines.Skip(i).TakeWhile(l => l.Kind == ETemplateLineKinds.Item).ToList();
                         foreach (object item in Enumerate(document, "Items"))
                         {
-                            text.AppendLine(Fill(line.Text, document, values, item));
+                            block.ForEach(l => text.AppendLine(Fill(l.Text, document, values, item)));
                         }
 
+                        i += block.Count - 1;
                         break;
                     case ETemplateLineKinds.Payment:
                         foreach (object payment in Enumerate(document, "TotalAmounts"))
