@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Infrastructure.Services.Translation;
+using Newtonsoft.Json;
 using Telbebex.CommonLibrary.Enums;
 using Xunit;
 
@@ -43,7 +44,7 @@ namespace Infrastructure.Tests
         public void MissingKey_FallsBackToEnglish_ThenShowsTheKey()
         {
             TranslationService service = new TranslationService();
-            service.ChangeLanguage(ELanguages.Bulgarian);
+            service.ChangeLanguage(ELanguages.German);
 
             Assert.Equal("Sale", service.LocalizeInterface("strSale"));
             Assert.Equal("strNoSuchKey", service.LocalizeDocument("strNoSuchKey"));
@@ -63,7 +64,7 @@ namespace Infrastructure.Tests
         }
 
         [Fact]
-        public void EveryKeyUsedInCodeAndXaml_IsInTheEnglishFile()
+        public void EveryKeyUsedInCodeAndXaml_IsInEveryLanguageFile()
         {
             string root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "Pos.sln")))
@@ -86,9 +87,14 @@ namespace Infrastructure.Tests
                 }
             }
 
-            TranslationService service = new TranslationService();
             Assert.True(keys.Count > 400, $"only {keys.Count} keys found");
-            Assert.Empty(keys.Where(key => service.LocalizeInterface(key) == key).OrderBy(key => key));
+            string folder = Path.Combine(root, "004_Infrastructure", "src", "Assets", "Translations");
+            keys.UnionWith(JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(folder, "en.json")))!.Keys);
+            foreach (string file in Directory.GetFiles(folder, "*.json"))
+            {
+                Dictionary<string, string> texts = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file))!;
+                Assert.Empty(keys.Except(texts.Keys).Select(key => $"{Path.GetFileName(file)}: {key}").OrderBy(key => key));
+            }
         }
     }
 }
