@@ -50,8 +50,9 @@ namespace AxisUnoUI.Tests
             Bootstrapper.Register(Locator.CurrentMutable, Locator.Current);
             var navigation = Locator.Current.GetService<IAvaloniaNavigationService>();
             foreach (Type screen in new[] { typeof(InvoiceViewModel), typeof(ProformInvoiceViewModel), typeof(DebitNoteViewModel), typeof(CreditNoteViewModel),
-                typeof(SaleViewModel), typeof(CashRegisterViewModel), typeof(ExchangeViewModel), typeof(SettingsViewModel), typeof(DeviceSettingsViewModel),
-                typeof(LicensingViewModel), typeof(DocumentAppearanceSettingsViewModel), typeof(HelpViewModel) })
+                typeof(SaleViewModel), typeof(CashRegisterViewModel), typeof(ExchangeViewModel), typeof(SettingsViewModel), typeof(CompanySettingsViewModel),
+                typeof(DeviceSettingsViewModel), typeof(LicensingViewModel), typeof(AdditionalSettingsViewModel), typeof(DocumentAppearanceSettingsViewModel),
+                typeof(HelpViewModel) })
             {
                 Control view = navigation.NavigateTo(screen.FullName);
                 var window = new Window { Content = view };

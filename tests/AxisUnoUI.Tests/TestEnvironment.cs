@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -87,13 +88,27 @@ namespace AxisUnoUI.Tests
         public void Dispose() => connection.Dispose();
     }
 
-    /// <summary>An interface whose members do nothing and give default answers.</summary>
+    /// <summary>A scanner the test reads codes with.</summary>
+    public class TestScanner : BuildingBlocks.Services.Scan.IScanService
+    {
+        public event Action<string> SendScannedDataEvent;
+
+        public bool Start() => true;
+
+        public void Read(string code) => SendScannedDataEvent?.Invoke(code);
+    }
+
+    /// <summary>An interface whose members do nothing and give default answers; it keeps the calls made.</summary>
     public class Fake<T> : DispatchProxy where T : class
     {
         public static T Create() => Create<T, Fake<T>>();
 
+        /// <summary>The calls made, each with its arguments.</summary>
+        public List<(string Name, object[] Args)> Calls { get; } = new();
+
         protected override object Invoke(MethodInfo method, object[] args)
         {
+            Calls.Add((method.Name, args));
             Type type = method.ReturnType;
             if (type == typeof(Task))
             {

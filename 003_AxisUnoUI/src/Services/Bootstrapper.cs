@@ -49,8 +49,6 @@ using Infrastructure.Services.Payment.Receipts;
 using BuildingBlocks.Services.Printing;
 using Infrastructure.Services.Printing;
 using BuildingBlocks.Services.Protective;
-using BuildingBlocks.Services.Report;
-using Infrastructure.Services.Report.Bulgaria;
 using BuildingBlocks.Services.Scales;
 using Infrastructure.Services.Scales;
 using BuildingBlocks.Services.Scan;
@@ -78,7 +76,6 @@ using ViewModels;
 using ViewModels.Settings;
 using Telbebex.DeviceService.Enums;
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using Telbebex.DeviceService.Interfaces;
@@ -197,28 +194,6 @@ internal static class Bootstrapper
 		// IValidationService is also registered as transient in RegisterDeviceServices. This lazy
 		// singleton comes later, so it is the one resolved.
 		services.RegisterLazySingleton<IValidationService>(() => new ValidationService(resolver.GetRequiredService<ISettingsService>()));
-		// A new report list is built on each resolve. Only the reports listed are given to the
-		// service.
-		services.Register<IReportsService>(() =>
-			new BulgarianReportsService(resolver.GetRequiredService<IOperationHeaderRepository>(),
-				resolver.GetRequiredService<IDocumentsRepository>(),
-				resolver.GetRequiredService<IItemRepository>(),
-				resolver.GetRequiredService<IPartnerRepository>(),
-				resolver.GetRequiredService<IPaymentTypesRepository>(),
-				resolver.GetRequiredService<ISettingsService>(),
-				new List<EBulgarianReports>()
-				{
-					EBulgarianReports.SlipReport, 
-					EBulgarianReports.SalesReport,
-					EBulgarianReports.InvoiceReport,
-					EBulgarianReports.GeneralSalesReport, 
-					EBulgarianReports.GeneralExchangeReport,
-					EBulgarianReports.ExchangeReport, 
-					EBulgarianReports.ExchangeInvoiceReport,
-					EBulgarianReports.ZReport,
-					EBulgarianReports.XReport,
-					EBulgarianReports.PeriodicalReport
-				}));
 		services.Register<IModelsService>(() =>
 			new ModelsService(resolver.GetRequiredService<IOperationHeaderRepository>(),
 				resolver.GetRequiredService<IItemRepository>(),
@@ -353,8 +328,10 @@ internal static class Bootstrapper
 		services.Register(() => new CashRegisterViewModel()); // Касов апарат
 		services.Register(() => new ExchangeViewModel()); // Обмен
 		services.Register(() => new SettingsViewModel());
+		services.Register(() => new CompanySettingsViewModel());
 		services.Register(() => new DeviceSettingsViewModel());
 		services.Register(() => new LicensingViewModel());
+		services.Register(() => new AdditionalSettingsViewModel());
 		services.Register(() => new DocumentAppearanceSettingsViewModel());
 		services.Register(() => new HelpViewModel());
 	}

@@ -17,8 +17,8 @@ using System.Collections.Generic;
 namespace AxisUnoUI.ViewModels
 {
     /// <summary>
-    /// Settings screen, whose pages are this program's settings view models: devices, licensing,
-    /// document appearance and help.
+    /// Settings screen, whose pages are this program's settings view models: company, devices, licensing,
+    /// additional, document appearance and help.
     /// </summary>
     public class SettingsViewModel : AbstractSettingsViewModel
     {
@@ -41,8 +41,10 @@ namespace AxisUnoUI.ViewModels
         /// </summary>
         protected override List<SettingsSectionModel<IList<ESettingsParameters>, IKeyValue>> InitSections() => new()
         {
+            new SettingsSectionModel<IList<ESettingsParameters>, IKeyValue>(new List<ESettingsParameters> { ESettingsParameters.strCompany }, new KeyValueModel { Key = "strCompany", Value = typeof(CompanySettingsViewModel).FullName! }),
             new SettingsSectionModel<IList<ESettingsParameters>, IKeyValue>(new List<ESettingsParameters> { ESettingsParameters.strPrinter, ESettingsParameters.strServices, ESettingsParameters.strScales, ESettingsParameters.strReader, ESettingsParameters.strDisplay }, new KeyValueModel { Key = "strDevices", Value = typeof(DeviceSettingsViewModel).FullName! }),
             new SettingsSectionModel<IList<ESettingsParameters>, IKeyValue>(new List<ESettingsParameters> { ESettingsParameters.strLicenseCheck }, new KeyValueModel { Key = "strLicensing", Value = typeof(LicensingViewModel).FullName! }),
+            new SettingsSectionModel<IList<ESettingsParameters>, IKeyValue>(new List<ESettingsParameters> { ESettingsParameters.strDrawers, ESettingsParameters.strRounding }, new KeyValueModel { Key = "strAdditional", Value = typeof(AdditionalSettingsViewModel).FullName! }),
             new SettingsSectionModel<IList<ESettingsParameters>, IKeyValue>(new List<ESettingsParameters>(), new KeyValueModel { Key = "strDocument", Value = typeof(DocumentAppearanceSettingsViewModel).FullName! }),
             new SettingsSectionModel<IList<ESettingsParameters>, IKeyValue>(new List<ESettingsParameters>(), new KeyValueModel { Key = "strHelp", Value = typeof(HelpViewModel).FullName! })
         };

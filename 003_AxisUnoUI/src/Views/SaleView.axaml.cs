@@ -286,6 +286,13 @@ namespace AxisUnoUI.Views
             PART_OrdersTable.ValidLastRowFunc = dataContext => (dataContext is IAxisOrderItem orderItem && orderItem.Item.Id == 0);
             PartnersTableView = new PartnersTable<ESerializationGroups>(dataContext.SerializationPartners);
             ItemsTableView = new ItemsTable<ESerializationGroups>(dataContext.SerializationItems);
+
+            // The box the user is in takes what the scanner reads, through the setters above.
+            PART_OperationPartnerTextBox.GotFocus += (sender, e) => ActiveOperationPartnerTextBox = PART_OperationPartnerTextBox;
+            PART_OperationPartnerTextBox.LostFocus += (sender, e) => ActiveOperationPartnerTextBox = null;
+            TextBoxSearch.GotFocus += (sender, e) => SearchItemTextBox = TextBoxSearch;
+            TextBoxSearch.LostFocus += (sender, e) => SearchItemTextBox = null;
+            PART_OrdersTable.CellEditEnded += OrdersTable_CellEditEnded;
         }
 
         /// <summary>
@@ -329,6 +336,7 @@ namespace AxisUnoUI.Views
             }
 
             eventsAggregator.AddCallBack<OperationElementsStateChangedEventArgs>(OrdersListChanged);
+            scanningService.SendScannedDataEvent += SetScannedItem;
 
             base.OnAttachedToVisualTree(e);
         }
@@ -346,6 +354,7 @@ namespace AxisUnoUI.Views
             }
 
             eventsAggregator.RemoveCallBack<OperationElementsStateChangedEventArgs>(OrdersListChanged);
+            scanningService.SendScannedDataEvent -= SetScannedItem;
 
             // Removing a handler that is not subscribed has no effect, so these removals do not
             // depend on which scan handlers are attached.
@@ -507,6 +516,16 @@ namespace AxisUnoUI.Views
         });
 
         /// <summary>
+        /// A barcode read while no box or cell takes it goes through the sale's barcode chain (a known item goes on the order).
+        /// </summary>
+        /// <param name="barcode">A scanned barcode.</param>
+        private void SetScannedItem(string barcode) => Dispatcher.UIThread.InvokeAsync(() =>
+        {
+            if (ActiveOperationPartnerTextBox == null && OrdersTableCell == null && SearchItemTextBox == null && SearchPartnerTextBox == null)
+                SearchItemsByText(barcode.Trim('\n', '\r'));
+        });
+
+        /// <summary>
         /// Sets scanned data to order table cell.
         /// </summary>
         /// <param name="barcode">A scanned barcode.</param>
@@ -568,8 +587,8 @@ namespace AxisUnoUI.Views
         /// <param name="invalidRow">A record invalid row index.</param>
         private void DataContext_InvalidOrderRecord(int invalidColumn, int invalidRow)
         {
-            // Both indexes at -1 mean no particular cell: the last row is edited instead.
-            if (invalidColumn == -1 && invalidRow == -1)
+            // A row of -1 means no particular line (e.g. the order is empty): the last row is edited instead.
+            if (invalidRow == -1)
             {
                 // The selection is replaced by the last item only when the order has more than one
                 // item. With a single item the selection is left as it is.
@@ -673,17 +692,6 @@ namespace AxisUnoUI.Views
         }
 
         /// <summary>
-        /// A double tap on the partners table makes the selected partner the order's customer.
-        /// </summary>
-        /// <param name="sender">Partners table.</param>
-        /// <param name="e">Event data.</param>
-        private void PartnersTable_DoubleTapped(object? sender, TappedEventArgs e)
-        {
-            if (PART_PartnersTable.SelectedItem is IAxisPartner partner)
-                ViewModel.Order.UpdateCustomer(partner);
-        }
-
-        /// <summary>
         /// Focuses new created orders table cell.
         /// </summary>
         /// <param name="sender">Orders table.</param>
@@ -713,12 +721,35 @@ namespace AxisUnoUI.Views
             {
                 case TextBox editableTextBlock:
                     editableTextBlock.SelectAll();
+
+                    // An editable cell takes what the scanner reads and searches the items by its text.
+                    if (EditableColumnsIndexes.Contains(e.Column.DisplayIndex))
+                    {
+                        ordersTableCell = editableTextBlock;
+                        scanningService.SendScannedDataEvent += SetScannedOrdersData;
+                        textPropertySubsriber = editableTextBlock.GetObservable(TextBox.TextProperty).Subscribe(SearchItemsByText);
+                    }
                     return;
 
                 case ComboBox comboBox:
                     comboBox.IsDropDownOpen = true;
 
                     return;
+            }
+        }
+
+        /// <summary>
+        /// The cell whose editing ended no longer takes scans or searches.
+        /// </summary>
+        /// <param name="sender">Orders table.</param>
+        /// <param name="e">Event data.</param>
+        private void OrdersTable_CellEditEnded(object? sender, DataGridCellEditEndedEventArgs e)
+        {
+            if (ordersTableCell != null)
+            {
+                scanningService.SendScannedDataEvent -= SetScannedOrdersData;
+                textPropertySubsriber?.Dispose();
+                ordersTableCell = null;
             }
         }
         

@@ -22,8 +22,10 @@ namespace AxisUnoUI.Services.Navigation
             Configure<CashRegisterViewModel>();
             Configure<ExchangeViewModel>();
             Configure<SettingsViewModel>();
+            Configure<CompanySettingsViewModel>();
             Configure<DeviceSettingsViewModel>();
             Configure<LicensingViewModel>();
+            Configure<AdditionalSettingsViewModel>();
             Configure<DocumentAppearanceSettingsViewModel>();
             Configure<HelpViewModel>();
         }
