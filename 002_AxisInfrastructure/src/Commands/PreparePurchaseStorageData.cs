@@ -72,13 +72,14 @@ internal class PreparePurchaseStorageData : AbstractStage
                             // Quantity in base units. For example, 3 boxes with multiplier 12 give
                             // 36.
                             decimal packageQty = orderItem.Qty * (decimal)orderItem.SelectedMeasure.Multiplier;
-                            decimal price = headerRepository.GetItemPrice((int)operationProduct.ProductId);
+                            // The delivered price is the item's newest price (what GetItemPrice gives the next operations).
+                            decimal price = orderItem.Price / (decimal)orderItem.SelectedMeasure.Multiplier;
                             // Scales the product's VAT by the stored price over the product price.
                             // With VAT 2 on price 10, a stored price of 12 gives 2.4.
                             decimal vatSum = price * (operationProduct.VAT / operationProduct.Price);
 
                             // The unit price is amount over base quantity, so an amount of 90 over
-                            // 36 gives 2.5. The store price is the header repository price.
+                            // 36 gives 2.5. The store price is the delivered price.
                             StorageItemModel singleStorageItem = new(operationProduct.Id,
                                         0,
                                         orderItem.Item,

@@ -218,8 +218,14 @@ namespace AxisInfrastructure.ViewModels.Operations
             get => filterItemsString;
             set
             {
-                this.RaiseAndSetIfChanged(ref filterItemsString, value ?? string.Empty);
-                _ = SearchItems(filterItemsString);
+                // The box hands the same text on more than once (its presenter too), and a found barcode clears it: the
+                // search runs once the box has taken the text, so a barcode goes on the order once.
+                if (filterItemsString != (value ?? string.Empty))
+                {
+                    this.RaiseAndSetIfChanged(ref filterItemsString, value ?? string.Empty);
+                    string text = filterItemsString;
+                    Avalonia.Threading.Dispatcher.UIThread.Post(() => _ = SearchItems(text));
+                }
             }
         }
 
@@ -410,7 +416,10 @@ namespace AxisInfrastructure.ViewModels.Operations
             return true;
         }
 
-        /// <summary>Reads the screen's stored state: whether a partner is chosen, and the last customer.</summary>
+        /// <summary>
+        /// Reads the screen's stored state: whether a partner is chosen, and the last customer; an order without a
+        /// customer goes to the default partner (the first stored one).
+        /// </summary>
         public void DeserializeTempData()
         {
             IsChoiceOfPartnerEnabled = SerializationService[ESerializationKeys.ChoiceOfPartnerIsEnabled].ParseTo<bool>();
@@ -419,6 +428,10 @@ namespace AxisInfrastructure.ViewModels.Operations
             if (IsChoiceOfPartnerEnabled && partner is not null)
             {
                 Order.UpdateCustomer(partner);
+            }
+            else if (Order.Customer is null)
+            {
+                Order.UpdateCustomer(partners.FirstOrDefault());
             }
         }
 
@@ -479,7 +492,7 @@ namespace AxisInfrastructure.ViewModels.Operations
             Order.ClearItems();
             if (!IsChoiceOfPartnerEnabled)
             {
-                Order.UpdateCustomer(null);
+                Order.UpdateCustomer(partners.FirstOrDefault());
             }
 
             Order.AddDefaultItem();
@@ -671,6 +684,8 @@ namespace AxisInfrastructure.ViewModels.Operations
 
                 this.RaisePropertyChanged(nameof(Partners));
                 await RefreshItemsAsync();
+                // The screen read its stored partner before the partners were here.
+                DeserializeTempData();
             }
             catch (Exception exception)
             {

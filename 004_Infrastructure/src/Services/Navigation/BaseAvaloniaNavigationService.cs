@@ -35,8 +35,8 @@ namespace Infrastructure.Services.Navigation
         }
 
         /// <summary>
-        /// A view showing a new view model of the configured type: a kept view of that type when
-        /// there is one, else a view built by the view locator.
+        /// A view of the configured type: a kept view of that type with its view model when there is
+        /// one, else a view built by the view locator (a view that resolves its own view model keeps it).
         /// </summary>
         /// <exception cref="InvalidOperationException">The type is not configured.</exception>
         public Control NavigateTo(string viewModelFullName)
@@ -46,15 +46,14 @@ namespace Infrastructure.Services.Navigation
                 throw new InvalidOperationException($"The view model \"{viewModelFullName}\" is not configured for navigation.");
             }
 
-            object viewModel = create();
             if (cache.Remove(viewModelFullName, out Control view))
             {
-                view.DataContext = viewModel;
                 return view;
             }
 
+            object viewModel = create();
             view = viewLocator.Build(viewModel);
-            view.DataContext = viewModel;
+            view.DataContext ??= viewModel;
             return view;
         }
 

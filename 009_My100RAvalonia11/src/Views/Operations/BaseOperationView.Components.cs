@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Reactive.Linq;
 using Avalonia;
 using Avalonia.Controls;
@@ -29,6 +28,8 @@ namespace My100R_Avalonia11.Views.Operations
             PART_ItemsTable = this.FindControl<AxisDataGrid>(nameof(PART_ItemsTable));
             PART_OrdersTable.PreparingCellForEdit += OrdersTable_PreparingCellForEdit;
             PART_OrdersTable.CellEditEnded += (s, e) => textPropertySubsriber?.Dispose();
+            // The grid takes Enter for itself on the way up, so the items table hears it on the way down.
+            PART_ItemsTable.AddHandler(KeyDownEvent, ItemsTable_KeyDown, Avalonia.Interactivity.RoutingStrategies.Tunnel);
         }
 
         /// <summary>
@@ -72,11 +73,15 @@ namespace My100R_Avalonia11.Views.Operations
         }
 
         /// <summary>
-        /// A barcode from the scanner goes through the screen's barcode chain (a known item goes on the order).
+        /// A barcode from the scanner that no box or cell takes (none has the focus or is edited) goes through the
+        /// screen's barcode chain (a known item goes on the order).
         /// </summary>
         private void SetScannedItem(string barcode)
         {
-            _ = Dispatcher.UIThread.InvokeAsync(() => ViewModel.SearchItems(barcode.Trim('\n', '\r')));
+            if (OrdersTableCell is null && ActiveOperationPartnerTextBox is null && SearchItemTextBox is null && SearchPartnerTextBox is null)
+            {
+                _ = Dispatcher.UIThread.InvokeAsync(() => ViewModel.SearchItems(barcode.Trim('\n', '\r')));
+            }
         }
 
         /// <summary>
@@ -118,7 +123,7 @@ namespace My100R_Avalonia11.Views.Operations
         {
             if (PART_ItemsTable.SelectedItems.Count > 0)
             {
-                ViewModel.AddItemsToOrder(new ArrayList(PART_ItemsTable.SelectedItems));
+                ViewModel.AddItemsToOrder(PART_ItemsTable.SelectedItems);
             }
         }
 

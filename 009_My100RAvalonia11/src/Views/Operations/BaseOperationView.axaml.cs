@@ -136,7 +136,29 @@ namespace My100R_Avalonia11.Views.Operations
             }
         }
 
-        public TextBox? OrdersTableCell => ordersTableCell;
+        /// <summary>
+        /// Ячейка, в которую начали вводить наименование или штрихкод: пока она редактируется, сканированный код попадает в нее.
+        /// </summary>
+        public TextBox? OrdersTableCell
+        {
+            get => ordersTableCell;
+            set
+            {
+                if (ordersTableCell is not null)
+                {
+                    scanningService.SendScannedDataEvent -= SetScannedOrdersData;
+                    ordersTableCell.KeyDown -= TextBoxItemName_KeyDown;
+                }
+
+                ordersTableCell = value;
+
+                if (ordersTableCell is not null)
+                {
+                    scanningService.SendScannedDataEvent += SetScannedOrdersData;
+                    ordersTableCell.KeyDown += TextBoxItemName_KeyDown;
+                }
+            }
+        }
 
         /// <summary>
         /// Для сканирования штрих-кодов и установки точного совпадения в ячейках грида с товаром.
