@@ -135,6 +135,8 @@ namespace AxisInfrastructure.Tests
             Assert.Equal(EOperTypes.Purchase, operation.OperType);
             Assert.Equal("Dairy Ltd", operation.Partner.Name);
             Assert.Equal(18M, operation.Amount);
+            // The delivered price is the item's newest price.
+            Assert.Equal(1.5M, operation.Details.Single().Price);
             Assert.Equal(14M, await env.Stores.GetItemQtyAsync(milk));
             var print = Assert.IsAssignableFrom<IPrintViewModel>(delivery.PrintView?.DataContext);
             ((System.Windows.Input.ICommand)((dynamic)print).ExportDocumentCommand).Execute(null);
@@ -152,7 +154,13 @@ namespace AxisInfrastructure.Tests
             inventory.Order.AddDefaultItem();
             await WaitForItemAsync(inventory, milk);
 
-            await inventory.SearchItems(MilkBarcode);
+            // The search box hands a typed barcode on twice; its item goes on the order once.
+            inventory.FilterItemsString = MilkBarcode;
+            inventory.FilterItemsString = MilkBarcode;
+            for (int i = 0; i < 100 && inventory.Order.Items.First().Item.Id == 0; i++)
+                await Task.Delay(50);
+            Avalonia.Threading.Dispatcher.UIThread.RunJobs();
+            Assert.Single(inventory.Order.Items, l => l.Item.Id != 0);
             inventory.Order.Items.First().QtyString = "8";
             await RunAsync(() => inventory.PerformOperationCommand.Execute().Subscribe());
 
@@ -191,6 +199,8 @@ namespace AxisInfrastructure.Tests
             Assert.Contains(env.Translation.LocalizeInterface("msgNotEnoughMoney"), env.Dialogs);
 
             Assert.Equal(5M, sale.Amount);
+            // No customer was chosen: the sale goes to the default partner.
+            Assert.Equal("Retail customer", sale.Partner?.Name);
             Assert.Equal(8M, await env.Stores.GetItemQtyAsync(milk));
             Assert.Equal(1L, sale.ReceiptNumber);
             Assert.StartsWith("ST000001-0001-", sale.USN);

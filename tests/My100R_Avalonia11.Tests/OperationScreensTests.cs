@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Input;
 using Avalonia.Threading;
@@ -130,6 +131,55 @@ namespace My100R_Avalonia11.Tests
             Assert.Contains(name, receipt);
             Assert.Contains("CHANGE 5.00", receipt);
             Assert.DoesNotContain(touch.Order.Items, l => l.Item.Id != 0);
+        }
+
+        [AvaloniaFact]
+        public async Task Delivery_opened_from_the_menu_routes_a_scan_to_the_box_or_cell_in_use_of_the_view_model_on_screen()
+        {
+            var scanner = new Scanner();
+            Locator.CurrentMutable.Register(() => scanner, typeof(BuildingBlocks.Services.Scan.IScanService));
+            try
+            {
+                var view = (Views.Operations.BaseOperationView)Locator.Current.GetRequiredService<Infrastructure.Services.Navigation.IAvaloniaNavigationService>()
+                    .NavigateTo(typeof(ViewModels.Operations.DeliveryViewModel).FullName);
+                var screen = (ViewModels.Operations.DeliveryViewModel)view.DataContext;
+                new Avalonia.Controls.Window { Content = view }.Show();
+                for (int i = 0; i < 100 && screen.Items.Count == 0; i++)
+                {
+                    await Task.Delay(50);
+                    Dispatcher.UIThread.RunJobs();
+                }
+
+                // The partner box in use takes the scan (a discount card).
+                var partnerBox = Avalonia.VisualTree.VisualExtensions.GetVisualDescendants(view).OfType<TextBox>().First(b => b.Name == "PART_OperationPartnerTextBox");
+                partnerBox.Focus();
+                Dispatcher.UIThread.RunJobs();
+                Assert.Same(partnerBox, view.ActiveOperationPartnerTextBox);
+
+                // The order's name cell being edited takes it: the code goes in the cell and searches the screen's items.
+                var orders = Avalonia.VisualTree.VisualExtensions.GetVisualDescendants(view).OfType<AvaloniaControls11.Controls.Extensions.AxisDataGrid>().First(g => g.Name == "PART_OrdersTable");
+                orders.CellBeginEdit(view.EditableColumnsIndexes[0]);
+                Dispatcher.UIThread.RunJobs();
+                Assert.Null(view.ActiveOperationPartnerTextBox);
+                scanner.Scan("NO SUCH ITEM");
+                Dispatcher.UIThread.RunJobs();
+                Assert.Equal("NO SUCH ITEM", view.OrdersTableCell.Text);
+                Assert.Empty(screen.Items);
+            }
+            finally
+            {
+                Locator.CurrentMutable.UnregisterCurrent(typeof(BuildingBlocks.Services.Scan.IScanService));
+            }
+        }
+
+        /// <summary>A scanner whose reads the test makes.</summary>
+        private sealed class Scanner : BuildingBlocks.Services.Scan.IScanService
+        {
+            public event Action<string> SendScannedDataEvent;
+
+            public bool Start() => true;
+
+            public void Scan(string code) => SendScannedDataEvent?.Invoke(code);
         }
 
         /// <summary>Scales with 1.5 kg on them.</summary>

@@ -94,6 +94,8 @@ namespace My100R_Avalonia11.Views
             // DataContext is replaced from outside later.
             dataContext = Locator.Current.GetRequiredService<TouchScreenViewModel>();
             DataContext = dataContext;
+            // The screen's own payment command hides the sale's one of the same name, which a binding can't tell apart.
+            this.FindControl<PaymentButton>("PART_PayByCardButton").Command = dataContext.PaymentSaleCommand;
 
             // This is evaluated once, at construction. Nothing in this view recomputes it if the
             // country changes later.
