@@ -173,8 +173,8 @@ namespace AxisInfrastructure.Tests
         [Fact]
         public async Task The_exchange_screen_exports_a_month_to_NAP_and_imports_it_back_as_a_Warehouse_Pro_file()
         {
-            foreach ((ESettingKeys key, string value) in new[] { (ESettingKeys.StoreTaxNumber, "831642181"), (ESettingKeys.NAPOnlineShopNumber, "RF0000001"),
-                (ESettingKeys.NAPOnlineShopType, "1"), (ESettingKeys.NAPInternetCafeName, "shop.example") })
+            foreach ((ESettingKeys key, string value) in new[] { (ESettingKeys.COMPANY_TAXNUMBER, "831642181"), (ESettingKeys.OnlineShopNumber, "RF0000001"),
+                (ESettingKeys.OnlineShopType, "1"), (ESettingKeys.OnlineShopDomainName, "shop.example") })
             {
                 env.Settings.AppSettings[key].Value = value;
             }
@@ -209,7 +209,8 @@ namespace AxisInfrastructure.Tests
             exchange.SelectedImportFromItem = exchange.ImportFromItems.Single(i => EExchanges.SkladPro.Equals(i.Value));
             await Run(exchange.ImportDataCommand);
             await Until(() => exchange.StatusString.Contains(env.Translation.LocalizeInterface("msgImportIsFinished")), () => exchange.StatusString);
-            Assert.Equal(new[] { 1L, 2L }, (await env.Operations.GetOperationsAsync(DateTime.MinValue, DateTime.MaxValue, 0, 0)).Select(o => o.Acct).OrderBy(a => a));
+            // Number 2 is the delivery that carries the imported prices.
+            Assert.Equal(new[] { 1L, 3L }, (await env.Operations.GetOperationsAsync(DateTime.MinValue, DateTime.MaxValue, 0, 0)).Where(o => o.OperType == EOperTypes.Sale).Select(o => o.Acct).OrderBy(a => a));
         }
 
         private class ReportsScreen : AbstractReportsViewModel<EGroups>

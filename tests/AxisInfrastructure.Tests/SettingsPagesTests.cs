@@ -34,6 +34,7 @@ using Infrastructure.Services.Search;
 using Infrastructure.Services.Settings;
 using Infrastructure.Services.ZipArchive;
 using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
 using StandInServers;
 using Telbebex.CommonLibrary.Enums;
 using Telbebex.DeviceService.Enums;
@@ -72,8 +73,8 @@ namespace AxisInfrastructure.Tests
 
         private class CompanyPage : AbstractCompanySettingsViewModel
         {
-            public CompanyPage(TestEnvironment env, IDialogBoxService dialogs, SearchService search)
-                : base(env.Settings, env.Logger, env.Validation, env.Translation, env.Events, env.Configuration, search, dialogs) { }
+            public CompanyPage(TestEnvironment env, IDialogBoxService dialogs, SearchService search, Infrastructure.Services.Settings.SettingsService settings = null)
+                : base(settings ?? env.Settings, env.Logger, env.Validation, env.Translation, env.Events, env.Configuration, search, dialogs) { }
         }
 
         private class DevicePage : AbstractDeviceSettingsViewModel
@@ -152,8 +153,8 @@ namespace AxisInfrastructure.Tests
             ((ReactiveUI.ReactiveCommand<Unit, Unit>)page.SaveCommand).Execute().Subscribe();
             await WaitFor(() => shown.Count > 0);
             var restarted = new SettingsService(new SettingsRepository(env.Options), env.Translation, env.Events, typeof(TestEnvironment));
-            Assert.Equal("Sample Trade Ltd", restarted.AppSettings[ESettingKeys.COMPANY_NAME].Value);
-            Assert.Equal("Sofia", restarted.AppSettings[ESettingKeys.COMPANY_CITY].Value);
+            var reopened = new CompanyPage(env, Dialogs(shown), search, restarted);
+            Assert.Equal(("Sample Trade Ltd", "Sofia"), (reopened.Company.Name, reopened.Company.City));
         }
 
         [AvaloniaFact]
@@ -195,19 +196,29 @@ namespace AxisInfrastructure.Tests
         }
 
         [AvaloniaFact]
-        public async Task A_backup_then_a_restore_gives_back_the_database()
+        public async Task A_backup_then_a_restore_gives_back_the_database_and_the_program_goes_on_with_its_settings()
         {
             using var env = new TestEnvironment();
             env.Configuration.DatabasePath = Path.Combine(folder, "pos.db");
             string archive = Path.Combine(folder, "backup.zip");
-            Execute(env.Configuration.DatabasePath, "CREATE TABLE Items (Name TEXT); INSERT INTO Items VALUES ($name);", "bread");
-            var page = new AdditionalPage(env, Dialogs(new List<string>(), () => archive));
+            var options = new DbContextOptionsBuilder<DbContext>().UseSqlite($"Data Source={env.Configuration.DatabasePath};Pooling=False").Options;
+            using (var context = new DataBase.DatabaseContext(options))
+            {
+                context.Database.Migrate();
+            }
+
+            var settings = new SettingsService(new SettingsRepository(options), env.Translation, env.Events, typeof(TestEnvironment));
+            settings.AppSettings[ESettingKeys.OnlineShopNumber].Value = "RS0001";
+            settings.UpdateSettings(ESettingGroups.AdditionalSettings);
+            var page = new AdditionalPage(env, Dialogs(new List<string>(), () => archive), settings);
 
             Assert.True(await await ((ReactiveUI.ReactiveCommand<Unit, Task<bool>>)page.CreateDatabaseBackupCommand).Execute());
-            Execute(env.Configuration.DatabasePath, "UPDATE Items SET Name = $name;", "milk");
+            settings.AppSettings[ESettingKeys.OnlineShopNumber].Value = "RS0002";
+            settings.UpdateSettings(ESettingGroups.AdditionalSettings);
             Assert.True(await await ((ReactiveUI.ReactiveCommand<Unit, Task<bool>>)page.RestoreDatabaseCommand).Execute());
 
-            Assert.Equal("bread", Execute(env.Configuration.DatabasePath, "SELECT Name FROM Items;"));
+            Assert.Equal("RS0001", Execute(env.Configuration.DatabasePath, "SELECT Value FROM Settings WHERE Key = $name;", nameof(ESettingKeys.OnlineShopNumber)));
+            Assert.Equal(("RS0001", "RS0001"), (settings.AppSettings[ESettingKeys.OnlineShopNumber].Value, page.Company.OnlineShopNumber));
         }
 
         [AvaloniaFact]

@@ -73,10 +73,10 @@ namespace Infrastructure.Tests
 
         private static ISettingsService ShopSettings(string taxNumber) => Doubles.Settings(new Dictionary<ESettingKeys, ISettingsElement>
         {
-            [ESettingKeys.StoreTaxNumber] = new SettingValue(taxNumber),
-            [ESettingKeys.NAPOnlineShopType] = new SettingValue("1"),
-            [ESettingKeys.NAPOnlineShopNumber] = new SettingValue("RF0001"),
-            [ESettingKeys.NAPInternetCafeName] = new SettingValue("shop.bg"),
+            [ESettingKeys.COMPANY_TAXNUMBER] = new SettingValue(taxNumber),
+            [ESettingKeys.OnlineShopType] = new SettingValue("1"),
+            [ESettingKeys.OnlineShopNumber] = new SettingValue("RF0001"),
+            [ESettingKeys.OnlineShopDomainName] = new SettingValue("shop.bg"),
         });
 
         [Fact]

@@ -4,13 +4,18 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using BuildingBlocks.Enums;
+using BuildingBlocks.Repositories;
+using BuildingBlocks.Services.Models;
+using BuildingBlocks.Services.Search;
 using BuildingBlocks.Services.Settings;
 using DataBase.Entities;
 using DataBase.Repositories;
 using Infrastructure.Services.Exchange;
 using Infrastructure.Services.GlobalEvents;
 using Infrastructure.Services.Models;
+using Splat;
 using Telbebex.CommonLibrary.Enums;
+using Telbebex.CommonLibrary.Helpers;
 using Telbebex.ExchangeDataService;
 using Telbebex.ExchangeDataService.Enums;
 using Telbebex.ExchangeDataService.Models.WarehousePro;
@@ -34,12 +39,13 @@ namespace Infrastructure.Tests
             Name = "Bread", Barcode = "4006381333931", Measure = "pcs.", Group = new ItemsGroup { Id = 1 }, VATGroup = new VATGroup { Id = 4 }
         });
 
-        private static ExchangeService Create(TempDatabase db, Dictionary<ESettingKeys, ISettingsElement> settings, List<string> status)
+        private static ExchangeService Create(TempDatabase db, Dictionary<ESettingKeys, ISettingsElement> settings, List<string> status, ISearchService search = null)
         {
+            Locator.CurrentMutable.RegisterConstant<IItemsCodesRepository>(new ItemsCodesRepository(db.Options));
             var models = new ModelsService(new OperationHeaderRepository(db.Options), new ItemRepository(db.Options), new ItemsGroupRepository(db.Options),
                 new VATsRepository(db.Options), new PartnerRepository(db.Options), new PartnersGroupRepository(db.Options),
                 new PaymentTypesRepository(db.Options), Doubles.Translator(), null, new EventsAggregator());
-            var service = new ExchangeService(Doubles.Settings(settings), new ExchangesRepository(db.Options), null, new OperationHeaderRepository(db.Options),
+            var service = new ExchangeService(Doubles.Settings(settings), new ExchangesRepository(db.Options), search, new OperationHeaderRepository(db.Options),
                 new VATsRepository(db.Options), new PaymentTypesRepository(db.Options), Doubles.Translator(), null, new ItemRepository(db.Options),
                 new PartnerRepository(db.Options), new ItemsGroupRepository(db.Options), new PartnersGroupRepository(db.Options), models, null);
             service.ExchangeDataStatus += status.Add;
@@ -48,10 +54,10 @@ namespace Infrastructure.Tests
 
         private static Dictionary<ESettingKeys, ISettingsElement> ShopSettings() => new()
         {
-            { ESettingKeys.StoreTaxNumber, new SettingValue("831642181") },
-            { ESettingKeys.NAPOnlineShopNumber, new SettingValue("RF0000001") },
-            { ESettingKeys.NAPOnlineShopType, new SettingValue("1") },
-            { ESettingKeys.NAPInternetCafeName, new SettingValue("shop.example") }
+            { ESettingKeys.COMPANY_TAXNUMBER, new SettingValue("831642181") },
+            { ESettingKeys.OnlineShopNumber, new SettingValue("RF0000001") },
+            { ESettingKeys.OnlineShopType, new SettingValue("1") },
+            { ESettingKeys.OnlineShopDomainName, new SettingValue("shop.example") }
         };
 
         [Fact]
@@ -117,12 +123,63 @@ namespace Infrastructure.Tests
                 File.Delete(file);
             }
 
-            Assert.Equal("Tea", (await new ItemRepository(db.Options).GetItemByBarcodeAsync("5901234123457")).Name);
+            var tea = await new ItemRepository(db.Options).GetItemByBarcodeAsync("5901234123457");
+            Assert.Equal("Tea", tea.Name);
+            Assert.Equal(2m, new OperationHeaderRepository(db.Options).GetItemPrice(tea.Id));
             Assert.Equal("Client Ltd", (await new PartnerRepository(db.Options).GetPartnerByKeyAsync("831642181")).Name);
-            var sale = (await new OperationHeaderRepository(db.Options).GetOperationsAsync(DateTime.MinValue, DateTime.MaxValue, 0, 0)).Single();
+            var sale = (await new OperationHeaderRepository(db.Options).GetOperationsAsync(DateTime.MinValue, DateTime.MaxValue, 0, 0)).Single(o => o.OperType == EOperTypes.Sale);
             Assert.Equal(EOperTypes.Sale, sale.OperType);
             Assert.Equal(3m, sale.Amount);
             Assert.Equal("Client Ltd", sale.Partner.Name);
+        }
+
+        [Fact]
+        public async Task WarehouseProExportTakesACustomerlessSaleOfTheCommonItemAndItsRefund()
+        {
+            using var db = new TempDatabase();
+            var operations = new OperationHeaderRepository(db.Options);
+            foreach ((EOperTypes type, long acct) in new[] { (EOperTypes.Sale, 1L), (EOperTypes.Refund, 2L) })
+            {
+                var operation = new OperationHeader { OperType = type, Acct = acct, Date = new DateTime(2024, 3, 1, 10, 0, 0), PaymentType = EPaymentTypes.Cash,
+                    USN = "ST000001-0001-0000001", ReceiptNumber = acct, FiscalDeviceSerialNumber = "ST000001" };
+                operation.Details.Add(new OperationDetails { Item = new Item { Id = 1 }, Qty = 1m, Price = 3.5m, Amount = 3.5m });
+                await operations.AddOperationAsync(operation);
+            }
+
+            var company = new Dictionary<ESettingKeys, ISettingsElement>
+            {
+                { ESettingKeys.COMPANY_NAME, new SettingValue("Sample Trade Ltd") }, { ESettingKeys.COMPANY_PRINCIPAL, new SettingValue("Ivan Petrov") },
+                { ESettingKeys.COMPANY_CITY, new SettingValue("Sofia") }, { ESettingKeys.COMPANY_ADDRESS, new SettingValue("12 Sample Street") },
+                { ESettingKeys.COMPANY_TAXNUMBER, new SettingValue("831642181") }, { ESettingKeys.COMPANY_VATNUMBER, new SettingValue("BG831642181") }
+            };
+            string data = await Create(db, company, new List<string>()).GetDataForExportAsync(EExchanges.EDelta, 0, 0, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), "Warehouse", "key");
+
+            ExchangeDataModel exported = data.DeserializeData<ExchangeDataModel>();
+            Assert.Equal("1", exported.Subjects.Products.Single().Barcode);
+            Assert.Equal("Sample Trade Ltd", exported.Subjects.Partners.Single(p => p.Id == exported.Operations[0].PartnerId).Name);
+            Assert.Equal(1UL, (ulong)exported.Operations[1].RefundData.Acct);
+        }
+
+        [Fact]
+        public async Task OtherAppImportNamesANewPartnerFromTheCatalogueAndGivesANewItemTheNextCode()
+        {
+            using var db = new TempDatabase();
+            var status = new List<string>();
+            var search = Fake<ISearchService>.Create(("GetPartnerData", (_, a) => Task.FromResult<IPartner>(
+                (string)a[0] == "831642181" ? new Infrastructure.Models.BaseModels.PartnerModel { Name = "Sample Trade Ltd" } : null)));
+            string file = Path.Combine(Path.GetTempPath(), $"import-{Guid.NewGuid():N}.txt");
+            try
+            {
+                File.WriteAllText(file, "1;Green tea;2;2.50;831642181\n");
+                await Create(db, new(), status, search).SaveImportedData(EExchanges.MIDeltaPro, file);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+
+            Assert.Equal("Sample Trade Ltd", (await new PartnerRepository(db.Options).GetPartnerByKeyAsync("831642181")).Name);
+            Assert.Equal("2", (await new ItemRepository(db.Options).GetItemByKeyAsync("Green tea")).Code);
         }
 
         private static ExchangeDataModel WarehouseFile(EOperTypes operType)

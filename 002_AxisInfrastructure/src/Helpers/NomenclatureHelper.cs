@@ -231,23 +231,23 @@ public static class NomenclatureHelper
     }
 
     /// <summary>
-    /// The own company is built from the document and online-shop settings, each read through
+    /// The own company is built from the company and online-shop settings, each read through
     /// ParseTo. Id is 0, the discount card is empty, and a default group is attached.
     /// </summary>
     public static IAxisCompany CreateOurCompanyInstance(EDomainTypes domainType, ISettingsService settingsService)
     {
         return CreateCompanyInctance(domainType, 0,
-            settingsService.AppSettings[ESettingKeys.DocsCompanyName].ParseTo<string>(),
-            settingsService.AppSettings[ESettingKeys.DocsCompanyDirector].ParseTo<string>(),
-            settingsService.AppSettings[ESettingKeys.DocsCompanyCity].ParseTo<string>(),
-            settingsService.AppSettings[ESettingKeys.DocsCompanyAddress].ParseTo<string>(),
-            settingsService.AppSettings[ESettingKeys.DocsCompanyPhone].ParseTo<string>(),
-            settingsService.AppSettings[ESettingKeys.DocsCompanyEmail].ParseTo<string>(),
-            settingsService.AppSettings[ESettingKeys.DocsCompanyTaxNumber].ParseTo<string>(),
-            settingsService.AppSettings[ESettingKeys.DocsCompanyVATNumber].ParseTo<string>(),
-            settingsService.AppSettings[ESettingKeys.DocsCompanyBank].ParseTo<string>(),
-            settingsService.AppSettings[ESettingKeys.DocsCompanyBIC].ParseTo<string>(),
-            settingsService.AppSettings[ESettingKeys.DocsCompanyIBANAccount].ParseTo<string>(),
+            settingsService.AppSettings[ESettingKeys.COMPANY_NAME].ParseTo<string>(),
+            settingsService.AppSettings[ESettingKeys.COMPANY_PRINCIPAL].ParseTo<string>(),
+            settingsService.AppSettings[ESettingKeys.COMPANY_CITY].ParseTo<string>(),
+            settingsService.AppSettings[ESettingKeys.COMPANY_ADDRESS].ParseTo<string>(),
+            settingsService.AppSettings[ESettingKeys.COMPANY_PHONE].ParseTo<string>(),
+            settingsService.AppSettings[ESettingKeys.COMPANY_EMAIL].ParseTo<string>(),
+            settingsService.AppSettings[ESettingKeys.COMPANY_TAXNUMBER].ParseTo<string>(),
+            settingsService.AppSettings[ESettingKeys.COMPANY_VATNUMBER].ParseTo<string>(),
+            settingsService.AppSettings[ESettingKeys.COMPANY_BANK_NAME].ParseTo<string>(),
+            settingsService.AppSettings[ESettingKeys.COMPANY_BANK_BIC].ParseTo<string>(),
+            settingsService.AppSettings[ESettingKeys.COMPANY_IBAN].ParseTo<string>(),
             string.Empty,
             settingsService.AppSettings[ESettingKeys.OnlineShopNumber].ParseTo<string>(),
             new KeyValueModel(settingsService.AppSettings[ESettingKeys.OnlineShopType].ParseTo<EOnlineShopTypes>()),

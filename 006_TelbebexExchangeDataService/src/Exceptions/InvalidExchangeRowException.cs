@@ -13,9 +13,8 @@ namespace Telbebex.ExchangeDataService.Exceptions
         /// <param name="invalidRecord">The invalid record.</param>
         /// <param name="invalidIndex">Index of the invalid value.</param>
         public InvalidExchangeRowException(string invalidRecord, int invalidIndex)
+            : base(string.Format("The exchange row {0} contains invalid data!", invalidRecord))
         {
-            // No message is passed to the base, so Message is the default one. Callers must read
-            // InvalidRecord and InvalidValueIndex to find the bad value.
             this.InvalidRecord = invalidRecord;
             this.InvalidValueIndex = invalidIndex;
         }

@@ -91,6 +91,11 @@ namespace BuildingBlocks.Services.Settings
         void UpdateSettings(ESettingGroups group);
 
         /// <summary>
+        /// Reads the stored settings again (after the database was replaced).
+        /// </summary>
+        void ReloadSettings();
+
+        /// <summary>
         /// Takes over a command-line flag of the program.
         /// </summary>
         void AddAppFlag(string flag);

@@ -320,8 +320,8 @@ namespace AxisInfrastructure.ViewModels.Documents
                 DocumentDate = DateTime.Today;
                 DealDateTime = document.OperationDate.Date;
                 DocumentReceiver = document.RecipientName;
-                DocumentDrafter = settingsService.AppSettings.TryGetValue(ESettingKeys.DocsCompanyDirector, out var director) ? director.Value ?? string.Empty : string.Empty;
-                DealPlace = settingsService.AppSettings.TryGetValue(ESettingKeys.DocsCompanyCity, out var city) ? city.Value ?? string.Empty : string.Empty;
+                DocumentDrafter = settingsService.AppSettings.TryGetValue(ESettingKeys.COMPANY_PRINCIPAL, out var director) ? director.Value ?? string.Empty : string.Empty;
+                DealPlace = settingsService.AppSettings.TryGetValue(ESettingKeys.COMPANY_CITY, out var city) ? city.Value ?? string.Empty : string.Empty;
                 DocumentDescription = string.Empty;
                 DocumentNote = string.Empty;
             }

@@ -4,7 +4,9 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Threading.Tasks;
+using AxisInfrastructure.Helpers;
 using BuildingBlocks.Enums;
+using ReactiveUI;
 
 namespace AxisInfrastructure.ViewModels.Settings
 {
@@ -57,6 +59,15 @@ namespace AxisInfrastructure.ViewModels.Settings
                     source.BackupDatabase(target, "main", "main", -1, null, 0);
                 }
 
+                // The program goes on with the restored settings, and this page shows them, so that
+                // its next save doesn't write the former ones back.
+                settingsService.ReloadSettings();
+                Company = NomenclatureHelper.CreateOurCompanyInstance(configurationService.DomainType, settingsService);
+                this.RaisePropertyChanged(nameof(Company));
+                USN = settingsService.AppSettings[ESettingKeys.UniqueSaleNumber].ParseTo<int>().ToString();
+                UpdateOperatorCode();
+                SelectedLanguage = null;
+                SelectedBackupOption = null;
                 Status = translationService.LocalizeInterface("msgRestoreDataIsSuccess");
                 return true;
             }

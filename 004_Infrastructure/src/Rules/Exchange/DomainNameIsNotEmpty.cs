@@ -11,7 +11,7 @@ using Infrastructure.Services.GlobalEvents.EventsArgs;
 namespace Infrastructure.Rules.Exchange
 {
     /// <summary>
-    /// Export stage that stops NAP exports when the internet cafe name setting is missing. Other
+    /// Export stage that stops NAP exports when the online shop domain setting is missing. Other
     /// exchanges pass straight through.
     /// </summary>
     public class DomainNameIsNotEmpty : AbstractStage
@@ -35,7 +35,7 @@ namespace Infrastructure.Rules.Exchange
             // Because && short-circuits, the setting is read only for NAP. Null or "" fails, while
             // a whitespace-only name passes IsNullOrEmpty.
             if (this.app == EExchanges.NAP && 
-                string.IsNullOrEmpty(settingsServise.AppSettings[ESettingKeys.NAPInternetCafeName].ParseTo<string>()))
+                string.IsNullOrEmpty(settingsServise.AppSettings[ESettingKeys.OnlineShopDomainName].ParseTo<string>()))
             {
                 this.eventsAggregator?.InvokeCallBacks(new InvalidExportDataEventArgs(
                     translationService.LocalizeInterface("msgDomainNameHasNotBeenSet")));

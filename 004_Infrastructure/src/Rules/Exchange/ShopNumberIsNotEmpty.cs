@@ -34,7 +34,7 @@ namespace Infrastructure.Rules.Exchange
             // Because && short-circuits, the setting is read only for NAP. Null or "" fails, and
             // the value's format is not checked.
             if (this.app == EExchanges.NAP && 
-                string.IsNullOrEmpty(settingsServise.AppSettings[ESettingKeys.NAPOnlineShopNumber].ParseTo<string>()))
+                string.IsNullOrEmpty(settingsServise.AppSettings[ESettingKeys.OnlineShopNumber].ParseTo<string>()))
             {
                 this.eventsAggregator?.InvokeCallBacks(new InvalidExportDataEventArgs(
                     translationService.LocalizeInterface("msgOnlineShopNumberHasNotBeenSet")));

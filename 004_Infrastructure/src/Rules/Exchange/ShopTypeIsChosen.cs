@@ -34,7 +34,7 @@ namespace Infrastructure.Rules.Exchange
             // Only whether the stored value is empty is tested, not whether it names a known type.
             // Other exchanges never read the setting.
             if (this.app == EExchanges.NAP && 
-                string.IsNullOrEmpty(settingsServise.AppSettings[ESettingKeys.NAPOnlineShopType].ParseTo<string>()))
+                string.IsNullOrEmpty(settingsServise.AppSettings[ESettingKeys.OnlineShopType].ParseTo<string>()))
             {
                 this.eventsAggregator?.InvokeCallBacks(new InvalidExportDataEventArgs(
                     translationService.LocalizeInterface("msgOnlineShopTypeIsNotChosen")));

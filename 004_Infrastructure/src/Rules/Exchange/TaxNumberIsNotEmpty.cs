@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 namespace Infrastructure.Rules.Exchange
 {
     /// <summary>
-    /// Requires the store tax number for both NAP and ESF exports, unlike the NAP-only setting
+    /// Requires the company's tax number for both NAP and ESF exports, unlike the NAP-only setting
     /// checks.
     /// </summary>
     public class TaxNumberIsNotEmpty : AbstractStage
@@ -35,7 +35,7 @@ namespace Infrastructure.Rules.Exchange
             // The pattern "NAP or ESF" binds before &&, so the setting is read only for those two
             // exchanges. Null or "" fails.
             if (this.app is EExchanges.NAP or EExchanges.ESF && 
-                string.IsNullOrEmpty(settingsServise.AppSettings[ESettingKeys.StoreTaxNumber].ParseTo<string>()))
+                string.IsNullOrEmpty(settingsServise.AppSettings[ESettingKeys.COMPANY_TAXNUMBER].ParseTo<string>()))
             {
                 this.eventsAggregator?.InvokeCallBacks(new InvalidExportDataEventArgs(
                     translationService.LocalizeInterface("msgTaxNumberHasNotBeenSpecified")));

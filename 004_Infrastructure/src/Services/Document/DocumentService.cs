@@ -1024,17 +1024,17 @@ namespace Infrastructure.Services.Document
 
       // The company name and the address are cut to 70 characters plus "..." so that long values
       // stay within the header. The other seller fields are not shortened.
-      this.pdfDocument.Saler.Name = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel(head1Key), this.TrimField(this.settings.AppSettings[ESettingKeys.Company_Name].ParseTo<string>()));
+      this.pdfDocument.Saler.Name = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel(head1Key), this.TrimField(this.settings.AppSettings[ESettingKeys.COMPANY_NAME].ParseTo<string>()));
       this.pdfDocument.Saler.Address = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strAddress"), this.TrimField(string.Format("{0}, {1}",
-        this.settings.AppSettings[ESettingKeys.Company_City],
-        this.settings.AppSettings[ESettingKeys.Company_Address]).Trim(',')));
-      this.pdfDocument.Saler.Principal = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strPrincipal"), this.TrimField(this.settings.AppSettings[ESettingKeys.Company_ResponsiblePerson].ParseTo<string>()));
-      this.pdfDocument.Saler.Phone = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strPhone"), this.settings.AppSettings[ESettingKeys.Company_Phone].ParseTo<string>());
-      this.pdfDocument.Saler.TaxNumber = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strTaxNumber"), this.settings.AppSettings[ESettingKeys.Company_RegistrationNumber].ParseTo<string>());
-      this.pdfDocument.Saler.VATNumber = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strVATNumber"), this.settings.AppSettings[ESettingKeys.Company_VATNumber].ParseTo<string>());
-      this.pdfDocument.Saler.BankName = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strBank"), this.settings.AppSettings[ESettingKeys.Company_Bank].ParseTo<string>());
-      this.pdfDocument.Saler.BIC = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strBankBIC"), this.settings.AppSettings[ESettingKeys.Company_BankBIC].ParseTo<string>());
-      this.pdfDocument.Saler.IBAN = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strIBAN"), this.settings.AppSettings[ESettingKeys.Company_IBAN].ParseTo<string>());
+        this.settings.AppSettings[ESettingKeys.COMPANY_CITY],
+        this.settings.AppSettings[ESettingKeys.COMPANY_ADDRESS]).Trim(',')));
+      this.pdfDocument.Saler.Principal = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strPrincipal"), this.TrimField(this.settings.AppSettings[ESettingKeys.COMPANY_PRINCIPAL].ParseTo<string>()));
+      this.pdfDocument.Saler.Phone = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strPhone"), this.settings.AppSettings[ESettingKeys.COMPANY_PHONE].ParseTo<string>());
+      this.pdfDocument.Saler.TaxNumber = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strTaxNumber"), this.settings.AppSettings[ESettingKeys.COMPANY_TAXNUMBER].ParseTo<string>());
+      this.pdfDocument.Saler.VATNumber = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strVATNumber"), this.settings.AppSettings[ESettingKeys.COMPANY_VATNUMBER].ParseTo<string>());
+      this.pdfDocument.Saler.BankName = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strBank"), this.settings.AppSettings[ESettingKeys.COMPANY_BANK_NAME].ParseTo<string>());
+      this.pdfDocument.Saler.BIC = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strBankBIC"), this.settings.AppSettings[ESettingKeys.COMPANY_BANK_BIC].ParseTo<string>());
+      this.pdfDocument.Saler.IBAN = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strIBAN"), this.settings.AppSettings[ESettingKeys.COMPANY_IBAN].ParseTo<string>());
       this.pdfDocument.Saler.StoreName = new PDFDocumentRecord(DocumentsHelper.GetDocumentLabel("strObject"), this.settings.AppSettings[ESettingKeys.Company_StoreName].ParseTo<string>());
     }
 

@@ -14,7 +14,9 @@ using BuildingBlocks.Services.Models;
 using BuildingBlocks.Services.Search;
 using BuildingBlocks.Services.Settings;
 using BuildingBlocks.Services.Translation;
+using Infrastructure.Extensions;
 using Infrastructure.Rules.Exchange;
+using Splat;
 using Telbebex.CommonLibrary.Enums;
 using Telbebex.CommonLibrary.Helpers;
 using Telbebex.ExchangeDataService;
@@ -263,10 +265,10 @@ namespace Infrastructure.Services.Exchange
 
             var model = new AuditorModel
             {
-                TaxNumber = Setting(ESettingKeys.StoreTaxNumber),
-                UniqueShopNumber = Setting(ESettingKeys.NAPOnlineShopNumber),
-                ShopType = Enum.TryParse(Setting(ESettingKeys.NAPOnlineShopType), true, out EOnlineShopTypes shopType) ? shopType : default(EOnlineShopTypes),
-                DomainName = Setting(ESettingKeys.NAPInternetCafeName),
+                TaxNumber = Setting(ESettingKeys.COMPANY_TAXNUMBER),
+                UniqueShopNumber = Setting(ESettingKeys.OnlineShopNumber),
+                ShopType = Enum.TryParse(Setting(ESettingKeys.OnlineShopType), true, out EOnlineShopTypes shopType) ? shopType : default(EOnlineShopTypes),
+                DomainName = Setting(ESettingKeys.OnlineShopDomainName),
                 CreationDate = DateTime.Now,
                 Month = Formatted(2, (ulong)dateFrom.Month),
                 Year = Formatted(4, (ulong)dateFrom.Year)
@@ -377,7 +379,15 @@ namespace Infrastructure.Services.Exchange
                 Operations = new List<WarehouseOperation>()
             };
 
-            foreach (IBasePartner partner in exported.Select(o => o.Partner).Where(p => p is not null).GroupBy(p => p.Id).Select(g => g.First()))
+            // The format names a partner for each operation: one without a partner is the shop's own, under the company of the settings.
+            var company = new PartnerRecord
+            {
+                Id = BaseRecordId, Name = Setting(ESettingKeys.COMPANY_NAME), Principal = Setting(ESettingKeys.COMPANY_PRINCIPAL),
+                City = Setting(ESettingKeys.COMPANY_CITY), Address = Setting(ESettingKeys.COMPANY_ADDRESS), Phone = Setting(ESettingKeys.COMPANY_PHONE),
+                Email = Setting(ESettingKeys.COMPANY_EMAIL), TaxNumber = Setting(ESettingKeys.COMPANY_TAXNUMBER), VATNumber = Setting(ESettingKeys.COMPANY_VATNUMBER),
+                BankName = Setting(ESettingKeys.COMPANY_BANK_NAME), BankBIC = Setting(ESettingKeys.COMPANY_BANK_BIC), IBAN = Setting(ESettingKeys.COMPANY_IBAN)
+            };
+            foreach (IBasePartner partner in exported.Select(o => o.Partner ?? company).GroupBy(p => p.Id).Select(g => g.First()))
             {
                 model.Subjects.Partners.Add(new WarehousePartner
                 {
@@ -403,7 +413,7 @@ namespace Infrastructure.Services.Exchange
                     Id = item.Id,
                     Name = item.Name,
                     Code = item.Code ?? string.Empty,
-                    Barcode = item.Barcode,
+                    Barcode = string.IsNullOrEmpty(item.Barcode) ? item.Code : item.Barcode,
                     Measure = item.Measure,
                     PurchasePrice = purchasePrice > 0 ? purchasePrice : lines.Max(l => l.Price),
                     SalePrices = new SalePriceModel { RetailPrice = lines.Max(l => l.Price) },
@@ -419,7 +429,12 @@ namespace Infrastructure.Services.Exchange
                     Acct = (ulong)operation.Acct,
                     DateOpened = operation.Date,
                     OperType = operation.OperType,
-                    PartnerId = operation.Partner?.Id ?? 0,
+                    PartnerId = (operation.Partner ?? company).Id,
+                    RefundData = operation.OperType == EOperTypes.Refund ? new RefundModel
+                    {
+                        Acct = (ulong)(exported.FirstOrDefault(o => o.OperType == EOperTypes.Sale && o.USN == operation.USN)?.Acct ?? 0),
+                        OperType = EOperTypes.Sale
+                    } : null,
                     Note = operation.Note ?? string.Empty,
                     Products = operation.Details.Select(d => new OperationProductModel
                     {
@@ -503,8 +518,8 @@ namespace Infrastructure.Services.Exchange
         }
 
         /// <summary>
-        /// Imports a Warehouse Pro file: items, partners, then the operations as sales; the number of
-        /// sales written, or -1 when the file was refused.
+        /// Imports a Warehouse Pro file: items (their retail prices as a delivery), partners, then the
+        /// operations as sales; the number of sales written, or -1 when the file was refused.
         /// </summary>
         private async Task<int> ImportFromWarehouseProAsync(string filePath)
         {
@@ -535,12 +550,20 @@ namespace Infrastructure.Services.Exchange
 
             IList<IBaseVATGroup> vatGroups = await vATsRepository.GetVATGroupsAsync();
             var items = new Dictionary<int, IBaseItem>();
+            // An item sells at the price of its newest delivery line: the products' retail prices come as a delivery of no quantity.
+            var prices = new OperationRecord { OperType = EOperTypes.Purchase, Date = DateTime.Now, PaymentType = EPaymentTypes.Cash, Note = Localize("strImport") };
             foreach (WarehouseProduct product in data.Subjects?.Products ?? new List<WarehouseProduct>())
             {
                 double vatRate = data.Subjects.VATs?.FirstOrDefault(v => v.Id == product.VATGroupId)?.Rate ?? 0;
                 IBaseVATGroup vatGroup = vatGroups.FirstOrDefault(v => (double)v.Value == vatRate) ?? vatGroups.FirstOrDefault();
                 IEnumerable<IBaseItemCode> codes = product.AdditionalCodes?.Select(c => (IBaseItemCode)new ItemCodeRecord { Code = c.Value, Measure = c.Measure, Multiplier = c.Ratio }).ToList();
                 items[product.Id] = await FindOrAddItemAsync(product.Name, product.Barcode, product.Code, product.Measure, vatGroup, codes);
+                prices.AddLine(items[product.Id], 0m, Math.Round(product.SalePrices.RetailPrice * rate, 2), 0m, EOperationSigns.PositiveOperationSign);
+            }
+
+            if (prices.Details.Count > 0)
+            {
+                await AddOperationAsync(prices);
             }
 
             var partners = new Dictionary<int, IBasePartner>();
@@ -624,7 +647,8 @@ namespace Infrastructure.Services.Exchange
 
         /// <summary>
         /// The item with the barcode (or, without one, the name); a new one (name from the catalogue
-        /// when the file gives only a barcode) when the database doesn't hold it.
+        /// when the file gives only a barcode, the next item code when it gives none) when the database
+        /// doesn't hold it.
         /// </summary>
         private async Task<IBaseItem> FindOrAddItemAsync(string name, string barcode, string code, string measure, IBaseVATGroup vatGroup, IEnumerable<IBaseItemCode> codes)
         {
@@ -651,7 +675,7 @@ namespace Infrastructure.Services.Exchange
             {
                 Name = string.IsNullOrEmpty(name) ? barcode : name,
                 Barcode = barcode ?? string.Empty,
-                Code = code ?? string.Empty,
+                Code = string.IsNullOrEmpty(code) ? (await Locator.Current.GetRequiredService<IItemsCodesRepository>().GetNextItemCodeAsync()).ToString() : code,
                 Measure = string.IsNullOrEmpty(measure) ? DefaultMeasure : measure,
                 Codes = codes ?? Enumerable.Empty<IBaseItemCode>(),
                 Group = await itemsGroupRepository.GetGroupByIdAsync(BaseRecordId),
@@ -666,8 +690,9 @@ namespace Infrastructure.Services.Exchange
         }
 
         /// <summary>
-        /// The partner with the tax number, VAT number, e-mail or name given; a new one when the
-        /// database doesn't hold it (null when the file names none).
+        /// The partner with the tax number, VAT number, e-mail or name given; a new one (name from the
+        /// catalogue when the file gives only a key) when the database doesn't hold it (null when the
+        /// file names none).
         /// </summary>
         private async Task<IBasePartner> FindOrAddPartnerAsync(string name, string taxNumber, string vatNumber, string email, PartnerRecord details = null)
         {
@@ -677,6 +702,11 @@ namespace Infrastructure.Services.Exchange
                 {
                     return found;
                 }
+            }
+
+            if (string.IsNullOrEmpty(name) && searchService is not null)
+            {
+                name = (await searchService.GetPartnerData(string.IsNullOrEmpty(taxNumber) ? vatNumber : taxNumber))?.Name;
             }
 
             if (!string.IsNullOrEmpty(name) && await partnerRepository.GetPartnerByNameAsync(name) is IBasePartner named)

@@ -258,6 +258,22 @@ namespace Infrastructure.Services.Settings
         }
 
         /// <summary>
+        /// Reads the stored settings again, as at the start (a setting the storage doesn't hold is
+        /// emptied), and raises <see cref="LicenseDataChanged"/> for the licence date read.
+        /// </summary>
+        public void ReloadSettings()
+        {
+            foreach (SettingsElement element in AppSettings.Values.Concat(FiscalSettings.Values).Concat(POSTerminalSettings.Values)
+                .Cast<SettingsElement>().Concat(localSettings.Values))
+            {
+                element.Value = string.Empty;
+            }
+
+            Load();
+            LicenseDataChanged?.Invoke();
+        }
+
+        /// <summary>
         /// Remembers a command-line flag of the program (see <see cref="HasAppFlag"/>).
         /// </summary>
         public void AddAppFlag(string flag)
