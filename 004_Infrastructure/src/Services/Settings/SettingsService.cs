@@ -259,7 +259,8 @@ namespace Infrastructure.Services.Settings
 
         /// <summary>
         /// Reads the stored settings again, as at the start (a setting the storage doesn't hold is
-        /// emptied), and raises <see cref="LicenseDataChanged"/> for the licence date read.
+        /// emptied; the translation service takes the language read), and raises
+        /// <see cref="LicenseDataChanged"/> for the licence date read.
         /// </summary>
         public void ReloadSettings()
         {
@@ -270,6 +271,7 @@ namespace Infrastructure.Services.Settings
             }
 
             Load();
+            translationService?.ChangeLanguage(AppLanguage);
             LicenseDataChanged?.Invoke();
         }
 
