@@ -21,6 +21,7 @@ using BuildingBlocks.Services.Models;
 using BuildingBlocks.Services.Payment;
 using BuildingBlocks.Services.Scan;
 using BuildingBlocks.Services.Settings;
+using BuildingBlocks.Services.Translation;
 using Infrastructure.Services.Navigation;
 using Splat;
 using Telbebex.CommonLibrary.Enums;
@@ -74,7 +75,7 @@ namespace AxisUnoUI.Tests
             Control view = Show(typeof(SaleViewModel));
             ((SaleViewModel)view.DataContext).PerformOperationCommand.Execute().Subscribe();
 
-            Assert.True(await Until(() => Messages().Contains("The list of items is empty.")));
+            Assert.True(await Until(() => Messages().Contains(Text("hintEmptyItemsListOrder"))));
         }
 
         [AvaloniaFact]
@@ -98,7 +99,7 @@ namespace AxisUnoUI.Tests
             }
 
             await PayCashAsync("1");
-            Assert.True(await Until(() => Messages().Contains("The money paid is not enough.")));
+            Assert.True(await Until(() => Messages().Contains(Text("msgNotEnoughMoney"))));
             Assert.Equal(before, Sales());
             await PayCashAsync("20");
             Assert.True(await Until(() => Sales() == before + 1));
@@ -160,6 +161,8 @@ namespace AxisUnoUI.Tests
             int row = Grid.GetRow(grid.Children.OfType<AxisTextBlock>().Single(t => t.LocalizeTextKey == label));
             return grid.Children.OfType<T>().Single(c => Grid.GetRow(c) == row && Grid.GetColumn(c) == 1);
         }
+
+        private static string Text(string key) => Locator.Current.GetService<ITranslationService>().LocalizeInterface(key);
 
         private IEnumerable<object> Messages() => dialogs.SelectMany(c => c.Args ?? Array.Empty<object>());
 
