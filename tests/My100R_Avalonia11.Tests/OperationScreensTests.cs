@@ -173,6 +173,31 @@ namespace My100R_Avalonia11.Tests
             }
         }
 
+        [AvaloniaFact]
+        public async Task Touch_screen_opened_from_the_menu_fills_a_page_with_as_many_tiles_as_fit()
+        {
+            var items = Locator.Current.GetRequiredService<IItemRepository>();
+            for (int i = (await items.GetItemsAsync()).Count; i < 3; i++)
+            {
+                await items.AddItemAsync(new DataBase.Entities.Item { Code = "Tile" + i, Name = "Tile" + i, Measure = "pcs.",
+                    Group = new DataBase.Entities.ItemsGroup { Id = 1 }, VATGroup = new DataBase.Entities.VATGroup { Id = 2 } });
+            }
+
+            var view = Locator.Current.GetRequiredService<Infrastructure.Services.Navigation.IAvaloniaNavigationService>()
+                .NavigateTo(typeof(TouchScreenViewModel).FullName);
+            var touch = (TouchScreenViewModel)view.DataContext;
+            new Avalonia.Controls.Window { Content = view, Width = 1360, Height = 768 }.Show();
+            for (int i = 0; i < 100 && touch.ItemsSection.Count < 3; i++)
+            {
+                await Task.Delay(50);
+                Dispatcher.UIThread.RunJobs();
+            }
+
+            // 412 x 570 of tiles area hold 2 x 5 tiles of 150 x 100.
+            Assert.True(touch.ItemsCountPerSection >= 10, $"page of {touch.ItemsCountPerSection}");
+            Assert.True(touch.ItemsSection.Count >= 3, $"{touch.ItemsSection.Count} tiles shown");
+        }
+
         /// <summary>A scanner whose reads the test makes.</summary>
         private sealed class Scanner : BuildingBlocks.Services.Scan.IScanService
         {

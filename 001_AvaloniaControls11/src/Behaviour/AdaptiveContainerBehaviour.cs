@@ -1,24 +1,23 @@
 namespace AvaloniaControls11.Behaviour
 {
     /// <summary>
-    /// Computes the item size at which MaxCountElements items fill the items control in a grid of
-    /// nearly square cells, and hands it out through NewMinWidth and NewMinHeight.
+    /// Works out how many items of at least <see cref="MinCellWidth"/> x <see cref="MinCellHeight"/> fill the items
+    /// control, reports that page size through MaxCountElements, and hands out the item size that fills it through
+    /// NewMinWidth and NewMinHeight.
     /// </summary>
     public class AdaptiveContainerBehaviour : Avalonia.Xaml.Interactivity.Behavior<ItemsControl>
     {
         public static readonly StyledProperty<int> MaxCountElementsProperty =
-            AvaloniaProperty.Register<AdaptiveContainerBehaviour, int>(nameof(MaxCountElements));
+            AvaloniaProperty.Register<AdaptiveContainerBehaviour, int>(nameof(MaxCountElements), defaultBindingMode: BindingMode.TwoWay);
+
+        /// <summary>Smallest item footprint: the touch-screen tiles are 150 x 100 with a margin of 3.</summary>
+        private const double MinCellWidth = 156, MinCellHeight = 106;
 
         public static readonly StyledProperty<double> NewMinWidthProperty =
             AvaloniaProperty.Register<AdaptiveContainerBehaviour, double>(nameof(NewMinWidth), defaultBindingMode: BindingMode.TwoWay);
 
         public static readonly StyledProperty<double> NewMinHeightProperty =
             AvaloniaProperty.Register<AdaptiveContainerBehaviour, double>(nameof(NewMinHeight), defaultBindingMode: BindingMode.TwoWay);
-
-        static AdaptiveContainerBehaviour()
-        {
-            MaxCountElementsProperty.Changed.Subscribe(e => ((AdaptiveContainerBehaviour)e.Sender).UpdateSize());
-        }
 
         public int MaxCountElements
         {
@@ -67,7 +66,7 @@ namespace AvaloniaControls11.Behaviour
 
         private void UpdateSize()
         {
-            if (AssociatedObject == null || MaxCountElements <= 0)
+            if (AssociatedObject == null)
             {
                 return;
             }
@@ -79,9 +78,10 @@ namespace AvaloniaControls11.Behaviour
                 return;
             }
 
-            // Columns follow the aspect ratio: 12 items in 800x600 give 4 columns and 3 rows of 200x200.
-            int columns = Math.Clamp((int)Math.Round(Math.Sqrt(MaxCountElements * width / height)), 1, MaxCountElements);
-            int rows = (int)Math.Ceiling(MaxCountElements / (double)columns);
+            // As many cells as fit: 800x600 gives 5 columns and 5 rows, 25 items of 160x120.
+            int columns = Math.Max(1, (int)(width / MinCellWidth));
+            int rows = Math.Max(1, (int)(height / MinCellHeight));
+            MaxCountElements = columns * rows;
             NewMinWidth = Math.Floor(width / columns);
             NewMinHeight = Math.Floor(height / rows);
         }

@@ -46,7 +46,6 @@ namespace AxisInfrastructure.ViewModels
             this.translationService = translationService;
             this.eventsAggregator = eventsAggregator;
             title = string.Empty;
-            IsCached = true;
             validation = new ValidationRules(this, key => translationService?.LocalizeInterface(key) ?? key);
             validation.ErrorsChanged += (s, e) => ErrorsChanged?.Invoke(this, e);
             CloseViewCommand = ReactiveCommand.Create(CloseView);

@@ -196,9 +196,30 @@ namespace AxisUnoUI.Views
         public IList<int> EditableColumnsIndexes { get; } = new List<int> { 2 };
 
         /// <summary>
-        /// An orders table cell.
+        /// An orders table cell: while it is edited, it takes what the scanner reads, its Enter and its text's search.
         /// </summary>
-        public TextBox OrdersTableCell => ordersTableCell;
+        public TextBox OrdersTableCell
+        {
+            get => ordersTableCell;
+            set
+            {
+                if (ordersTableCell != null)
+                {
+                    scanningService.SendScannedDataEvent -= SetScannedOrdersData;
+                    ordersTableCell.KeyDown -= TextBoxItemName_KeyDown;
+                    textPropertySubsriber?.Dispose();
+                }
+
+                ordersTableCell = value;
+
+                if (ordersTableCell != null)
+                {
+                    scanningService.SendScannedDataEvent += SetScannedOrdersData;
+                    ordersTableCell.KeyDown += TextBoxItemName_KeyDown;
+                    textPropertySubsriber = ordersTableCell.GetObservable(TextBox.TextProperty).Subscribe(SearchItemsByText);
+                }
+            }
+        }
 
         /// <summary>
         /// A search items textbox setter which subscibes events to scanning isn't empty textbox.
@@ -286,13 +307,6 @@ namespace AxisUnoUI.Views
             PART_OrdersTable.ValidLastRowFunc = dataContext => (dataContext is IAxisOrderItem orderItem && orderItem.Item.Id == 0);
             PartnersTableView = new PartnersTable<ESerializationGroups>(dataContext.SerializationPartners);
             ItemsTableView = new ItemsTable<ESerializationGroups>(dataContext.SerializationItems);
-
-            // The box the user is in takes what the scanner reads, through the setters above.
-            PART_OperationPartnerTextBox.GotFocus += (sender, e) => ActiveOperationPartnerTextBox = PART_OperationPartnerTextBox;
-            PART_OperationPartnerTextBox.LostFocus += (sender, e) => ActiveOperationPartnerTextBox = null;
-            TextBoxSearch.GotFocus += (sender, e) => SearchItemTextBox = TextBoxSearch;
-            TextBoxSearch.LostFocus += (sender, e) => SearchItemTextBox = null;
-            PART_OrdersTable.CellEditEnded += OrdersTable_CellEditEnded;
         }
 
         /// <summary>
@@ -587,8 +601,8 @@ namespace AxisUnoUI.Views
         /// <param name="invalidRow">A record invalid row index.</param>
         private void DataContext_InvalidOrderRecord(int invalidColumn, int invalidRow)
         {
-            // A row of -1 means no particular line (e.g. the order is empty): the last row is edited instead.
-            if (invalidRow == -1)
+            // Both indexes at -1 mean no particular cell: the last row is edited instead.
+            if (invalidColumn == -1 && invalidRow == -1)
             {
                 // The selection is replaced by the last item only when the order has more than one
                 // item. With a single item the selection is left as it is.
@@ -721,14 +735,6 @@ namespace AxisUnoUI.Views
             {
                 case TextBox editableTextBlock:
                     editableTextBlock.SelectAll();
-
-                    // An editable cell takes what the scanner reads and searches the items by its text.
-                    if (EditableColumnsIndexes.Contains(e.Column.DisplayIndex))
-                    {
-                        ordersTableCell = editableTextBlock;
-                        scanningService.SendScannedDataEvent += SetScannedOrdersData;
-                        textPropertySubsriber = editableTextBlock.GetObservable(TextBox.TextProperty).Subscribe(SearchItemsByText);
-                    }
                     return;
 
                 case ComboBox comboBox:
@@ -738,20 +744,6 @@ namespace AxisUnoUI.Views
             }
         }
 
-        /// <summary>
-        /// The cell whose editing ended no longer takes scans or searches.
-        /// </summary>
-        /// <param name="sender">Orders table.</param>
-        /// <param name="e">Event data.</param>
-        private void OrdersTable_CellEditEnded(object? sender, DataGridCellEditEndedEventArgs e)
-        {
-            if (ordersTableCell != null)
-            {
-                scanningService.SendScannedDataEvent -= SetScannedOrdersData;
-                textPropertySubsriber?.Dispose();
-                ordersTableCell = null;
-            }
-        }
         
         #endregion
 

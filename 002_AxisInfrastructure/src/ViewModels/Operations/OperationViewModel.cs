@@ -558,7 +558,8 @@ namespace AxisInfrastructure.ViewModels.Operations
             {
                 string key = validation.InvalidProperty.GetType().GetField(validation.InvalidProperty.ToString())?
                     .GetCustomAttributes(typeof(LocalizationKeyAttribute), false).OfType<LocalizationKeyAttribute>().FirstOrDefault()?.Key;
-                InvalidOrderRecord?.Invoke((int)validation.InvalidProperty, validation.InvalidIndex);
+                // An empty order has no particular cell (-1, -1), as the touch screen reports it.
+                InvalidOrderRecord?.Invoke(validation.InvalidProperty == EInvalidPropertyStates.EmptyOrdersList ? -1 : (int)validation.InvalidProperty, validation.InvalidIndex);
                 await dialogBoxService.ShowOkDialogAsync(translationService.LocalizeInterface(key ?? string.Empty),
                     translationService.LocalizeInterface("strAttention"), EDialogBoxIcons.Warning);
                 return;

@@ -10,6 +10,7 @@ using BuildingBlocks.Services.Serialization;
 using BuildingBlocks.Services.Settings;
 using BuildingBlocks.Services.Translation;
 using BuildingBlocks.Services.Validation;
+using Infrastructure.Extensions;
 using Infrastructure.Services.Document;
 using Telbebex.CommonLibrary.Enums;
 using DocVersions = BuildingBlocks.Enums.EDocumentVersionsPrinting;
@@ -51,11 +52,17 @@ namespace AxisInfrastructure.ViewModels.PrintForms
             documentService.CustomerData = paymentObject.Customer;
             documentService.DocumentDescription = new DocumentDescriptionModel(DocumentType, paymentObject.Acct.ToString(settingsService.AcctFormat),
                 DateTime.Now, EDocumentAuthenticities.Original, translationService.LocalizeDocument(TitleKey), paymentObject.USN ?? string.Empty,
-                paymentObject.FiscalResult?.ReceiptDate ?? DateTime.Now, paymentObject.PaymentType, string.Empty, DateTime.Now, string.Empty,
+                paymentObject.FiscalResult?.ReceiptDate ?? DateTime.Now, PaymentType, string.Empty, DateTime.Now, string.Empty,
                 string.Empty, string.Empty, paymentObject.Customer?.Principal ?? string.Empty, string.Empty, sum, settingsService);
             FillLines();
             return Layout(version);
         }
+
+        /// <summary>
+        /// Gets the payment printed on the document: one the documents have no text for (a delivery's or a
+        /// stock-taking's) is printed as <see cref="EPaymentTypes.OTHER"/>, which leaves the row empty.
+        /// </summary>
+        private EPaymentTypes PaymentType => string.IsNullOrEmpty(paymentObject.PaymentType.GetDictionaryKey()) ? EPaymentTypes.OTHER : paymentObject.PaymentType;
 
         /// <summary>Fills the lines (and VAT records) of the document.</summary>
         protected virtual void FillLines()
