@@ -79,10 +79,10 @@ namespace AxisInfrastructure.Tests
             env.Translation, Fake<BuildingBlocks.Services.Search.ISearchService>.Create((m, a) => m.Name == "GetItemData"
                 ? Task.FromResult<BuildingBlocks.Services.Models.IItem>(null) : Task.FromResult<BuildingBlocks.Services.Models.IPartner>(null)), env.Events);
 
-        /// <summary>A screen's view model with the arguments the bootstrapper gives it (sale and refund also take the payment service).</summary>
-        private T Screen<T>(EGroups key)
+        /// <summary>A screen's view model with the arguments the bootstrapper gives it (sale and refund also take the payment service), or another document service.</summary>
+        private T Screen<T>(EGroups key, BuildingBlocks.Services.Document.IDocumentService documentService = null)
         {
-            object[] a = { env.Configuration, documents, null, Models, Dialogs, env.Settings, env.Logger, env.Validation, env.Translation, env.Events,
+            object[] a = { env.Configuration, documentService ?? documents, null, Models, Dialogs, env.Settings, env.Logger, env.Validation, env.Translation, env.Events,
                 Fake<IPrintService>.Create((m, a) => null), null, EGroups.Print, env.Serialization, env.Serialization, env.Serialization, env.Serialization,
                 key, EGroups.Items, EGroups.Partners, env.Operations, env.Stores, new PaymentTypesRepository(env.Options), env.Items,
                 new ItemsCodesRepository(env.Options), new ItemsGroupRepository(env.Options), new VATsRepository(env.Options),
@@ -150,7 +150,12 @@ namespace AxisInfrastructure.Tests
         {
             await DevicesReadyAsync();
             int milk = await env.AddItemWithStockAsync("Milk", MilkBarcode, 10, 1);
-            var inventory = Screen<StockTakingViewModel<EGroups, object>>(EGroups.Items);
+            decimal documentSum = 0M;
+            var inventory = Screen<StockTakingViewModel<EGroups, object>>(EGroups.Items, Fake<BuildingBlocks.Services.Document.IDocumentService>.Create((m, a) =>
+            {
+                documentSum = a.FirstOrDefault() is DocumentDescriptionModel description ? description.DocumentSum : documentSum;
+                return m.Invoke(documents, a);
+            }));
             inventory.Order.AddDefaultItem();
             await WaitForItemAsync(inventory, milk);
 
@@ -167,6 +172,8 @@ namespace AxisInfrastructure.Tests
             Assert.Equal(8M, env.Operations.GetStockRecords(milk).Sum(s => s.Qty));
             Assert.Equal(EOperTypes.StockTaking, Assert.Single(await env.Operations.GetOperationsAsync(DateTime.Today, DateTime.Today.AddDays(1), 0, 0)).OperType);
             Assert.True((bool)((dynamic)inventory.PrintView.DataContext).IsGenerated);
+            // The protocol's sum in words is its total: the value of the difference (2 missing at 1.00).
+            Assert.Equal(-2M, documentSum);
         }
 
         /// <summary>Sells <paramref name="qty"/> milk at 2.50 through the sale screen; returns the stored sale.</summary>

@@ -134,14 +134,15 @@ namespace Infrastructure.Tests
         }
 
         [Fact]
-        public async Task WarehouseProExportTakesACustomerlessSaleOfTheCommonItemAndItsRefund()
+        public async Task WarehouseProExportTakesASaleOfTheCommonItemToTheDefaultPartnerAndItsCustomerlessRefund()
         {
             using var db = new TempDatabase();
             var operations = new OperationHeaderRepository(db.Options);
             foreach ((EOperTypes type, long acct) in new[] { (EOperTypes.Sale, 1L), (EOperTypes.Refund, 2L) })
             {
+                // The sale screens give a sale without a chosen customer the default partner (the base record, no tax data).
                 var operation = new OperationHeader { OperType = type, Acct = acct, Date = new DateTime(2024, 3, 1, 10, 0, 0), PaymentType = EPaymentTypes.Cash,
-                    USN = "ST000001-0001-0000001", ReceiptNumber = acct, FiscalDeviceSerialNumber = "ST000001" };
+                    USN = "ST000001-0001-0000001", ReceiptNumber = acct, FiscalDeviceSerialNumber = "ST000001", Partner = type == EOperTypes.Sale ? new Partner { Id = 1 } : null };
                 operation.Details.Add(new OperationDetails { Item = new Item { Id = 1 }, Qty = 1m, Price = 3.5m, Amount = 3.5m });
                 await operations.AddOperationAsync(operation);
             }

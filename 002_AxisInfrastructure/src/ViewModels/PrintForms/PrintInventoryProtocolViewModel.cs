@@ -41,6 +41,9 @@ namespace AxisInfrastructure.ViewModels.PrintForms
 
         protected override string TitleKey => "strStockTakingProtocol";
 
+        /// <summary>Gets the protocol's total: the value of the differences, as its Amount column sums them.</summary>
+        protected override decimal DocumentSum => printItems.Sum(item => (item.Qty - item.BalanceQty) * item.BalancePrice);
+
         protected override void FillLines()
         {
             TableModel table = new();

@@ -40,20 +40,17 @@ namespace AxisInfrastructure.ViewModels.PrintForms
         /// <summary>Gets the localization key of the document's title.</summary>
         protected abstract string TitleKey { get; }
 
+        /// <summary>Gets the sum of the document, printed in words: the sum of the operation's lines.</summary>
+        protected virtual decimal DocumentSum => paymentObject.OrderList.Sum(line => line.Amount);
+
         /// <inheritdoc/>
         protected override bool Generate(DocVersions version)
         {
-            decimal sum = 0M;
-            foreach (IBaseOperationDetails line in paymentObject.OrderList)
-            {
-                sum += line.Amount;
-            }
-
             documentService.CustomerData = paymentObject.Customer;
             documentService.DocumentDescription = new DocumentDescriptionModel(DocumentType, paymentObject.Acct.ToString(settingsService.AcctFormat),
                 DateTime.Now, EDocumentAuthenticities.Original, translationService.LocalizeDocument(TitleKey), paymentObject.USN ?? string.Empty,
                 paymentObject.FiscalResult?.ReceiptDate ?? DateTime.Now, PaymentType, string.Empty, DateTime.Now, string.Empty,
-                string.Empty, string.Empty, paymentObject.Customer?.Principal ?? string.Empty, string.Empty, sum, settingsService);
+                string.Empty, string.Empty, paymentObject.Customer?.Principal ?? string.Empty, string.Empty, DocumentSum, settingsService);
             FillLines();
             return Layout(version);
         }

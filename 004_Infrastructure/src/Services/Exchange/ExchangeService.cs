@@ -379,7 +379,8 @@ namespace Infrastructure.Services.Exchange
                 Operations = new List<WarehouseOperation>()
             };
 
-            // The format names a partner for each operation: one without a partner is the shop's own, under the company of the settings.
+            // The format names a partner for each operation: one without a partner, or with the default one (the base record), is the
+            // shop's own, under the company of the settings.
             var company = new PartnerRecord
             {
                 Id = BaseRecordId, Name = Setting(ESettingKeys.COMPANY_NAME), Principal = Setting(ESettingKeys.COMPANY_PRINCIPAL),
@@ -387,7 +388,7 @@ namespace Infrastructure.Services.Exchange
                 Email = Setting(ESettingKeys.COMPANY_EMAIL), TaxNumber = Setting(ESettingKeys.COMPANY_TAXNUMBER), VATNumber = Setting(ESettingKeys.COMPANY_VATNUMBER),
                 BankName = Setting(ESettingKeys.COMPANY_BANK_NAME), BankBIC = Setting(ESettingKeys.COMPANY_BANK_BIC), IBAN = Setting(ESettingKeys.COMPANY_IBAN)
             };
-            foreach (IBasePartner partner in exported.Select(o => o.Partner ?? company).GroupBy(p => p.Id).Select(g => g.First()))
+            foreach (IBasePartner partner in exported.Select(o => o.Partner is null || o.Partner.Id == BaseRecordId ? company : o.Partner).GroupBy(p => p.Id).Select(g => g.First()))
             {
                 model.Subjects.Partners.Add(new WarehousePartner
                 {
