@@ -243,6 +243,7 @@ namespace AxisInfrastructure.Tests
             Assert.Equal(("25", "7", 25UL), (reopened.USN, reopened.OperatorCode, restarted.UniqueSaleNumber));
             Assert.Equal(("RS0001", "shop.example"), (reopened.Company.OnlineShopNumber, reopened.Company.OnlineShopDomainName));
             Assert.Equal(EOnlineShopTypes.OwnShop, reopened.Company.ShopType.Value);
+            Assert.Contains(reopened.Company.ShopType, reopened.OnlineShopTypes); // the page's list shows it chosen
         }
 
         [AvaloniaFact]

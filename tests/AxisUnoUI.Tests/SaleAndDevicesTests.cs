@@ -79,15 +79,23 @@ namespace AxisUnoUI.Tests
         }
 
         [AvaloniaFact]
-        public async Task Cash_typed_in_the_amount_box_pays_the_sale_once_it_is_enough()
+        public async Task A_price_typed_into_the_cell_is_paid_in_cash_once_the_amount_is_enough()
         {
             Control view = Show(typeof(SaleViewModel));
             var sale = (SaleViewModel)view.DataContext;
             var operations = Locator.Current.GetService<IOperationHeaderRepository>();
-            int Sales() => operations.GetOperationsAsync(DateTime.Today, DateTime.Today.AddDays(1), 0, 0).Result.Count(o => o.OperType == EOperTypes.Sale);
-            await StoredItemAsync("Cash item", "4006381333931", 2.50M);
-            await sale.SearchItems("4006381333931");
-            int before = Sales();
+            IEnumerable<IBaseOperationHeader> Sales() => operations.GetOperationsAsync(DateTime.Today, DateTime.Today.AddDays(1), 0, 0).Result.Where(o => o.OperType == EOperTypes.Sale);
+            await StoredItemAsync("Unpriced item", "4000000000006", 0M);
+            await sale.SearchItems("4000000000006");
+            int before = Sales().Count();
+
+            // The price cell is edited as the user types into it.
+            var orders = view.GetVisualDescendants().OfType<AxisDataGrid>().Single(g => g.Name == "PART_OrdersTable");
+            orders.CellBeginEdit(orders.Columns.IndexOf(orders.Columns.OfType<DataGridTextColumn>().Single(c => ((Avalonia.Data.Binding)c.Binding).Path == "Price")), 0);
+            Assert.True(await Until(() => orders.GetVisualDescendants().OfType<TextBox>().Any()));
+            orders.GetVisualDescendants().OfType<TextBox>().Single().Text = "2.50";
+            orders.CommitEdit();
+            Assert.Equal(2.50M, sale.Order.Items.First().Price);
 
             async Task PayCashAsync(string amount)
             {
@@ -100,9 +108,10 @@ namespace AxisUnoUI.Tests
 
             await PayCashAsync("1");
             Assert.True(await Until(() => Messages().Contains(Text("msgNotEnoughMoney"))));
-            Assert.Equal(before, Sales());
+            Assert.Equal(before, Sales().Count());
             await PayCashAsync("20");
-            Assert.True(await Until(() => Sales() == before + 1));
+            Assert.True(await Until(() => Sales().Count() == before + 1));
+            Assert.Equal(2.50M, Sales().OrderBy(o => o.Acct).Last().Amount);
         }
 
         [AvaloniaFact]

@@ -23,6 +23,11 @@ namespace Infrastructure.Tests
             {
                 DocumentType = EDocumentTypes.Invoice, DocumentNumber = "0000000001", DocumentDate = new DateTime(2024, 3, 2), RecipientName = "Client"
             }, 2);
+            await ExchangeServiceTests.AddOperation(db, 5, new DateTime(2024, 5, 2, 9, 0, 0), EOperTypes.Sale, EPaymentTypes.Cash, (1, 3m, 5.85m));
+            await new DocumentsRepository(db.Options).AddDocumentAsync(new Document
+            {
+                DocumentType = EDocumentTypes.Invoice, DocumentNumber = "0000000002", DocumentDate = new DateTime(2024, 5, 2), RecipientName = "Client"
+            }, 5);
             return new BulgarianReportsService(new OperationHeaderRepository(db.Options), new DocumentsRepository(db.Options), new ItemRepository(db.Options),
                 new PartnerRepository(db.Options), new PaymentTypesRepository(db.Options), Doubles.Settings(), Enum.GetValues<EBulgarianReports>().ToList());
         }
@@ -62,6 +67,21 @@ namespace Infrastructure.Tests
 
             var (invoices, _) = await Generate(service, EBulgarianReports.InvoiceReport, march, endOfMarch);
             Assert.Equal(22.90m, invoices.Single().Total);
+        }
+
+        [Fact]
+        public async Task NetAndVATAddUpToTheTotalWhereTheVATRoundsUp()
+        {
+            using var db = new TempDatabase();
+            BulgarianReportsService service = await CreateWithOperations(db);
+
+            // 17.55 at 20 % holds 2.925 VAT: 2.93, so the net is 14.62.
+            foreach (EBulgarianReports report in new[] { EBulgarianReports.SalesReport, EBulgarianReports.GeneralSalesReport, EBulgarianReports.InvoiceReport })
+            {
+                var (rows, summary) = await Generate(service, report, new DateTime(2024, 5, 1), new DateTime(2024, 5, 31));
+                Assert.Equal((14.62m, 2.93m, 17.55m), (rows.Single().Net.Value, rows.Single().VAT.Value, rows.Single().Total.Value));
+                Assert.Equal(summary.Total, summary.Net + summary.VAT);
+            }
         }
 
         [Fact]

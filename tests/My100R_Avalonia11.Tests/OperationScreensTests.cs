@@ -174,6 +174,25 @@ namespace My100R_Avalonia11.Tests
         }
 
         [AvaloniaFact]
+        public void Sale_payment_panel_shows_the_change_of_the_sum_typed()
+        {
+            var view = Locator.Current.GetRequiredService<Infrastructure.Services.Navigation.IAvaloniaNavigationService>()
+                .NavigateTo(typeof(ViewModels.Operations.SaleViewModel).FullName);
+            var sale = (ViewModels.Operations.SaleViewModel)view.DataContext;
+            new Avalonia.Controls.Window { Content = view }.Show();
+            sale.IsPaymentPanelVisible = true;
+            Control Beside(string label) => Avalonia.VisualTree.VisualExtensions.GetVisualDescendants(view).OfType<StackPanel>()
+                .Single(p => p.Children.OfType<AvaloniaControls11.Controls.Extensions.AxisTextBlock>().Any(t => t.LocalizeTextKey == label)).Children[1];
+
+            ((TextBox)Beside("strAmountToPay")).Text = "50";
+            Dispatcher.UIThread.RunJobs();
+            var change = (TextBlock)Beside("strChange");
+            Assert.True(change.IsEffectivelyVisible);
+            Assert.Equal(sale.Change, change.Text);
+            Assert.Equal(50M - sale.Order.TotalAmount, decimal.Parse(change.Text, System.Globalization.CultureInfo.CurrentCulture));
+        }
+
+        [AvaloniaFact]
         public async Task Touch_screen_opened_from_the_menu_fills_a_page_with_as_many_tiles_as_fit()
         {
             var items = Locator.Current.GetRequiredService<IItemRepository>();

@@ -31,5 +31,10 @@ namespace Infrastructure.Models.BaseModels
         public object Value { get; set; }
 
         public override string ToString() => Key;
+
+        /// <summary>Two items standing for the same value are one choice (a stored choice is built anew).</summary>
+        public override bool Equals(object obj) => obj is KeyValueModel other && Equals(Value, other.Value);
+
+        public override int GetHashCode() => Value?.GetHashCode() ?? 0;
     }
 }

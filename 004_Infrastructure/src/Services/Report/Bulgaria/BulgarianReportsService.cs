@@ -128,7 +128,7 @@ namespace Infrastructure.Services.Report.Bulgaria
                             Name = g.First().Item?.Name,
                             Measure = g.First().Item?.Measure,
                             Qty = g.Sum(d => d.Qty),
-                            Net = Round(g.Sum(d => LineAmount(d) - LineVAT(d))),
+                            Net = Round(g.Sum(LineAmount)) - Round(g.Sum(LineVAT)),
                             VAT = Round(g.Sum(LineVAT)),
                             Total = Round(g.Sum(LineAmount))
                         }).OrderBy(r => r.Name).ToList();
@@ -155,7 +155,7 @@ namespace Infrastructure.Services.Report.Bulgaria
                         {
                             Period = g.Key.ToString(DateFormat, CultureInfo.InvariantCulture),
                             Count = g.Count(),
-                            Net = Round(g.Sum(o => Gross(o) - VAT(o))),
+                            Net = Round(g.Sum(Gross)) - Round(g.Sum(VAT)),
                             VAT = Round(g.Sum(VAT)),
                             Total = Round(g.Sum(Gross))
                         }).ToList();
@@ -272,7 +272,7 @@ namespace Infrastructure.Services.Report.Bulgaria
                     Date = document.DocumentDate,
                     PartnerName = string.IsNullOrEmpty(source.Partner?.Name) ? document.RecipientName : source.Partner.Name,
                     PartnerTaxNumber = source.Partner?.TaxNumber,
-                    Net = Round(Gross(source) - VAT(source)),
+                    Net = Round(Gross(source)) - Round(VAT(source)),
                     VAT = Round(VAT(source)),
                     Total = Round(Gross(source))
                 });
