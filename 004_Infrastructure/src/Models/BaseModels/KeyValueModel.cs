@@ -1,3 +1,4 @@
+using System;
 using BuildingBlocks.Services.Models;
 
 namespace Infrastructure.Models.BaseModels
@@ -32,9 +33,10 @@ namespace Infrastructure.Models.BaseModels
 
         public override string ToString() => Key;
 
-        /// <summary>Two items standing for the same value are one choice (a stored choice is built anew).</summary>
-        public override bool Equals(object obj) => obj is KeyValueModel other && Equals(Value, other.Value);
+        /// <summary>Two items with the same key and value are one choice (a stored choice is built anew); models of one
+        /// printer type differ by name.</summary>
+        public override bool Equals(object obj) => obj is KeyValueModel other && Key == other.Key && Equals(Value, other.Value);
 
-        public override int GetHashCode() => Value?.GetHashCode() ?? 0;
+        public override int GetHashCode() => HashCode.Combine(Key, Value);
     }
 }
