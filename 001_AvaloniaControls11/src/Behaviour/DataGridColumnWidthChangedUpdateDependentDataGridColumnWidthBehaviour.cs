@@ -46,6 +46,7 @@ public class DataGridColumnWidthChangedUpdateDependentDataGridColumnWidthBehavio
 		if (base.AssociatedObject != null && MainDataGrid != null)
 		{
 			MainDataGrid.Columns.CollectionChanged += MainDataGridColumns_CollectionChanged;
+			AddExistingColumns(MainDataGrid);
 		}
 		base.OnAttached();
 	}
@@ -72,6 +73,18 @@ public class DataGridColumnWidthChangedUpdateDependentDataGridColumnWidthBehavio
 			// collection.
 			MainDataGrid.Columns.CollectionChanged -= MainDataGridColumns_CollectionChanged;
 			MainDataGrid.Columns.CollectionChanged += MainDataGridColumns_CollectionChanged;
+			AddExistingColumns(MainDataGrid);
+		}
+	}
+
+	private void AddExistingColumns(DataGrid mainDataGrid)
+	{
+		foreach (DataGridColumn column in mainDataGrid.Columns)
+		{
+			if (!_columns.Contains(column))
+			{
+				AddColumn(column);
+			}
 		}
 	}
 
