@@ -38,7 +38,7 @@ namespace AvaloniaControls11.Behaviour
         {
             // Comparison uses ControlKey's Equals, so boxed values such as two equal ints count as
             // a match.
-            if (AssociatedObject != null && ControlKey.Equals(ActiveKey))
+            if (AssociatedObject != null && ControlKey != null && ControlKey.Equals(ActiveKey))
                 AssociatedObject.Focus();
         }
     }
