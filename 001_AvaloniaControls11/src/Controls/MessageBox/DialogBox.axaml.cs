@@ -121,7 +121,15 @@ namespace AvaloniaControls11.Controls.MessageBox
                     parent.Position.Y + (int)(parent.Height - MinHeight) / 2);
             }
 
-            ShowDialog(parent);
+            if (parent != null)
+            {
+                ShowDialog(parent);
+            }
+            else
+            {
+                Show();
+            }
+
             return await taskSource.Task;
         }
 
