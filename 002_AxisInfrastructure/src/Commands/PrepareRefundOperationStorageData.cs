@@ -80,7 +80,7 @@ namespace AxisInfrastructure.Commands
                             axisItem.BalancePrice,
                             balancePrice,
                             axisItem.BalanceVAT,
-                            axisItem.VAT,
+                            balanceVAT,
                             item.Discount,
                             item.Amount,
                             item.Note,
