@@ -110,7 +110,7 @@ namespace AxisInfrastructure.Commands
                     case EDialogBoxResults.Retry:
                         break;
                     case EDialogBoxResults.Ignore:
-                        break;
+                        goto case EDialogBoxResults.OK;
                     // Logs the records still unsaved, then continues the chain as on success.
                     case EDialogBoxResults.OK:
                         loggerService.RegisterError(EApplicationLogEvents.Debug, $"Writing data to database is ignored by user!");
