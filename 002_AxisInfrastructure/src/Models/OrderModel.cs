@@ -201,7 +201,7 @@ namespace AxisInfrastructure.Models
                 this.RaisePropertyChanged("Items");
                 this.CollectionChanged?.Invoke(
                     this,
-                    new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, this.Items));
+                    new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, itemToAdd));
                 return true;
             }
             else
@@ -234,7 +234,7 @@ namespace AxisInfrastructure.Models
             this.RaisePropertyChanged("Items");
             this.CollectionChanged?.Invoke(
                     this,
-                    new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, this.Items));
+                    new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, itemToAdd));
         }
 
         /// <inheritdoc/>
@@ -266,7 +266,7 @@ namespace AxisInfrastructure.Models
             this.RaisePropertyChanged("Items");
             this.CollectionChanged?.Invoke(
                     this,
-                    new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, this.Items));
+                    new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item));
         }
 
         /// <inheritdoc/>
@@ -287,7 +287,7 @@ namespace AxisInfrastructure.Models
             this.RaisePropertyChanged("Items");
             this.CollectionChanged?.Invoke(
                     this,
-                    new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset, this.Items));
+                    new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         /// <summary>
@@ -547,7 +547,7 @@ namespace AxisInfrastructure.Models
             // removed.
             this.CollectionChanged?.Invoke(
                     this,
-                    new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset, this.Items));
+                    new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
 
             this.RaisePropertyChanged("TotalAmount");
         }
