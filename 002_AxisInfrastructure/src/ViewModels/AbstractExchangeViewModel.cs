@@ -265,9 +265,16 @@ public abstract class AbstractExchangeViewModel : ViewModelBase
                                 {
                                     SetExchangeDataStatus(translationService.LocalizeInterface("msgWritingDataToFile"));
 
-                                    File.WriteAllText(filePath, exportedData);
+                                    try
+                                    {
+                                        File.WriteAllText(filePath, exportedData);
 
-                                    SetExchangeDataStatus(translationService.LocalizeInterface("msgExportIsFinished"));
+                                        SetExchangeDataStatus(translationService.LocalizeInterface("msgExportIsFinished"));
+                                    }
+                                    catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                                    {
+                                        SetExchangeDataStatus(ex.Message);
+                                    }
                                 }
                                 else
                                 {
@@ -356,11 +363,20 @@ public abstract class AbstractExchangeViewModel : ViewModelBase
             {
                 IsImportTypeSelected.OnNext(false);
 
-                var scheme = await exchangeService.GetSchemeAsync(exchange);
+                try
+                {
+                    var scheme = await exchangeService.GetSchemeAsync(exchange);
 
-                File.WriteAllText(filePath, scheme);
-
-                IsImportTypeSelected.OnNext(true);
+                    File.WriteAllText(filePath, scheme);
+                }
+                catch (Exception ex)
+                {
+                    SetExchangeDataStatus(ex.Message);
+                }
+                finally
+                {
+                    IsImportTypeSelected.OnNext(true);
+                }
             }
         }
     }
