@@ -307,8 +307,18 @@ public class RefundViewModel<SG, ScT> : OperationViewModel<SG, ScT> where SG : E
 	private async void StartRefundOperation()
 	{
 		// long.Parse throws on non-numeric text; because the method is async void, that exception
-		// is not observed by the command.
-		IBaseOperationHeader baseOperationHeader = await operationHeaderRepository.GetRefundData(USN, long.Parse(ReceiptNumber), ReceiptDate);
+		// is caught and logged here instead of reaching the command.
+		long receiptNumberValue;
+		try
+		{
+			receiptNumberValue = long.Parse(ReceiptNumber);
+		}
+		catch (Exception exception)
+		{
+			loggerService.RegisterError(this, exception, "StartRefundOperation");
+			return;
+		}
+		IBaseOperationHeader baseOperationHeader = await operationHeaderRepository.GetRefundData(USN, receiptNumberValue, ReceiptDate);
 		// When no original document is found, the order is left as it is and the panel still
 		// closes, so the user can enter the items by hand.
 		if (baseOperationHeader != null)
