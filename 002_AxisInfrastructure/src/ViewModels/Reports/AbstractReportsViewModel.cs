@@ -400,37 +400,48 @@ namespace AxisInfrastructure.ViewModels.Reports
         {
             if (SelectedReport != null)
             {
-                // The busy state is switched off only after the awaited call returns normally.
-                // This is an async void method, so an exception from the service propagates with
-                // no caller to handle it.
+                // The busy state is switched off however the awaited call ends. This is an async
+                // void method, so an exception from the service is handled here like a failed run.
                 eventsAggregator.InvokeCallBacks(new IsBusyStateChangedEventArgs(true));
 
-                // The account bounds are cast from long to ulong, so a negative value wraps around
-                // to a very large number.
-                if (await reportsService.GenerateReportDataAsync(SelectedReport.ReportKey, (ulong)AcctFilter.AcctFromToLong(), (ulong)AcctFilter.AcctToToLong(), DateFilter.DateFrom, DateFilter.DateTo))
+                try
                 {
-                    Source = reportsService.Source;
-                    SummaryRowSource = reportsService.SummaryRowSource;
-                    ColumnsData = reportsService.ColumnsData;
+                    // The account bounds are cast from long to ulong, so a negative value wraps around
+                    // to a very large number.
+                    if (await reportsService.GenerateReportDataAsync(SelectedReport.ReportKey, (ulong)AcctFilter.AcctFromToLong(), (ulong)AcctFilter.AcctToToLong(), DateFilter.DateFrom, DateFilter.DateTo))
+                    {
+                        Source = reportsService.Source;
+                        SummaryRowSource = reportsService.SummaryRowSource;
+                        ColumnsData = reportsService.ColumnsData;
+                    }
+                    else if (reportsService.ColumnsData.Count > 0)
+                    {
+                        ColumnsData = reportsService.ColumnsData;
+                        // A one-element placeholder source is used when generation fails but columns
+                        // are known, so the column headers still show. Printing stays disabled through
+                        // the subject set next.
+                        Source = new string[1];
+                        SummaryRowSource = reportsService.SummaryRowSource;
+                        IsReportDataAvailable.OnNext(false);
+                    }
+                    else
+                    {
+                        Source = null;
+                        SummaryRowSource = null;
+                        ColumnsData.Clear();
+                    }
                 }
-                else if (reportsService.ColumnsData.Count > 0)
+                catch (Exception ex)
                 {
-                    ColumnsData = reportsService.ColumnsData;
-                    // A one-element placeholder source is used when generation fails but columns
-                    // are known, so the column headers still show. Printing stays disabled through
-                    // the subject set next.
-                    Source = new string[1];
-                    SummaryRowSource = reportsService.SummaryRowSource;
-                    IsReportDataAvailable.OnNext(false);
-                }
-                else
-                {
+                    loggerService.RegisterError(this, ex, nameof(GenerateReport));
                     Source = null;
                     SummaryRowSource = null;
                     ColumnsData.Clear();
                 }
-
-                eventsAggregator.InvokeCallBacks(new IsBusyStateChangedEventArgs(false));
+                finally
+                {
+                    eventsAggregator.InvokeCallBacks(new IsBusyStateChangedEventArgs(false));
+                }
             }
         }
 
