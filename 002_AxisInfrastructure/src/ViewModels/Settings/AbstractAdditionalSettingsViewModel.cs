@@ -555,23 +555,33 @@ namespace AxisInfrastructure.ViewModels.Settings
         private async void ExportLogFile()
         {
             IsExportLogFileCommandAvailable.OnNext(false);
-            string specifiedFile = await dialogBoxService.ShowSaveFileDialogAsync(textFilter);
-            if (!string.IsNullOrEmpty(specifiedFile))
+            try
             {
-                if (File.Exists(configurationService.LogFilePath))
+                string specifiedFile = await dialogBoxService.ShowSaveFileDialogAsync(textFilter);
+                if (!string.IsNullOrEmpty(specifiedFile))
                 {
-                    // An existing file at the chosen path is overwritten.
-                    File.Copy(configurationService.LogFilePath, specifiedFile, true);
-                }
-                else
-                {
-                    File.Create(specifiedFile).Dispose();
-                }
+                    if (File.Exists(configurationService.LogFilePath))
+                    {
+                        // An existing file at the chosen path is overwritten.
+                        File.Copy(configurationService.LogFilePath, specifiedFile, true);
+                    }
+                    else
+                    {
+                        File.Create(specifiedFile).Dispose();
+                    }
 
-                Status = translationService.LocalizeInterface("msgExportDataIsSuccess");
+                    Status = translationService.LocalizeInterface("msgExportDataIsSuccess");
+                }
             }
-
-            IsExportLogFileCommandAvailable.OnNext(true);
+            catch (Exception ex)
+            {
+                loggerService.RegisterError(this, ex, nameof(AbstractAdditionalSettingsViewModel));
+                Status = ex.Message;
+            }
+            finally
+            {
+                IsExportLogFileCommandAvailable.OnNext(true);
+            }
         }
     }
 }
