@@ -264,8 +264,7 @@ public abstract class AbstractDeviceSettingsViewModel : ViewModelBase
     }
 
     /// <summary>
-    /// async void: an exception from a section's SaveAsync escapes without clearing the busy state
-    /// or re-enabling Save.
+    /// async void: an exception from a section's SaveAsync is reported as that section's failure.
     /// </summary>
     private async void Save()
     {
@@ -279,7 +278,14 @@ public abstract class AbstractDeviceSettingsViewModel : ViewModelBase
         {
             // Each section reports its own validity; result keeps only the last one, which is the
             // first failure if any.
-            result = await section.Section.SaveAsync();
+            try
+            {
+                result = await section.Section.SaveAsync();
+            }
+            catch (Exception ex)
+            {
+                result = new SettingsSectionDescription(false, this.GetType(), ex.Message);
+            }
 
             // Raised for every section that was attempted, including the one that failed, before
             // the loop checks validity.
