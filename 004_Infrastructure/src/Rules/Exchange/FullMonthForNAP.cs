@@ -10,8 +10,7 @@ using System.Threading.Tasks;
 namespace Infrastructure.Rules.Exchange
 {
     /// <summary>
-    /// For NAP, rejects a period whose starting month number is greater than its ending month
-    /// number.
+    /// For NAP, rejects a period that is not exactly one full calendar month.
     /// </summary>
     public class FullMonthForNAP : AbstractStage
     {
@@ -33,9 +32,10 @@ namespace Infrastructure.Rules.Exchange
 
         public override async Task<object> Invoke(object request)
         {
-            // Only month numbers are compared, not days or years. 15 March to 10 February gives 3
-            // - 2 = 1 and fails, and any range inside one month gives 0 and passes.
-            if (this.app == EExchanges.NAP && (from.Month - to.Month) > 0)
+            // The period must start on the first day and end on the last day of the same month
+            // of the same year.
+            if (this.app == EExchanges.NAP && !(from.Year == to.Year && from.Month == to.Month
+                && from.Day == 1 && to.Day == DateTime.DaysInMonth(to.Year, to.Month)))
             {
                 this.eventsAggregator?.InvokeCallBacks(new InvalidExportDataEventArgs(
                     translationService.LocalizeInterface("msgSelectOneFullMonth")));
