@@ -88,7 +88,8 @@ namespace Telbebex.DeviceService
         {
             string receivedData = string.Empty;
 
-            if (serialPort.IsOpen)
+            SerialPort port = serialPort;
+            if (port != null && port.IsOpen)
             {
                 // The lock is static, so reads are serialized across every instance of this class.
                 lock (locker)
