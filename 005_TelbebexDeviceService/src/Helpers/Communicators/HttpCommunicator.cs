@@ -78,6 +78,20 @@ namespace Telbebex.DeviceService.Helpers.Communicators
         case RequestMethodEnum.GET:
           webRequest = ( HttpWebRequest ) WebRequest.Create( "http://" + this.ipAddress + ":" + this.portName + Route );
           webRequest.Method = requestMethod.ToString();
+          if ( Headers != null )
+          {
+            foreach ( KeyValuePair<HttpRequestHeader, string> item in Headers )
+            {
+              if ( item.Key == HttpRequestHeader.ContentType )
+                webRequest.ContentType = item.Value;
+              else if ( item.Key == HttpRequestHeader.Accept )
+                webRequest.Accept = item.Value;
+              else
+                webRequest.Headers.Add( item.Key, item.Value );
+            }
+          }
+          if ( CustomHeaders != null )
+            CustomHeaders.ForEach( item => webRequest.Headers.Add( item ) );
           break;
         default:
           break;
@@ -132,6 +146,7 @@ namespace Telbebex.DeviceService.Helpers.Communicators
 
         // Every other web failure, including non-404 status codes, is rethrown with only the
         // message.
+        ex.Response?.Close();
         throw new ExecutionEngineException( ex.Message );
       }
     }
