@@ -143,8 +143,8 @@ namespace Telbebex.DeviceService.Helpers.Communicators
                 // from an earlier connection.
                 connectionState.Success = false;
                 connectionState.Client = new TcpClient();
-                // EndConnection runs when the attempt completes and is the only place this path
-                // assigns the stream.
+                // EndConnection runs when the attempt completes and may assign the stream; the
+                // wait below assigns it too if the callback ran before Success was set.
                 connectionResult = connectionState.Client.BeginConnect(remote, remoteEndPoint.Port, EndConnection, connectionState);
                 // Waits 6000 ms for the connection unless WriteTimeOut overrides it, for example
                 // 2000 for two seconds.
@@ -154,6 +154,8 @@ namespace Telbebex.DeviceService.Helpers.Communicators
                 // A timeout leaves Success false and the client unconnected, but Open does not
                 // throw; callers find out through IsConnected or a null stream.
                 connectionState.Success = connectionResult.AsyncWaitHandle.WaitOne(connectionTimeOut);
+                if (connectionState.Success && IsConnected)
+                    stream = connectionState.Client.GetStream();
             }
         }
 
@@ -164,6 +166,7 @@ namespace Telbebex.DeviceService.Helpers.Communicators
                 // Unlike Open, this path registers no callback and assigns the stream itself once
                 // ConnectAsync completes.
                 connectionState.Client = new TcpClient();
+                connectionResult = null;
                 Task connectionTask = connectionState.Client.ConnectAsync(remote, remoteEndPoint.Port);
                 if(WriteTimeOut.HasValue)
                 {
@@ -198,9 +201,11 @@ namespace Telbebex.DeviceService.Helpers.Communicators
         {
             if (IsConnected)
             {
-                // Relies on connectionResult from the synchronous Open; a connection made through
-                // OpenAsync has no such result.
-                connectionState.Client.EndConnect(connectionResult);
+                // Only a connection from the synchronous Open has a connectionResult to end; one
+                // made through OpenAsync has none.
+                if (connectionResult != null)
+                    connectionState.Client.EndConnect(connectionResult);
+                connectionResult = null;
                 // Setting the client to null is what makes IsConnected false from here on.
                 connectionState.Client = null;
                 if (stream != null)
@@ -290,6 +295,7 @@ namespace Telbebex.DeviceService.Helpers.Communicators
         {
             if (!IsConnected)
             {
+                stream = null;
                 Open();
             }
 
