@@ -126,7 +126,7 @@ namespace Telbebex.DeviceService.Helpers
         }
       }
 
-      return receiptTemplate.Count > 0;
+      return receiptTemplate != null && receiptTemplate.Count > 0;
     }
   }
 }
