@@ -252,11 +252,15 @@ namespace Telbebex.DeviceService.Models
         {
             // An Unknown parse result throws. Any other maker is looked up among
             // GetFiscalManufacturers(), so a maker that parses but fails IsValidManufacturer
-            // yields null, not an exception.
+            // also throws.
             var selectedManufacturer = manufacturerName.ParseToPrintersManufacturer();
             if (selectedManufacturer != SupportedPrinterManufacturers.Unknown)
             {
-                return GetFiscalManufacturers().FirstOrDefault(p => p.Manufacturer.Equals(selectedManufacturer));
+                var fiscalManufacturer = GetFiscalManufacturers().FirstOrDefault(p => p.Manufacturer.Equals(selectedManufacturer));
+                if (fiscalManufacturer != null)
+                {
+                    return fiscalManufacturer;
+                }
             }
             throw new InvalidManufacturerException(manufacturerName);
         }
