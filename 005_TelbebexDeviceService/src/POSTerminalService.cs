@@ -636,9 +636,9 @@ namespace Telbebex.DeviceService
         /// </summary>
         public void Disconnect()
         {
-            // This throws NullReferenceException when no terminal service was configured, unlike
-            // the command methods, which use a null-conditional call.
-            this.terminalService.Disconnect();
+            // Does nothing when no terminal service was configured, like the command methods,
+            // which use a null-conditional call.
+            this.terminalService?.Disconnect();
         }
 
         #region Interfaces Implementation
