@@ -530,15 +530,16 @@ namespace Telbebex.DeviceService
                 return printingResult;
             }
 
+            // An empty or missing item list is recorded as PrintDataIsNotInitializedException
+            // on the result.
+            if (printData == null || printData.Items == null || printData.Items.Count == 0)
+            {
+                printingResult.ResultException = new PrintDataIsNotInitializedException();
+                return printingResult;
+            }
+
             try
             {
-                // An empty or missing item list is recorded as PrintDataIsNotInitializedException
-                // on the result.
-                if (printData == null || printData.Items == null || printData.Items.Count == 0)
-                {
-                    printingResult.ResultException = new PrintDataIsNotInitializedException();
-                }
-
                 this.PrinterEnabled = false;
                 printingResult =
                     (FiscalExecutionResult)this.printerService.PrintFiscalReceipt<ItemPrintData>(printData, default(SupportedDocumentsEnum));
@@ -602,7 +603,7 @@ namespace Telbebex.DeviceService
         public FiscalExecutionResult PrintNonFiscalReceipt(ReceiptModel receiptData)
         {
             // The synchronous form blocks on the asynchronous one. Both share one code path.
-            return PrintNonFiscalReceiptAsync(receiptData).GetAwaiter().GetResult();
+            return Task.Run(() => PrintNonFiscalReceiptAsync(receiptData)).GetAwaiter().GetResult();
         }
 
         /// <summary>
@@ -757,6 +758,10 @@ namespace Telbebex.DeviceService
                 // return-receipt command. No device call is made in that case.
                 return new FiscalExecutionResult { ResultException = new DeviceException(ESupportedDevices.Printer, ex, this.printerService.LastStatus, this.communicationError, ESupportedCommands.PrintReturnReceipt) };
             }
+            finally
+            {
+                this.PrinterEnabled = true;
+            }
 
             return this.PrintRefund(refundData);
         }
@@ -779,6 +784,7 @@ namespace Telbebex.DeviceService
                 if (refundData == null || refundData.Items == null || refundData.Items.Count == 0)
                 {
                     printingResult.ResultException = new PrintDataIsNotInitializedException();
+                    return printingResult;
                 }
 
                 this.PrinterEnabled = false;
