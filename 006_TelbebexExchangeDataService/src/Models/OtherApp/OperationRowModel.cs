@@ -2,6 +2,7 @@ using Telbebex.CommonLibrary.Helpers.Validator;
 using Telbebex.ExchangeDataService.Exceptions;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Telbebex.ExchangeDataService.Models.OtherApp
 {
@@ -93,7 +94,7 @@ namespace Telbebex.ExchangeDataService.Models.OtherApp
 
             // Tries both decimal marks so that "1,5" and "1.5" parse under either culture.
             // Thousands separators can turn into decimal marks here.
-            if (double.TryParse(data[index].Replace(",", "."), out double doubleValue) || double.TryParse(data[index].Replace(".", ","), out doubleValue))
+            if (double.TryParse(data[index].Replace(",", "."), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double doubleValue) || double.TryParse(data[index].Replace(".", ","), out doubleValue))
             {
                 Qtty = doubleValue;
                 index++;
@@ -107,7 +108,7 @@ namespace Telbebex.ExchangeDataService.Models.OtherApp
                 };
             }
 
-            if (double.TryParse(data[index].Replace(",", "."), out doubleValue) || double.TryParse(data[index].Replace(".", ","), out doubleValue))
+            if (double.TryParse(data[index].Replace(",", "."), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleValue) || double.TryParse(data[index].Replace(".", ","), out doubleValue))
             {
                 Price = doubleValue;
                 index++;
@@ -187,6 +188,10 @@ namespace Telbebex.ExchangeDataService.Models.OtherApp
                     }
                     tmpRow.Add(newStr);
                 }
+            }
+            if (str.Length > 0 && str[str.Length - 1] == separator)
+            {
+                tmpRow.Add(string.Empty);
             }
             for (int i = 0; i < tmpRow.Count; i++)
             {
