@@ -93,13 +93,13 @@ namespace Telbebex.ExchangeDataService.Models.WarehousePro
 		/// </summary>
 		public virtual bool CheckData()
         {
-            // Address must not be null, because it is dereferenced here without a check.
+            // A missing Address makes the data incorrect.
             // BankAccount, Code and the contact fields are not validated.
             return (!string.IsNullOrEmpty(Name))
                 && (!string.IsNullOrEmpty(Principal))
                 && (!string.IsNullOrEmpty(TaxNumber))
                 && (!string.IsNullOrEmpty(VATNumber))
-                && (Address.CheckData());
+                && (Address != null && Address.CheckData());
         }
     }
 }
