@@ -180,7 +180,7 @@ namespace Telbebex.ExchangeDataService.Models.WarehousePro
                     // The reference checks run before Balances[i].CheckData so a dangling id is
                     // reported as a missing nomenclature entry rather than as an invalid balance.
                     if (!Balances[i].CheckData())
-                        return new StatusModel { IsSuccess = false, ExceptionData = new InvalidElementSectionException(nameof(Balances), i, $"{Objects[(int)Balances[i].ObjectId]} / {Products[Balances[i].ProductId]}") };
+                        return new StatusModel { IsSuccess = false, ExceptionData = new InvalidElementSectionException(nameof(Balances), i, $"{Objects?.Find(o => o.Id == (int)Balances[i].ObjectId)?.Name} / {Products?.Find(p => p.Id == Balances[i].ProductId)?.Name}") };
                 }
             }
 
