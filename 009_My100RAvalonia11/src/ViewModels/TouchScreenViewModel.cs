@@ -337,6 +337,9 @@ namespace My100R_Avalonia11.ViewModels
                         }
                         break;
                     }
+                    CurrentSectionIndex = 1;
+                    lastItemIndex = 0;
+                    ItemsSection.Clear();
                     InitItemsSection(Items);
                     break;
                 case nameof(ItemsGroups):
@@ -506,7 +509,11 @@ namespace My100R_Avalonia11.ViewModels
                             // is deleted.
                             if (AmountToPay.Length > 0 && CaretIndex > 0)
                             {
-                                AmountToPay = AmountToPay.Remove(CaretIndex - 1, 1);
+                                // The caret goes one back from where it was; the box may already
+                                // have moved it when the text got shorter.
+                                int caretIndex = CaretIndex - 1;
+                                AmountToPay = AmountToPay.Remove(caretIndex, 1);
+                                CaretIndex = caretIndex;
                             }
                             break;
                         case Key.Enter:
