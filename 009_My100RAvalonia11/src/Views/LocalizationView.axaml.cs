@@ -20,11 +20,12 @@ public class LocalizationView : Window
         dataContext = new LocalizationViewModel();
         DataContext = dataContext;
         dataContext.ConfirmGot += ConfirmGot;
+        Closed += (s, e) => taskSource.TrySetResult(default(EButtonResults));
     }
 
     /// <summary>
-    /// Shows the window non-modally; the returned task completes only when the view model raises
-    /// ConfirmGot.
+    /// Shows the window non-modally; the returned task completes when the view model raises
+    /// ConfirmGot or when the window is closed.
     /// </summary>
     public async Task<EButtonResults> ShowDialog()
     {
