@@ -361,14 +361,7 @@ namespace My100R_Avalonia11.Views.Operations
                         }
 
                     case EOperationElementStates.OrderItemSelectedForEditing:
-                        DispatcherTimer.RunOnce(() =>
-                        {
-                            while (!PART_OrdersTable.IsEffectivelyVisible)
-                            {
-                            }
-                            PART_OrdersTable.CellBeginEdit(EditableColumnsIndexes[0]);
-                            return;
-                        }, TimeSpan.Zero); break;
+                        DispatcherTimer.RunOnce(BeginEditWhenOrdersTableVisible, TimeSpan.Zero); break;
 
                     //Попали в таблицу с новой строкой.
                     //On scrolling to the end.
@@ -653,6 +646,18 @@ namespace My100R_Avalonia11.Views.Operations
             PART_ItemsTable.Focus();
             PART_ItemsTable.SelectedIndex = 0;
             PART_ItemsTable.GetCell(0, 0).Focus();
+        }
+
+        private void BeginEditWhenOrdersTableVisible()
+        {
+            // Re-posts itself so layout can run until the orders grid becomes visible.
+            if (!PART_OrdersTable.IsEffectivelyVisible)
+            {
+                DispatcherTimer.RunOnce(BeginEditWhenOrdersTableVisible, TimeSpan.Zero);
+                return;
+            }
+
+            PART_OrdersTable.CellBeginEdit(EditableColumnsIndexes[0]);
         }
 
         private void SearchItemsByText(string text)
