@@ -85,9 +85,10 @@ namespace Infrastructure.Tests
             ISettingsService complete = ShopSettings("123456789");
 
             Assert.Equal(-1, await RunExportRules(EExchanges.NAP, new DateTime(2024, 3, 15), new DateTime(2024, 2, 10), complete));
+            Assert.Equal(-1, await RunExportRules(EExchanges.NAP, new DateTime(2024, 3, 1), new DateTime(2024, 3, 15), complete));
             Assert.Equal(-1, await RunExportRules(EExchanges.NAP, new DateTime(2019, 5, 1), new DateTime(2019, 5, 31), complete));
             Assert.Equal(-1, await RunExportRules(EExchanges.NAP, new DateTime(2024, 5, 1), new DateTime(2024, 5, 31), ShopSettings("")));
-            Assert.Equal(new[] { "msgSelectOneFullMonth", "msgIsSupportedOnlyFrom2020", "msgTaxNumberHasNotBeenSpecified" }, messages);
+            Assert.Equal(new[] { "msgSelectOneFullMonth", "msgSelectOneFullMonth", "msgIsSupportedOnlyFrom2020", "msgTaxNumberHasNotBeenSpecified" }, messages);
 
             Assert.Equal("reached", await RunExportRules(EExchanges.NAP, new DateTime(2024, 5, 1), new DateTime(2024, 5, 31), complete));
             Assert.Equal("reached", await RunExportRules(EExchanges.Telbebex, new DateTime(2019, 3, 15), new DateTime(2019, 2, 10), ShopSettings("")));

@@ -215,6 +215,27 @@ namespace My100R_Avalonia11.Tests
             // 412 x 570 of tiles area hold 2 x 5 tiles of 150 x 100.
             Assert.True(touch.ItemsCountPerSection >= 10, $"page of {touch.ItemsCountPerSection}");
             Assert.True(touch.ItemsSection.Count >= 3, $"{touch.ItemsSection.Count} tiles shown");
+
+            // A search typed into the box leaves its item alone on the page.
+            Avalonia.VisualTree.VisualExtensions.GetVisualDescendants(view).OfType<TextBox>().Single(t => t.Name == "PART_SearchItemsTextBox").Text = "Tile2";
+            for (int i = 0; i < 100 && touch.ItemsSection.Count != 1; i++)
+            {
+                await Task.Delay(50);
+                Dispatcher.UIThread.RunJobs();
+            }
+
+            Assert.Equal("Tile2", Assert.Single(touch.ItemsSection).Name);
+
+            // The keypad's backspace deletes before the caret, and the next digit goes where the deleted one was.
+            touch.AmountToPay = "12.50";
+            foreach ((int caret, string digit) in new[] { (2, "9"), (5, "7") })
+            {
+                touch.CaretIndex = caret;
+                touch.DigitalKeyCommand.Execute(Key.Back).Subscribe();
+                touch.DigitalKeyCommand.Execute(digit).Subscribe();
+            }
+
+            Assert.Equal("19.57", touch.AmountToPay);
         }
 
         /// <summary>A scanner whose reads the test makes.</summary>

@@ -29,6 +29,16 @@ namespace My100R_Avalonia11.Tests
         }
 
         [AvaloniaFact]
+        public void FirstStartWindow_ClosedWithoutConfirming_LetsTheStartGoOn()
+        {
+            var localization = new LocalizationView();
+            var answer = localization.ShowDialog();
+            localization.Close();
+
+            Assert.True(answer.IsCompleted);
+        }
+
+        [AvaloniaFact]
         public void EachMenuEntry_OpensItsViewThroughTheViewLocator()
         {
             var navigation = Locator.Current.GetRequiredService<IAvaloniaNavigationService>();

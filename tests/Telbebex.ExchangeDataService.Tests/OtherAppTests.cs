@@ -48,6 +48,9 @@ namespace Telbebex.ExchangeDataService.Tests
             Assert.Equal("5901234123458", model.ExchangeData[2][0].ProductName);
             Assert.Equal("shop@mail.example", model.ExchangeData[2][0].PartnerEMail);
             Assert.Equal("Ivan Petrov", model.ExchangeData[2][1].PartnerName);
+
+            // A row without a partner ends with the separator and still has five fields.
+            Assert.True((await Import("3;Coffee;1;4;\n")).ParseDataStatus.IsSuccess);
         }
 
         [Fact]
