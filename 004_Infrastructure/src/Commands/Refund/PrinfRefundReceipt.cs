@@ -85,8 +85,8 @@ namespace Infrastructure.Commands.Refund
                             else
                             {
                                 DeviceErrorDescription deviceErrorDescription = errorProvider.GetDeviceErrorDescription(this, "Invoke", fiscalResult.ErrorDescription);
-                                // Abort ends the chain with -1, and Retry and Ignore both reprint
-                                // on the device. No leaves the loop for the non-fiscal fallback.
+                                // Abort ends the chain with -1, and Retry reprints on the device.
+                                // Ignore and No leave the loop for the non-fiscal fallback.
                                 // Any other result falls through the switch and also reprints.
                                 switch (await dialogBoxService.ShowAbortRetryIgnoreDialogAsync(deviceErrorDescription.Message, deviceErrorDescription.Title))
                                 {
@@ -95,7 +95,6 @@ namespace Infrastructure.Commands.Refund
                                     case EDialogBoxResults.Retry:
                                         continue;
                                     case EDialogBoxResults.Ignore:
-                                        continue;
                                     case EDialogBoxResults.No:
                                         printingSkipped = true;
                                         break;
