@@ -12,9 +12,9 @@ public class AttachedToVisuaTreeSetFocusToSelectedTreeViewNodeBehaviour : Avalon
 	{
 		if (base.AssociatedObject != null)
 		{
-			if (base.AssociatedObject.SelectedItem == null && ((ItemsControl)base.AssociatedObject).Items != null && IEnumerableExtensions.Count(((ItemsControl)base.AssociatedObject).Items) > 0)
+			if (base.AssociatedObject.SelectedItem == null && base.AssociatedObject.Items != null && IEnumerableExtensions.Count(base.AssociatedObject.Items) > 0)
 			{
-				base.AssociatedObject.SelectedItem = IEnumerableExtensions.GetElement<object>(((ItemsControl)base.AssociatedObject).Items, 0);
+				base.AssociatedObject.SelectedItem = IEnumerableExtensions.GetElement<object>(base.AssociatedObject.Items, 0);
 			}
 			if (base.AssociatedObject.SelectedItem != null)
 			{
@@ -23,7 +23,7 @@ public class AttachedToVisuaTreeSetFocusToSelectedTreeViewNodeBehaviour : Avalon
 				TreeViewItem? treeViewItem = await TreeViewExtensions.GetTreeViewNode(base.AssociatedObject, base.AssociatedObject.SelectedItem);
 				if (treeViewItem != null)
 				{
-					((InputElement)(object)treeViewItem).Focus();
+					treeViewItem.Focus();
 				}
 				else
 				{

@@ -11,21 +11,18 @@ public class AttachedToVisualTreeSetFocusBehavior : Avalonia.Xaml.Interactivity.
 	public static readonly StyledProperty<bool> IsActiveControlProperty = AvaloniaProperty.Register<AttachedToVisualTreeSetFocusBehavior, bool>(nameof(IsActiveControl), false, false, BindingMode.OneWay);
 	static AttachedToVisualTreeSetFocusBehavior()
 	{
-		((AvaloniaProperty<bool>)IsActiveControlProperty).Changed.Subscribe((Action<AvaloniaPropertyChangedEventArgs<bool>>)delegate (AvaloniaPropertyChangedEventArgs<bool> e)
-		{
-			((AttachedToVisualTreeSetFocusBehavior)((AvaloniaPropertyChangedEventArgs)(object)e).Sender).OnBindingValueChanged();
-		});
+		IsActiveControlProperty.Changed.Subscribe(e => ((AttachedToVisualTreeSetFocusBehavior)e.Sender).OnBindingValueChanged());
 	}
 
 	public bool IsActiveControl
 	{
 		private get
 		{
-			return ((AvaloniaObject)this).GetValue<bool>(IsActiveControlProperty);
+			return GetValue(IsActiveControlProperty);
 		}
 		set
 		{
-			((AvaloniaObject)this).SetValue<bool>(IsActiveControlProperty, value, (BindingPriority)0);
+			SetValue(IsActiveControlProperty, value);
 		}
 	}
 
@@ -40,19 +37,19 @@ public class AttachedToVisualTreeSetFocusBehavior : Avalonia.Xaml.Interactivity.
 
 	private void OnBindingValueChanged()
 	{
-		if (base.AssociatedObject != null && IsActiveControl && ((InputElement)base.AssociatedObject).IsEnabled)
+		if (base.AssociatedObject != null && IsActiveControl && base.AssociatedObject.IsEnabled)
 		{
-			((InputElement)base.AssociatedObject).Focus();
+			base.AssociatedObject.Focus();
 			// Focus can fail when the control is not ready yet. One retry is made after a
 			// one-second delay and sent back to the UI thread, because Focus must run there.
-			if (!((InputElement)base.AssociatedObject).IsFocused)
+			if (!base.AssociatedObject.IsFocused)
 			{
 				Task.Run(async delegate
 				{
 					await Task.Delay(1000);
 					Dispatcher.UIThread.InvokeAsync(delegate
 					{
-						((InputElement)base.AssociatedObject).Focus();
+						base.AssociatedObject.Focus();
 					});
 				});
 			}

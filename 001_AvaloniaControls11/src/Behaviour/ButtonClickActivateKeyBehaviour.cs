@@ -14,11 +14,11 @@ public class ButtonClickActivateKeyBehaviour : Avalonia.Xaml.Interactivity.Behav
 	{
 		get
 		{
-			return ((AvaloniaObject)this).GetValue<bool>(CurrentButtonKeyProperty);
+			return GetValue(CurrentButtonKeyProperty);
 		}
 		set
 		{
-			((AvaloniaObject)this).SetValue<bool>(CurrentButtonKeyProperty, value, (BindingPriority)0);
+			SetValue(CurrentButtonKeyProperty, value);
 		}
 	}
 
@@ -26,11 +26,11 @@ public class ButtonClickActivateKeyBehaviour : Avalonia.Xaml.Interactivity.Behav
 	{
 		get
 		{
-			return ((AvaloniaObject)this).GetValue<IList<bool>?>(OtherButtonKeysProperty);
+			return GetValue(OtherButtonKeysProperty);
 		}
 		set
 		{
-			((AvaloniaObject)this).SetValue<IList<bool>?>(OtherButtonKeysProperty, value, (BindingPriority)0);
+			SetValue(OtherButtonKeysProperty, value);
 		}
 	}
 

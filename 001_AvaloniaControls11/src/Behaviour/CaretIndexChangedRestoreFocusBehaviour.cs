@@ -10,29 +10,26 @@ public class CaretIndexChangedRestoreFocusBehaviour : Avalonia.Xaml.Interactivit
 
 	static CaretIndexChangedRestoreFocusBehaviour()
 	{
-		((AvaloniaProperty<int>)CaretIndexProperty).Changed.Subscribe((Action<AvaloniaPropertyChangedEventArgs<int>>)delegate (AvaloniaPropertyChangedEventArgs<int> e)
-		{
-			((CaretIndexChangedRestoreFocusBehaviour)((AvaloniaPropertyChangedEventArgs)(object)e).Sender).OnBindingValueChanged();
-		});
+		CaretIndexProperty.Changed.Subscribe(e => ((CaretIndexChangedRestoreFocusBehaviour)e.Sender).OnBindingValueChanged());
 	}
 
 	public int CaretIndex
 	{
 		get
 		{
-			return ((AvaloniaObject)this).GetValue<int>(CaretIndexProperty);
+			return GetValue(CaretIndexProperty);
 		}
 		set
 		{
-			((AvaloniaObject)this).SetValue<int>(CaretIndexProperty, value, (BindingPriority)0);
+			SetValue(CaretIndexProperty, value);
 		}
 	}
 
 	private void OnBindingValueChanged()
 	{
-		if (base.AssociatedObject != null && !((InputElement)base.AssociatedObject).IsFocused)
+		if (base.AssociatedObject != null && !base.AssociatedObject.IsFocused)
 		{
-			((InputElement)base.AssociatedObject).Focus();
+			base.AssociatedObject.Focus();
 			// Start and end are equal, so no text is selected. For example, index 5 puts the caret
 			// after the fifth character.
 			base.AssociatedObject.SelectionStart = CaretIndex;

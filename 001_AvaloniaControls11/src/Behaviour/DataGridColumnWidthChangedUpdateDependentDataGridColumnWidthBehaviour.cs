@@ -23,21 +23,18 @@ public class DataGridColumnWidthChangedUpdateDependentDataGridColumnWidthBehavio
 
 	static DataGridColumnWidthChangedUpdateDependentDataGridColumnWidthBehaviour()
 	{
-		((AvaloniaProperty<DataGrid?>)MainDataGridProperty).Changed.Subscribe((Action<AvaloniaPropertyChangedEventArgs<DataGrid?>>)delegate (AvaloniaPropertyChangedEventArgs<DataGrid?> e)
-		{
-			((DataGridColumnWidthChangedUpdateDependentDataGridColumnWidthBehaviour)((AvaloniaPropertyChangedEventArgs)(object)e).Sender).OnBindingValueChanged();
-		});
+		MainDataGridProperty.Changed.Subscribe(e => ((DataGridColumnWidthChangedUpdateDependentDataGridColumnWidthBehaviour)e.Sender).OnBindingValueChanged());
 	}
 
 	public DataGrid? MainDataGrid
 	{
 		get
 		{
-			return ((AvaloniaObject)this).GetValue<DataGrid?>(MainDataGridProperty);
+			return GetValue(MainDataGridProperty);
 		}
 		set
 		{
-			((AvaloniaObject)this).SetValue<DataGrid?>(MainDataGridProperty, value, (BindingPriority)0);
+			SetValue(MainDataGridProperty, value);
 		}
 	}
 
@@ -57,9 +54,9 @@ public class DataGridColumnWidthChangedUpdateDependentDataGridColumnWidthBehavio
 		{
 			MainDataGrid.Columns.CollectionChanged -= MainDataGridColumns_CollectionChanged;
 			// Walks backwards because RemoveColumn removes entries from _columns during the loop.
-			for (int num = _columns.Count - 1; num >= 0; num--)
+			for (int i = _columns.Count - 1; i >= 0; i--)
 			{
-				RemoveColumn(_columns[num]);
+				RemoveColumn(_columns[i]);
 			}
 		}
 		base.OnDetaching();
@@ -119,9 +116,9 @@ public class DataGridColumnWidthChangedUpdateDependentDataGridColumnWidthBehavio
 			case NotifyCollectionChangedAction.Reset:
 				{
 					// A Reset does not report the old items, so every tracked column is released.
-					for (int num = _columns.Count - 1; num >= 0; num--)
+					for (int i = _columns.Count - 1; i >= 0; i--)
 					{
-						RemoveColumn(_columns[num]);
+						RemoveColumn(_columns[i]);
 					}
 					break;
 				}

@@ -15,11 +15,11 @@ public class DetachedFromVisualTreeInvokeCommandBehaviour : Avalonia.Xaml.Intera
 	{
 		private get
 		{
-			return ((AvaloniaObject)this).GetValue<ICommand?>(CommandProperty);
+			return GetValue(CommandProperty);
 		}
 		set
 		{
-			((AvaloniaObject)this).SetValue<ICommand?>(CommandProperty, value, (BindingPriority)0);
+			SetValue(CommandProperty, value);
 		}
 	}
 
@@ -27,11 +27,11 @@ public class DetachedFromVisualTreeInvokeCommandBehaviour : Avalonia.Xaml.Intera
 	{
 		private get
 		{
-			return ((AvaloniaObject)this).GetValue<object?>(CommandParameterProperty);
+			return GetValue(CommandParameterProperty);
 		}
 		set
 		{
-			((AvaloniaObject)this).SetValue<object?>(CommandParameterProperty, value, (BindingPriority)0);
+			SetValue(CommandParameterProperty, value);
 		}
 	}
 

@@ -13,11 +13,11 @@ public class GotFocusChangeStateBehavior : Avalonia.Xaml.Interactivity.Behavior<
 	{
 		private get
 		{
-			return ((AvaloniaObject)this).GetValue<bool>(BaseStateProperty);
+			return GetValue(BaseStateProperty);
 		}
 		set
 		{
-			((AvaloniaObject)this).SetValue<bool>(BaseStateProperty, value, (BindingPriority)0);
+			SetValue(BaseStateProperty, value);
 		}
 	}
 
@@ -25,11 +25,11 @@ public class GotFocusChangeStateBehavior : Avalonia.Xaml.Interactivity.Behavior<
 	{
 		get
 		{
-			return ((AvaloniaObject)this).GetValue<bool>(StateProperty);
+			return GetValue(StateProperty);
 		}
 		set
 		{
-			((AvaloniaObject)this).SetValue<bool>(StateProperty, value, (BindingPriority)0);
+			SetValue(StateProperty, value);
 		}
 	}
 
@@ -37,7 +37,7 @@ public class GotFocusChangeStateBehavior : Avalonia.Xaml.Interactivity.Behavior<
 	{
 		if (base.AssociatedObject != null)
 		{
-			((InputElement)base.AssociatedObject).GotFocus += new EventHandler<GotFocusEventArgs>(OnGotFocus);
+			base.AssociatedObject.GotFocus += new EventHandler<GotFocusEventArgs>(OnGotFocus);
 		}
 		base.OnAttached();
 	}
@@ -46,7 +46,7 @@ public class GotFocusChangeStateBehavior : Avalonia.Xaml.Interactivity.Behavior<
 	{
 		if (base.AssociatedObject != null)
 		{
-			((InputElement)base.AssociatedObject).GotFocus -= new EventHandler<GotFocusEventArgs>(OnGotFocus);
+			base.AssociatedObject.GotFocus -= new EventHandler<GotFocusEventArgs>(OnGotFocus);
 		}
 		base.OnDetaching();
 	}

@@ -14,11 +14,11 @@ public class GotFocusSetIdentifierBehavior : Avalonia.Xaml.Interactivity.Behavio
 	{
 		private get
 		{
-			return ((AvaloniaObject)this).GetValue<object?>(IdentifierProperty);
+			return GetValue(IdentifierProperty);
 		}
 		set
 		{
-			((AvaloniaObject)this).SetValue<object?>(IdentifierProperty, value, (BindingPriority)0);
+			SetValue(IdentifierProperty, value);
 		}
 	}
 
@@ -26,11 +26,11 @@ public class GotFocusSetIdentifierBehavior : Avalonia.Xaml.Interactivity.Behavio
 	{
 		get
 		{
-			return ((AvaloniaObject)this).GetValue<object?>(BindIdentifierProperty);
+			return GetValue(BindIdentifierProperty);
 		}
 		set
 		{
-			((AvaloniaObject)this).SetValue<object?>(BindIdentifierProperty, value, (BindingPriority)0);
+			SetValue(BindIdentifierProperty, value);
 		}
 	}
 
@@ -38,7 +38,7 @@ public class GotFocusSetIdentifierBehavior : Avalonia.Xaml.Interactivity.Behavio
 	{
 		if (base.AssociatedObject != null)
 		{
-			((InputElement)base.AssociatedObject).GotFocus += new EventHandler<GotFocusEventArgs>(OnGotFocus);
+			base.AssociatedObject.GotFocus += new EventHandler<GotFocusEventArgs>(OnGotFocus);
 		}
 		base.OnAttached();
 	}
@@ -47,7 +47,7 @@ public class GotFocusSetIdentifierBehavior : Avalonia.Xaml.Interactivity.Behavio
 	{
 		if (base.AssociatedObject != null)
 		{
-			((InputElement)base.AssociatedObject).GotFocus -= new EventHandler<GotFocusEventArgs>(OnGotFocus);
+			base.AssociatedObject.GotFocus -= new EventHandler<GotFocusEventArgs>(OnGotFocus);
 		}
 		base.OnDetaching();
 	}

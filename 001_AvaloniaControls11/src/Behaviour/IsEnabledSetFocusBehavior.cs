@@ -13,7 +13,7 @@ public class IsEnabledSetFocusBehavior : Avalonia.Xaml.Interactivity.Behavior<Te
 	{
 		if (base.AssociatedObject != null)
 		{
-			((AvaloniaObject)base.AssociatedObject).PropertyChanged += TextBox_PropertyChanged;
+			base.AssociatedObject.PropertyChanged += TextBox_PropertyChanged;
 		}
 		base.OnAttached();
 	}
@@ -22,16 +22,16 @@ public class IsEnabledSetFocusBehavior : Avalonia.Xaml.Interactivity.Behavior<Te
 	{
 		if (base.AssociatedObject != null)
 		{
-			((AvaloniaObject)base.AssociatedObject).PropertyChanged -= TextBox_PropertyChanged;
+			base.AssociatedObject.PropertyChanged -= TextBox_PropertyChanged;
 		}
 		base.OnDetaching();
 	}
 
 	private async void TextBox_PropertyChanged(object? sender, AvaloniaPropertyChangedEventArgs e)
 	{
-		if (!(e.Property.Name != "IsEnabled") && base.AssociatedObject != null && ((InputElement)base.AssociatedObject).IsEnabled)
+		if (e.Property.Name == "IsEnabled" && base.AssociatedObject != null && base.AssociatedObject.IsEnabled)
 		{
-			bool flag = true;
+			bool focusNow = true;
 			IInputElement? current = TopLevel.GetTopLevel(base.AssociatedObject)?.FocusManager?.GetFocusedElement();
 			if (current != null)
 			{
@@ -41,12 +41,12 @@ public class IsEnabledSetFocusBehavior : Avalonia.Xaml.Interactivity.Behavior<Te
 				{
 					if (comboBoxItem.Parent is ComboBox comboBox)
 					{
-						flag = false;
-						propertyChangedObserver = ((AvaloniaObject)comboBox).GetPropertyChangedObservable((AvaloniaProperty)ComboBox.IsDropDownOpenProperty).Subscribe((Action<AvaloniaPropertyChangedEventArgs>)DropDownOpenProperty);
+						focusNow = false;
+						propertyChangedObserver = comboBox.GetPropertyChangedObservable(ComboBox.IsDropDownOpenProperty).Subscribe(DropDownOpenProperty);
 					}
 				}
 			}
-			if (flag)
+			if (focusNow)
 			{
 				SetFocus();
 			}
@@ -57,12 +57,12 @@ public class IsEnabledSetFocusBehavior : Avalonia.Xaml.Interactivity.Behavior<Te
 	{
 		// Only a false value ends the wait. The subscription is then disposed, so later closings
 		// do not refocus.
-		if (property.NewValue != null && (property.NewValue is bool && !(bool)property.NewValue))
+		if (property.NewValue is false)
 		{
 			SetFocus();
 			if (propertyChangedObserver != null)
 			{
-				propertyChangedObserver!.Dispose();
+				propertyChangedObserver.Dispose();
 			}
 		}
 	}
@@ -71,20 +71,20 @@ public class IsEnabledSetFocusBehavior : Avalonia.Xaml.Interactivity.Behavior<Te
 	{
 		if (base.AssociatedObject != null)
 		{
-			((InputElement)base.AssociatedObject).Focus();
+			base.AssociatedObject.Focus();
 			// Puts the caret after the last character: text "abc" gives 3, and null or empty text
 			// gives 0.
 			base.AssociatedObject.CaretIndex = string.IsNullOrEmpty(base.AssociatedObject.Text) ? 0 : base.AssociatedObject.Text.Length;
-			await Task.Run((Func<Task>)async delegate
+			await Task.Run(async () =>
 			{
 				// A second attempt after 100 ms runs on the UI thread and only refocuses if focus
 				// was lost again.
 				await Task.Delay(100);
 				await Dispatcher.UIThread.InvokeAsync(delegate
 				{
-					if (!((InputElement)base.AssociatedObject).IsFocused)
+					if (!base.AssociatedObject.IsFocused)
 					{
-						((InputElement)base.AssociatedObject).Focus();
+						base.AssociatedObject.Focus();
 					}
 				});
 			});

@@ -12,11 +12,11 @@ public class IsFocusChangedSetInputControlBehavior : Avalonia.Xaml.Interactivity
 	{
 		get
 		{
-			return ((AvaloniaObject)this).GetValue<Control?>(ActiveControlProperty);
+			return GetValue(ActiveControlProperty);
 		}
 		set
 		{
-			((AvaloniaObject)this).SetValue<Control?>(ActiveControlProperty, value, (BindingPriority)0);
+			SetValue(ActiveControlProperty, value);
 		}
 	}
 
@@ -24,8 +24,8 @@ public class IsFocusChangedSetInputControlBehavior : Avalonia.Xaml.Interactivity
 	{
 		if (base.AssociatedObject != null)
 		{
-			((InputElement)base.AssociatedObject).LostFocus += new EventHandler<RoutedEventArgs>(OnLostFocus);
-			((InputElement)base.AssociatedObject).GotFocus += new EventHandler<GotFocusEventArgs>(OnGotFocus);
+			base.AssociatedObject.LostFocus += new EventHandler<RoutedEventArgs>(OnLostFocus);
+			base.AssociatedObject.GotFocus += new EventHandler<GotFocusEventArgs>(OnGotFocus);
 		}
 		base.OnAttached();
 	}
@@ -34,8 +34,8 @@ public class IsFocusChangedSetInputControlBehavior : Avalonia.Xaml.Interactivity
 	{
 		if (base.AssociatedObject != null)
 		{
-			((InputElement)base.AssociatedObject).LostFocus -= new EventHandler<RoutedEventArgs>(OnLostFocus);
-			((InputElement)base.AssociatedObject).GotFocus -= new EventHandler<GotFocusEventArgs>(OnGotFocus);
+			base.AssociatedObject.LostFocus -= new EventHandler<RoutedEventArgs>(OnLostFocus);
+			base.AssociatedObject.GotFocus -= new EventHandler<GotFocusEventArgs>(OnGotFocus);
 		}
 		base.OnDetaching();
 	}
