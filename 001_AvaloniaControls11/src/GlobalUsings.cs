@@ -1,5 +1,5 @@
-// Usings the part's files take for granted (the first commit had no GlobalUsings file; its behaviours
-// name Avalonia types, Task and IList without usings).
+// Usings the part's files take for granted (its behaviours name Avalonia types, Task and IList without
+// usings).
 global using System;
 global using System.Collections.Generic;
 global using System.Linq;
