@@ -73,9 +73,10 @@ namespace Infrastructure.Tests
             }
 
             HashSet<string> keys = new HashSet<string>();
-            foreach (string part in Directory.GetDirectories(root, "00?_*"))
+            foreach (string part in new[] { "AvaloniaControls11", "AxisInfrastructure", "AxisUnoUI", "Infrastructure", "Telbebex.DeviceService",
+                "Telbebex.ExchangeDataService", "Telbebex.IntegrationService", "Telbebex.SearchService", "My100R_Avalonia11" })
             {
-                foreach (string file in Directory.EnumerateFiles(Path.Combine(part, "src"), "*.*", SearchOption.AllDirectories)
+                foreach (string file in Directory.EnumerateFiles(Path.Combine(root, part), "*.*", SearchOption.AllDirectories)
                     .Where(f => (f.EndsWith(".cs") || f.EndsWith(".axaml"))
                         && !Regex.IsMatch(f, @"[\\/](obj|bin|CompiledAvaloniaXaml)[\\/]")))
                 {
@@ -88,7 +89,7 @@ namespace Infrastructure.Tests
             }
 
             Assert.True(keys.Count > 400, $"only {keys.Count} keys found");
-            string folder = Path.Combine(root, "004_Infrastructure", "src", "Assets", "Translations");
+            string folder = Path.Combine(root, "Infrastructure", "Assets", "Translations");
             keys.UnionWith(JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(folder, "en.json")))!.Keys);
             foreach (string file in Directory.GetFiles(folder, "*.json"))
             {
