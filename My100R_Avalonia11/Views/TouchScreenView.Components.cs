@@ -6,7 +6,7 @@ namespace My100R_Avalonia11.Views
     using AvaloniaControls11.Controls.Extensions;
 
     // The touch screen has no XAML: InitializeComponent builds the layout in code (TouchScreenView.cs) and these
-    // factories wrap the cell and item builders of TouchScreenView.2.axaml.cs and TouchScreenView1.axaml.cs.
+    // factories wrap the cell and item builders of TouchScreenView.OrderRowTemplates.axaml.cs and TouchScreenView.ItemTemplates.axaml.cs.
     public partial class TouchScreenView : UserControl
     {
         /// <summary>

@@ -16,7 +16,7 @@ namespace AxisUnoUI.Views
 {
     public partial class DocumentView : UserControl
     {
-        #region Names used by DocumentView.2
+        #region Names used by DocumentView.Layout
 
         private static object CreateDocNumberToStringConverter() => CreateDocumentNumberConverter();
 

@@ -14,7 +14,7 @@ namespace AvaloniaControls11.Controls.PrintForm
 		private ScrollViewer? PART_PagesContainer;
 
 		/// <summary>
-		/// The view has no XAML: its layout is built in code (PrintView.2).
+		/// The view has no XAML: its layout is built in code (PrintView.Layout).
 		/// </summary>
 		private void InitializeComponent()
 		{
