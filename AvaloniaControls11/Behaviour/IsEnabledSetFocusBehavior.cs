@@ -42,7 +42,7 @@ public class IsEnabledSetFocusBehavior : Avalonia.Xaml.Interactivity.Behavior<Te
 					if (comboBoxItem.Parent is ComboBox comboBox)
 					{
 						focusNow = false;
-						propertyChangedObserver = comboBox.GetPropertyChangedObservable(ComboBox.IsDropDownOpenProperty).Subscribe(DropDownOpenProperty);
+						propertyChangedObserver = comboBox.GetPropertyChangedObservable(ComboBox.IsDropDownOpenProperty).Subscribe(ComboBoxDropDownOpenChanged);
 					}
 				}
 			}
@@ -53,7 +53,7 @@ public class IsEnabledSetFocusBehavior : Avalonia.Xaml.Interactivity.Behavior<Te
 		}
 	}
 
-	private void DropDownOpenProperty(AvaloniaPropertyChangedEventArgs property)
+	private void ComboBoxDropDownOpenChanged(AvaloniaPropertyChangedEventArgs property)
 	{
 		// Only a false value ends the wait. The subscription is then disposed, so later closings
 		// do not refocus.
