@@ -91,6 +91,8 @@ namespace Telbebex.DeviceService
             if (printer.IsSuccess)
             {
                 PrinterService printerServices = new PrinterService(printer.Instance, country, receiptProvider);
+                printerServices.PrinterLogin = printerSettings.Login;
+                printerServices.PrinterPassword = printerSettings.Password;
                 return new InitNewInstanceStatus<PrinterService>(true, printerServices, null);
             }
 

@@ -102,7 +102,7 @@ namespace Telbebex.IntegrationService
                             bytes = handler.Receive(buffer);
                             request.Append(Encoding.UTF8.GetString(buffer, 0, bytes));
                         }
-                        while (handler.Available > 0);
+                        while (bytes > 0 && (handler.Available > 0 || !QueryModel.IsComplete(request.ToString())));
                         if (request.Length > 0)
                         {
                             lock (locker)

@@ -39,8 +39,8 @@ namespace Telbebex.IntegrationService
                     httpRequest.Method = HttpMethod.Get;
                     httpRequest.RequestUri = new Uri(new Uri(baseURL), senderaActions.GetEnumDescription());
                     httpRequest.Headers.Clear();
-                    string data = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(login));
-                    httpRequest.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(login)));
+                    string data = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(login + ":" + password));
+                    httpRequest.Headers.Add("Authorization", data);
                     var httpResponse = await client.SendAsync(httpRequest);
                     response.StatusCode = httpResponse.StatusCode;
                     response.StatusDescription = httpResponse.ReasonPhrase;

@@ -89,9 +89,7 @@ namespace Infrastructure.Extensions
 				case CountryEnums.Ukraine:
 					return ECurrencies.UAH;
 				case CountryEnums.Kyrgyzstan:
-					// Kyrgyzstan is mapped to GEL here; changing it alters the currency used
-					// wherever this mapping is read.
-					return ECurrencies.GEL;
+					return ECurrencies.KGS;
 				case CountryEnums.Eu:
 					return ECurrencies.EUR;
 				case CountryEnums.Romania:

@@ -27,10 +27,7 @@ namespace Telbebex.DeviceService.Enums
         public static readonly EScalesModels CAS_AD_2_5 = new CAS_AD_2_5_Model(3);
         public static readonly EScalesModels CAS_AD_5 = new CAS_AD_5_Model(4);
         public static readonly EScalesModels CAS_AD_10 = new CAS_AD_10_Model(5);
-        /// <summary>
-        /// Takes the same value, 5, as CAS_AD_10, so a lookup by value cannot tell the two apart.
-        /// </summary>
-        public static readonly EScalesModels CAS_AD_25 = new CAS_AD_25_Model(5);
+        public static readonly EScalesModels CAS_AD_25 = new CAS_AD_25_Model(9);
         public static readonly EScalesModels CAS_AP_6MEX = new CAS_AP_6MEX_Model(6);
         public static readonly EScalesModels CAS_AP_15MEX = new CAS_AP_15MEX_Model(7);
         public static readonly EScalesModels CAS_AP_30MEX_BigTray = new CAS_AP_30MEX_BigTray_Model(8);

@@ -53,6 +53,17 @@ namespace AvaloniaControls11.Tests
         }
 
         [AvaloniaFact]
+        public void ShowDialog_ClosedBeforeItsButtonIsFocused_LeavesTheUIThreadFree()
+        {
+            var dialog = new DialogBox(EMessageBoxStyles.BasicWindow, new ShownWindowProvider());
+            Task<EButtonResults> result = dialog.ShowDialog("message");
+            dialog.Close();
+            Dispatcher.UIThread.RunJobs();
+
+            Assert.True(result.IsCompleted);
+        }
+
+        [AvaloniaFact]
         public void ShowDialog_WithoutHeader_HidesTheHeaderLine()
         {
             var provider = new ShownWindowProvider();

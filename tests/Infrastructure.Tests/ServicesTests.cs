@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using BuildingBlocks.Enums;
 using BuildingBlocks.Services.Logger;
 using BuildingBlocks.Services.Settings;
+using Infrastructure.Extensions;
 using Infrastructure.Models.Document;
 using Infrastructure.Services.Backup;
 using Infrastructure.Services.Crypto;
@@ -102,6 +103,8 @@ namespace Infrastructure.Tests
             service.AddNewVATRecord(new DocumentVATModel(20f, 20.0, 4.0));
 
             Assert.True(service.GenerateInvoice(EDocumentVersionsPrinting.OriginalCopyCopy));
+            // The sum in words is in the currency of the settings' country.
+            Assert.Equal(ECurrencies.KGS, ECountries.Kyrgyzstan.GetCurrency());
             string path = Path.Combine(Path.GetTempPath(), $"invoice-{Guid.NewGuid():N}.pdf");
             try
             {

@@ -98,6 +98,7 @@ namespace Telbebex.ExchangeDataService.Tests
         public async Task Export_IsValidByItsSchemaAndImportsBack()
         {
             string xml = await ExchangeData.ExportInWarehouseProFormatAsync(Sample());
+            Assert.Contains("<EndDate>02.01.2025</EndDate>", xml);
             XDocument document = XDocument.Parse(xml);
             document.Validate(Schema(EExchanges.SkladPro), (_, e) => throw e.Exception, addSchemaInfo: true);
             Assert.Equal(XmlSchemaValidity.Valid, document.Root.GetSchemaInfo().Validity);
@@ -151,6 +152,11 @@ namespace Telbebex.ExchangeDataService.Tests
             Assert.True(dangling.DeserializeStatus.IsSuccess);
             Assert.False(dangling.ValidateStatus.IsSuccess);
             Assert.IsType<NomenclatureDescriptionIsAbsentException>(dangling.ValidateStatus.ExceptionData);
+
+            int prices = xml.IndexOf("<SalePrices>");
+            ExchangeDataModel noSalePrices = await Import(xml.Remove(prices, xml.IndexOf("</SalePrices>") + "</SalePrices>".Length - prices));
+            Assert.True(noSalePrices.DeserializeStatus.IsSuccess);
+            Assert.False(noSalePrices.ValidateStatus.IsSuccess);
 
             ExchangeDataModel notXml = await Import("Acct;Product");
             Assert.False(notXml.DeserializeStatus.IsSuccess);

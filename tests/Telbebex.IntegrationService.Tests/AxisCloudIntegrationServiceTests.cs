@@ -48,9 +48,10 @@ namespace Telbebex.IntegrationService.Tests
         }
 
         /// <summary>
-        /// Posts a form body the way the app does and returns the body of the answer.
+        /// Posts a form body the way the app does, the body <paramref name="pauseBeforeBody"/> ms after
+        /// the headers, and returns the body of the answer.
         /// </summary>
-        private string Post(string form)
+        private string Post(string form, int pauseBeforeBody = 0)
         {
             using var client = new TcpClient();
             for (int attempt = 0; !client.Connected; attempt++)
@@ -66,9 +67,11 @@ namespace Telbebex.IntegrationService.Tests
             }
 
             byte[] body = Encoding.UTF8.GetBytes(form);
-            byte[] request = Encoding.UTF8.GetBytes("POST /Android/index.php HTTP/1.1\r\nHost: 127.0.0.1\r\n"
-                + $"Content-Type: application/x-www-form-urlencoded\r\nContent-Length: {body.Length}\r\n\r\n{form}");
-            client.GetStream().Write(request);
+            byte[] head = Encoding.UTF8.GetBytes("POST /Android/index.php HTTP/1.1\r\nHost: 127.0.0.1\r\n"
+                + $"Content-Type: application/x-www-form-urlencoded\r\nContent-Length: {body.Length}\r\n\r\n");
+            client.GetStream().Write(head);
+            Thread.Sleep(pauseBeforeBody);
+            client.GetStream().Write(body);
             string reply = new StreamReader(client.GetStream()).ReadToEnd();
 
             Assert.StartsWith("HTTP/1.1 200 OK\n\n", reply);
@@ -90,6 +93,12 @@ namespace Telbebex.IntegrationService.Tests
         public void Action_IsAnsweredWithTheHostsData(string action, string expected)
         {
             Assert.Contains(expected, Post($"Action={action}&key=cashier&Id=1234"));
+        }
+
+        [Fact]
+        public void Request_WhoseBodyComesLater_IsReadWhole()
+        {
+            Assert.Contains("<Name>Green tea</Name>", Post("Action=getItems&key=cashier&Id=1234", pauseBeforeBody: 200));
         }
 
         [Theory]

@@ -52,7 +52,7 @@ namespace Telbebex.IntegrationService.Tests
             var (request, response) = await Exchange(ESenderaActions.Authorization, "200 OK", "<User Email=\"office@shop.example\" />");
 
             Assert.StartsWith("GET /api/users/ HTTP/1.1", request);
-            Assert.Contains("Authorization: Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("office@shop.example")), request);
+            Assert.Contains("Authorization: Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("office@shop.example:secret")), request);
             Assert.Contains("User-Agent: Telbebex Warehouse Pro", request);
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             Assert.Equal("<User Email=\"office@shop.example\" />", response.Content);

@@ -154,8 +154,9 @@ namespace AvaloniaControls11.Controls.MessageBox
                     {
                         DispatcherTimer.RunOnce(() =>
                             {
-                                while (!IsEffectivelyVisible)
+                                if (!IsEffectivelyVisible)
                                 {
+                                    return;
                                 }
 
                                 if (LogicalChildren.Count > 0 && LogicalChildren[0] is Border

@@ -45,10 +45,10 @@ namespace Telbebex.ExchangeDataService.Models.WarehousePro
         [XmlElement("ProductionDate")]
         public XmlSerializerDateTime ProductionDate
         {
-            // The setter replaces the whole date object, which can drop the format set in the
-            // constructor.
+            // The setter copies the value into the existing object, so the format set in the
+            // constructor is kept.
             get { return productionDate; }
-            set { productionDate = value; }
+            set { productionDate.SetNewValue(value); }
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace Telbebex.ExchangeDataService.Models.WarehousePro
         public XmlSerializerDateTime EndDate
         {
             get { return endDate; }
-            set { endDate = value; }
+            set { endDate.SetNewValue(value); }
         }
 
         /// <summary>

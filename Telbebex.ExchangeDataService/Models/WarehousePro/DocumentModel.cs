@@ -39,8 +39,8 @@ namespace Telbebex.ExchangeDataService.Models.WarehousePro
         public XmlSerializerDateTime DocumentDate
         {
             get { return documentDate; }
-            // Unlike BatchModel, the setter copies the value into the existing object, so the
-            // format set in the constructor is kept.
+            // The setter copies the value into the existing object, so the format set in the
+            // constructor is kept.
             set { documentDate.SetNewValue(value); }
         }
 

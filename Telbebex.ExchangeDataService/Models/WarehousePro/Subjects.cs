@@ -712,11 +712,10 @@ namespace Telbebex.ExchangeDataService.Models.WarehousePro
                 }
             }
 
-            // SalePrices is read without a null check, so a product deserialized without
-            // SalePrices throws here instead of returning false. Purchase and retail prices must
-            // be strictly positive.
+            // A product without SalePrices is invalid. Purchase and retail prices must be strictly
+            // positive.
             if (Id > 0 && !string.IsNullOrEmpty(Name) && !string.IsNullOrEmpty(Barcode) && !string.IsNullOrEmpty(Measure)
-                && PurchasePrice > 0 && SalePrices.RetailPrice > 0 && VATGroupId > 0)
+                && PurchasePrice > 0 && SalePrices?.RetailPrice > 0 && VATGroupId > 0)
             {
                 return true;
             }

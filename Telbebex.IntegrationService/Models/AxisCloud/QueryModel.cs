@@ -4,6 +4,7 @@ using System.IO;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 
 using Telbebex.IntegrationService.Enums.AxisCloud;
 
@@ -111,18 +112,42 @@ namespace Telbebex.IntegrationService.Models.AxisCloud
 
             using (MemoryStream queryMemoryStream = new MemoryStream())
             {
+                int bytesRead;
                 do
                 {
                     // Read blocks until at least one byte arrives or the connection closes, and
                     // returns 0 at close.
-                    int bytesRead = networkStream.Read(data, 0, data.Length);
+                    bytesRead = networkStream.Read(data, 0, data.Length);
                     queryMemoryStream.Write(data, 0, bytesRead);
                 }
-                while (networkStream.DataAvailable == true);
+                while (bytesRead > 0 && (networkStream.DataAvailable == true || !IsComplete(Encoding.UTF8.GetString(queryMemoryStream.ToArray()))));
 
                 // NUL characters are stripped from the decoded text before it is returned.
                 return Encoding.UTF8.GetString(queryMemoryStream.ToArray(), 0, (int)queryMemoryStream.Length).Replace("\0", "");
             }
+        }
+
+        /// <summary>
+        /// Method for checking that a request read so far is whole.
+        /// <para>
+        /// Returns true when the HTTP headers have ended and the body holds as many bytes as
+        /// their Content-Length names, so a request sent in several TCP segments is read on.
+        /// </para>
+        /// </summary>
+        /// <param name="request">
+        /// The request text read so far.
+        /// </param>
+        internal static bool IsComplete(string request)
+        {
+            Match headersEnd = Regex.Match(request, @"\r?\n\r?\n");
+            if (!headersEnd.Success)
+            {
+                return false;
+            }
+
+            Match contentLength = Regex.Match(request.Substring(0, headersEnd.Index), @"^Content-Length:\s*(\d+)", RegexOptions.IgnoreCase | RegexOptions.Multiline);
+            return !contentLength.Success
+                || Encoding.UTF8.GetByteCount(request.Substring(headersEnd.Index + headersEnd.Length)) >= long.Parse(contentLength.Groups[1].Value);
         }
     }
 }

@@ -139,7 +139,8 @@ namespace Infrastructure.Models.ViewModel.Devices
                     // Initialize POSTerminal
                     var posTerminal = await RealPOSTerminal.CreateInstanceAsync(
                         this.settingsService,
-                        this.loggerService);
+                        this.loggerService,
+                        this.POSTerminal as IDeviceSettings);
 
                     // Validated
                     if (posTerminal is not null && posTerminal.POSTerminalIsInitialized)

@@ -54,9 +54,10 @@ namespace Infrastructure.Services.Payment.Device
         }
 
         /// <summary>
-        /// The terminal of the stored POS terminal settings; null when it can not be created.
+        /// The terminal of the stored POS terminal settings, or of <paramref name="edited"/> when it is
+        /// given; null when it can not be created.
         /// </summary>
-        public static Task<RealPOSTerminal?> CreateInstanceAsync(ISettingsService settingsService, ILoggerService loggerService)
+        public static Task<RealPOSTerminal?> CreateInstanceAsync(ISettingsService settingsService, ILoggerService loggerService, IDeviceSettings? edited = null)
         {
             return Task.Run(() =>
             {
@@ -71,7 +72,7 @@ namespace Infrastructure.Services.Payment.Device
                     IPAddress = settings[ESettingKeys.POSTerminalIPAddress].ParseTo<string>(),
                     IPPort = settings[ESettingKeys.POSTerminalIPPort].ParseTo<int>(),
                 };
-                POSTerminalService service = POSTerminalService.Instance(new DeviceSettings(device, false), settingsService.Country);
+                POSTerminalService service = POSTerminalService.Instance(new DeviceSettings(edited ?? device, false), settingsService.Country);
                 return service is null ? null : new RealPOSTerminal(service, loggerService);
             });
         }
